@@ -307,7 +307,7 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
                     object enddate = GetValue(currentCoords);
                     if(enddate is DateTime)
                     {
-                        stardate = DateTimeConverter.ConvertDBDate((DateTime) enddate);
+                        stardate = KSPrimary.DateTimeConverter.ConvertDBDate((DateTime) enddate);
                     }else
                     {
                         stardate = enddate.ToString();

@@ -59,7 +59,7 @@ namespace VALSANO.Web.SmartBudget.Classes
                 }
                 else
                 { 
-                    VALSANO.Web.SmartBudget.KSPrimary.Dictionary dict = new VALSANO.Web.SmartBudget.KSPrimary.Dictionary(DictionaryCode);
+                    VALSANO.Web.SmartBudget.Classes.Dictionary dict = new VALSANO.Web.SmartBudget.Classes.Dictionary(DictionaryCode);
                     if (!dict.GetDictionary())
                     {
                         ClientLogger.Error(String.Format("Ошибка загрузки справочника {0} для комбобокса {1}", DictionaryCode, ObjCode));

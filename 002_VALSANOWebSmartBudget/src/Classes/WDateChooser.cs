@@ -106,7 +106,7 @@ namespace VALSANO.Web.SmartBudget.Classes
         {
             get
             {
-                return CustomDateTime.ConvertToDBDate(m_dateTimeControl.DateTime);
+                return DateTimeConverter.ConvertDBDate(m_dateTimeControl.DateTime);
             }
 
             // The setter takes display text, not the database format the getter returns, so

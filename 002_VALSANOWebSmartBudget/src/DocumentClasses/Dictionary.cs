@@ -410,7 +410,7 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
         private static string GetLocalCRC(string dictionaryCode)
         {
             if (IsCached(dictionaryCode))
-                return KSZipHandler.GetUNZippedCRC32(Mapper.GetObjectPath(PrepareDictionary(dictionaryCode, ""))).ToString();
+                return KSZipHandler.GetUnZippedCRC32(Mapper.GetObjectPath(PrepareDictionary(dictionaryCode, ""))).ToString();
             return null;
         }
 

@@ -804,7 +804,7 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
                                 {
                                     if(resObj is DateTime)
                                     {
-                                        newVal = DateTimeConverter.ConvertDBDate((DateTime) resObj);
+                                        newVal = KSPrimary.DateTimeConverter.ConvertDBDate((DateTime) resObj);
                                         needsLiteral = false;
                                     }
                                 }

@@ -242,7 +242,7 @@ namespace VALSANO.Web.SmartBudget.PelneNo
                 return false;
             }
 
-            if (Misc.IsStringEmpty(form.Name))
+            if (KSPrimary.Misc.IsStringEmpty(form.Name))
             {
                 VALSANO.Web.SmartBudget.KSBase.ClientLogger.Error("Для загрузки Position передана форма с неинициализированным значением form.Name");
                 return false;
@@ -259,7 +259,7 @@ namespace VALSANO.Web.SmartBudget.PelneNo
 
                 if (!loadDefault)
                 {
-                    if (Misc.IsStringEmpty(docCode) || boundsConfigSection.Bounds[docCode] == null)
+                    if (KSPrimary.Misc.IsStringEmpty(docCode) || boundsConfigSection.Bounds[docCode] == null)
                     {
                         VALSANO.Web.SmartBudget.KSBase.ClientLogger.Warn(String.Format("Невозможно загрузить Position по DocCode[{0}]. Загружаем значение по умолчанию.", docCode));
                         loadDefault = true;

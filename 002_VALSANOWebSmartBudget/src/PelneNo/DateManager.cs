@@ -26,9 +26,9 @@ namespace VALSANO.Web.SmartBudget.PelneNo
 
         private string PrepareDateString()
         {
-            string current  = DateTimeConverter.ConvertDBDate(m_current);
-            string begin    = DateTimeConverter.ConvertDBDate(m_begin);
-            string end      = DateTimeConverter.ConvertDBDate(m_end);
+            string current  = KSPrimary.DateTimeConverter.ConvertDBDate(m_current);
+            string begin    = KSPrimary.DateTimeConverter.ConvertDBDate(m_begin);
+            string end      = KSPrimary.DateTimeConverter.ConvertDBDate(m_end);
             string cde      = m_changeDateEveryDay ? "1" : "0";
             string showFor  = m_showFor.ToString();
 
@@ -78,7 +78,7 @@ namespace VALSANO.Web.SmartBudget.PelneNo
                     case "current":
                         try
                         {
-                            m_current = DateTimeConverter.ConvertDT(tmp[1]);
+                            m_current = KSPrimary.DateTimeConverter.ConvertDT(tmp[1]);
                         }
                         catch
                         {
@@ -89,10 +89,10 @@ namespace VALSANO.Web.SmartBudget.PelneNo
                         }
                         break;
                     case "begin":
-                        m_begin     = DateTimeConverter.ConvertDT(tmp[1]);
+                        m_begin     = KSPrimary.DateTimeConverter.ConvertDT(tmp[1]);
                         break;
                     case "end":
-                        m_end       = DateTimeConverter.ConvertDT(tmp[1]);
+                        m_end       = KSPrimary.DateTimeConverter.ConvertDT(tmp[1]);
                         break;
                     case "cded":
                         m_changeDateEveryDay = "1".Equals(tmp[1], StringComparison.InvariantCultureIgnoreCase);
