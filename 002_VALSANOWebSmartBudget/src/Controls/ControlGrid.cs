@@ -404,10 +404,4 @@ namespace VALSANO.Web.SmartBudget.Controls
 
         #endregion
     }
-
-    public enum AutoSizeMode
-    {
-        None,
-        All
-    }
 }
