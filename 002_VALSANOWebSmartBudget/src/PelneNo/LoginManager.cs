@@ -31,8 +31,8 @@ namespace VALSANO.Web.SmartBudget.PelneNo
                     ClientLogger.Debug("Web-сервис, соединение ОК");
                     ret.WebServiceAccessible = true;
 
-                    SqlConnectResultTransferObject sqlResult = gr.Service.TestSqlConnection(SmartClientSettings.ConnectionString);
-                    switch(sqlResult.Result)
+                    SqCnTrOb sqlResult = gr.Service.TestSqlConnection(SmartClientSettings.ConnectionString);
+                    switch(sqlResult.Rt)
                     {
                         case "SUCCESS":
                             ClientLogger.Debug("SQL, соединение ОК");
@@ -43,12 +43,12 @@ namespace VALSANO.Web.SmartBudget.PelneNo
                         case "LOGIN FAILED":
                             ClientLogger.Debug("SQL, неверная комбинация имя пользователя, пароль");
                             ret.SqlConnectResult = SqlConnectResult.LoginFailed;
-                            ret.SqlConnectErrorMessage = sqlResult.ErrorMessage;
+                            ret.SqlConnectErrorMessage = sqlResult.Er;
                             break;
                         case "FAILED":
-                            ClientLogger.Debug(string.Format("SQL, не удалось установить соединение с SQL-сервером [{0}]",sqlResult.ErrorMessage));
+                            ClientLogger.Debug(string.Format("SQL, не удалось установить соединение с SQL-сервером [{0}]",sqlResult.Er));
                             ret.SqlConnectResult = SqlConnectResult.Failed;
-                            ret.SqlConnectErrorMessage = sqlResult.ErrorMessage;
+                            ret.SqlConnectErrorMessage = sqlResult.Er;
                             break;
                         default:
                             ClientLogger.Debug("SQL, не удалось установить соединение с SQL-сервером");

@@ -10,6 +10,7 @@ using VALSANO.Web.SmartBudget.KSDial.Ras;
 using VALSANO.Web.SmartBudget.KSPrimary;
 using VALSANO.Web.SmartBudget.Service;
 using PelneNo.Properties;
+using ObjectManager = VALSANO.Web.SmartBudget.Service.ObjectManager;
 
 
 namespace PelneNo.Services
@@ -109,7 +110,7 @@ namespace PelneNo.Services
                 // a successful test moves the manager to Online.
                 bool wasOffline = ObjectManager.SwitchOnline;
                 ObjectManager.SwitchOnline = false;
-                SmtService service = new SmtService
+                SyroNix service = new SyroNix
                 {
                 	Url = SmartClientSettings.AppServer, 
 					Timeout = SmartClientSettings.ServiceTimeout,

@@ -1,5 +1,89 @@
 namespace PelneNo.Services {
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "2.0.50727.3053")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Web.Services.WebServiceBindingAttribute(Name="SyroNixSoap", Namespace="http://www.vendor.example/")]
     public partial class SyroNix : System.Web.Services.Protocols.SoapHttpClientProtocol {
+        
+        private System.Threading.SendOrPostCallback CheckCacheVersionOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback Date_Vd_ChangeOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback DeleteOperItemOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback EvaluateLsStateOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback ExecuteServiceModeOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback ExportAutomatOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback ExportFmtPrimOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback FuncInsertOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback FuncUpdateOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback GenerateAutomatSqlOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback GetAdditionalInfoDataOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback GetBoDataOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback GetBreakReasonOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback GetComplexDataOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback GetConditionCheckedCodesOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback GetFmtDataOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback GetInitMethodOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback GetOperDataOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback GetPpBoDataOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback GetPropertyValueOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback GetRBSAccountOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback GetStateBoSchemaOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback GetSumMovingOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback ImportAutomatOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback InsertConditionOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback InsertOperationOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback LogTestOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback MakeWorkOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback OperDeleteOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback RemovePrimaryFilesOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback ResetPropValueAllOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback ResetPropertyValueOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback SaveFmtPrimOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback SetBreakReasonOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback SetFmtQueryIdOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback ShowAdditionalDataOperationCompleted;
+        
+        private System.Threading.SendOrPostCallback UpdateConditionOperationCompleted;
+        
+        /// <remarks/>
+        public SyroNix() {
+            this.Url = global::PelneNo.Properties.Settings.Default.PelneNo_Services_SyroNix;
+        }
+        
         
         /// <summary>
         /// Handlers are attached to this instance per operation, not per call, so a handler cannot
@@ -156,5 +240,41 @@ namespace PelneNo.Services {
         public event GetSearchSettingsCompletedEventHandler GetSearchSettingsCompleted;
         
         public event GetSignLevelCompletedEventHandler GetSignLevelCompleted;
+        
+        public event CheckCacheVersionCompletedEventHandler CheckCacheVersionCompleted;
+        
+        public event Date_Vd_ChangeCompletedEventHandler Date_Vd_ChangeCompleted;
+        
+        public event EvaluateLsStateCompletedEventHandler EvaluateLsStateCompleted;
+        
+        public event ExecuteServiceModeCompletedEventHandler ExecuteServiceModeCompleted;
+        
+        public event GetAdditionalInfoDataCompletedEventHandler GetAdditionalInfoDataCompleted;
+        
+        public event GetBoDataCompletedEventHandler GetBoDataCompleted;
+        
+        public event GetBreakReasonCompletedEventHandler GetBreakReasonCompleted;
+        
+        public event GetComplexDataCompletedEventHandler GetComplexDataCompleted;
+        
+        public event GetInitMethodCompletedEventHandler GetInitMethodCompleted;
+        
+        public event GetPpBoDataCompletedEventHandler GetPpBoDataCompleted;
+        
+        public event GetRBSAccountCompletedEventHandler GetRBSAccountCompleted;
+        
+        public event GetStateBoSchemaCompletedEventHandler GetStateBoSchemaCompleted;
+        
+        public event GetSumMovingCompletedEventHandler GetSumMovingCompleted;
+        
+        public event LogTestCompletedEventHandler LogTestCompleted;
+        
+        public event MakeWorkCompletedEventHandler MakeWorkCompleted;
+        
+        public event RemovePrimaryFilesCompletedEventHandler RemovePrimaryFilesCompleted;
+        
+        public event SetBreakReasonCompletedEventHandler SetBreakReasonCompleted;
+        
+        public event ShowAdditionalDataCompletedEventHandler ShowAdditionalDataCompleted;
     }
 }
