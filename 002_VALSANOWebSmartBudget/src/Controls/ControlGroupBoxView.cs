@@ -138,6 +138,32 @@ namespace VALSANO.Web.SmartBudget.Controls
         }
 
         /// <summary>
+        /// Групбокс не хранит значения.
+        /// </summary>
+        public bool SetValue(IDataCoordinates coord, object value)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// Обновляет дочерние контролы до первой ошибки.
+        /// </summary>
+        public bool Update()
+        {
+            if (m_model.ChildControls == null) return true;
+            foreach (IControl control in m_model.ChildControls)
+            {
+                if (!control.UpdateData()) return false;
+            }
+            return true;
+        }
+
+        public void Draw(Control container)
+        {
+            Draw(container, null);
+        }
+
+        /// <summary>
         /// Добавление контрола на форму с иницилизацией whatsthi
         /// </summary>
         /// <param name="container">форма</param>

@@ -121,6 +121,12 @@ namespace VALSANO.Web.SmartBudget.Controls
             return "";
         }
 
+        public bool SetValue(IDataCoordinates coord, object value)
+        {
+            // A tab holds no value of its own.
+            return false;
+        }
+
         public bool Update()
         {
             // The tab holds no data of its own; updating it means updating its children and

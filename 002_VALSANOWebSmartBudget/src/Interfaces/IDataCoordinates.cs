@@ -19,5 +19,27 @@ namespace VALSANO.Web.SmartBudget.Interfaces
         /// Путь к полю (код выборки и имя поля)
         /// </summary>
         string FieldData { get; }
+
+        /// <summary>
+        /// Имя поля
+        /// </summary>
+        string Field { get; set; }
+
+        /// <summary>
+        /// Пустые ли координаты (не задан код выборки)
+        /// </summary>
+        bool IsEmpty();
+
+        /// <summary>
+        /// Номер строки таблицы
+        /// </summary>
+        int GetRowNum();
+
+        /// <summary>
+        /// Копия координат для другого поля: в той же таблице строка сохраняется
+        /// </summary>
+        /// <param name="alias">Код выборки</param>
+        /// <param name="field">Имя поля</param>
+        IDataCoordinates SmartCopy(string alias, string field);
     }
 }
