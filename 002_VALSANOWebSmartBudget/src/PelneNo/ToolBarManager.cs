@@ -376,7 +376,7 @@ namespace VALSANO.Web.SmartBudget.PelneNo
                                                  m_objectManagerParams.operationArguments[2],
                                                  m_objectManagerParams.operationArguments[3]));
 
-                ServerResult result = service.GetToolbar(m_objectManagerParams.connectionString,
+                ServerResult result = service.GetToolBar(m_objectManagerParams.connectionString,
                                                 m_objectManagerParams.operationArguments[0],
                                                 m_objectManagerParams.operationArguments[1],
                                                 m_objectManagerParams.operationArguments[2],

@@ -23,8 +23,6 @@ namespace PelneNo.Services {
         
         private System.Threading.SendOrPostCallback GetToolBarOperationCompleted;
         
-        private System.Threading.SendOrPostCallback GetToolbarOperationCompleted;
-        
         private System.Threading.SendOrPostCallback GetSchemaOperationCompleted;
         
         private System.Threading.SendOrPostCallback GetDocumentSchemaOperationCompleted;
@@ -111,9 +109,6 @@ namespace PelneNo.Services {
         
         /// <remarks/>
         public event GetVersionCompletedEventHandler GetVersionCompleted;
-        
-        /// <remarks/>
-        public event GetToolbarCompletedEventHandler GetToolbarCompleted;
         
         /// <remarks/>
         public event GetDocumentSchemaCompletedEventHandler GetDocumentSchemaCompleted;
@@ -334,46 +329,6 @@ namespace PelneNo.Services {
             if ((this.GetToolBarCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
                 this.GetToolBarCompleted(this, new GetToolBarCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
-            }
-        }
-        
-        /// <summary>
-        /// Wire name GTB1. Older form of GetToolBar, same arguments and payload.
-        /// </summary>
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://www.vendor.example/GTB1", RequestElementName="GTB1", RequestNamespace="http://www.vendor.example/", ResponseElementName="GTB1Response", ResponseNamespace="http://www.vendor.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
-        [return: System.Xml.Serialization.XmlElementAttribute("SQR", IsNullable=true)]
-        public ServerQueryResult GetToolbar(string cS, string tC, string tT, string iS, string nL) {
-            object[] results = this.Invoke("GetToolbar", new object[] {
-                        cS,
-                        tC,
-                        tT,
-                        iS,
-                        nL});
-            return ((ServerQueryResult)(results[0]));
-        }
-        
-        /// <remarks/>
-        public void GetToolbarAsync(string cS, string tC, string tT, string iS, string nL) {
-            this.GetToolbarAsync(cS, tC, tT, iS, nL, null);
-        }
-        
-        /// <remarks/>
-        public void GetToolbarAsync(string cS, string tC, string tT, string iS, string nL, object userState) {
-            if ((this.GetToolbarOperationCompleted == null)) {
-                this.GetToolbarOperationCompleted = new System.Threading.SendOrPostCallback(this.OnGetToolbarOperationCompleted);
-            }
-            this.InvokeAsync("GetToolbar", new object[] {
-                        cS,
-                        tC,
-                        tT,
-                        iS,
-                        nL}, this.GetToolbarOperationCompleted, userState);
-        }
-        
-        private void OnGetToolbarOperationCompleted(object arg) {
-            if ((this.GetToolbarCompleted != null)) {
-                System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetToolbarCompleted(this, new GetToolbarCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
