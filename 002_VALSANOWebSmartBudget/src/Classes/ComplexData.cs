@@ -11,7 +11,7 @@ namespace VALSANO.Web.SmartBudget.Classes
     /// <summary>
     /// Данные о комплексе
     /// </summary>
-    public class ComplexData : IManagableObject, ICacheable, IGetable, ILoadResult
+    public class ComplexData : Interfaces.IManagableObject, ICacheable, IGetable, ILoadResult
     {
         /// <summary>
         /// Название комплекса

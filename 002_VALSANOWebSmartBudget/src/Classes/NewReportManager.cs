@@ -11,7 +11,7 @@ namespace VALSANO.Web.SmartBudget.Classes
     /// by the number of operation arguments, and the result is a DataSet that can be cached under
     /// the save code.
     /// </summary>
-    public sealed class NewReportManager : IManagableObject, ICacheable, IGetable, ILoadResult
+    public sealed class NewReportManager : Interfaces.IManagableObject, ICacheable, IGetable, ILoadResult
     {
         private DataSet dsReport;
         private Allabex.Reports.ReportControls rc;

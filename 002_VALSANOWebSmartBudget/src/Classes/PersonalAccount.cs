@@ -5,6 +5,7 @@ using VALSANO.Web.SmartBudget.DocumentClasses;
 using VALSANO.Web.SmartBudget.KSBase;
 using VALSANO.Web.SmartBudget.KSPrimary;
 using VALSANO.Web.SmartBudget.Service;
+using ObjectManager = VALSANO.Web.SmartBudget.Service.ObjectManager;
 using System.Collections.Generic;
 using PelneNo.Services;
 using VALSANO.Web.SmartBudget.Interfaces;
@@ -16,7 +17,7 @@ namespace VALSANO.Web.SmartBudget.Classes
     /// <summary>
     /// Класс предназначен для управления (доступа и модификации) данных о лицевом счете
     /// </summary>
-    public class PersonalAccount : IManagableObject, ICacheable
+    public class PersonalAccount : Interfaces.IManagableObject, ICacheable
     {
         /// <summary>
         /// Идентификатор для сохранения в кэше

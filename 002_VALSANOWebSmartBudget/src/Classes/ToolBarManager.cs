@@ -18,7 +18,7 @@ using VALSANO.Web.SmartBudget.PelneNo;
 
 namespace VALSANO.Web.SmartBudget.Classes
 {
-    public sealed class ToolBarManager : IManagableObject, ICacheable, IGetable, ILoadResult
+    public sealed class ToolBarManager : Interfaces.IManagableObject, ICacheable, IGetable, ILoadResult
     {
         private const int VISIBLE_BIT = 0x10;
         public const string PARENT_BUTTON = "parent_button";

@@ -15,7 +15,7 @@ namespace VALSANO.Web.SmartBudget.Classes
     /// <summary>
     /// Управление деревом навигаторов
     /// </summary>
-    public  sealed class TreeManager: IManagableObject, ICacheable, IGetable, ILoadResult
+    public  sealed class TreeManager: Interfaces.IManagableObject, ICacheable, IGetable, ILoadResult
     {
         private DataTable m_navigatorNodes = null;
         private bool m_forceDownload = false;

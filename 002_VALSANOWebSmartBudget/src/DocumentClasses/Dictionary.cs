@@ -15,11 +15,12 @@ using VALSANO.Web.SmartBudget.KSBase;
 using VALSANO.Web.SmartBudget.PelneNo;
 using VALSANO.Web.SmartBudget.KSPrimary;
 using VALSANO.Web.SmartBudget.Service;
+using ObjectManager = VALSANO.Web.SmartBudget.Service.ObjectManager;
 using PelneNo.Services;
 
 namespace VALSANO.Web.SmartBudget.DocumentClasses
 {
-    public class Dictionary : IParamDictionary, IDictionary, IManagableObject, ICacheable, IGetable, IParted, ILoadResult, ILayout, IFieldsSchema, IDisposable
+    public class Dictionary : IParamDictionary, Interfaces.IDictionary, Interfaces.IManagableObject, ICacheable, IGetable, IParted, ILoadResult, ILayout, IFieldsSchema, IDisposable
     {
         private readonly Type[] m_possibleTypes = new Type[] { typeof(DataSet) };
         private const string SCHEMA_TABLE_KEY = "schemaTable";
@@ -337,7 +338,7 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
         /// </summary>
         /// <param name="coord"></param>
         /// <param name="arg"></param>
-        public static IDictionary BuildDictionary(IDataCoordinates coord, DictionaryCallParametres arg)
+        public static Interfaces.IDictionary BuildDictionary(IDataCoordinates coord, DictionaryCallParametres arg)
         {
             if (arg == null)
                 throw new ArgumentNullException("arg", "Не указаны параметры инициализации спрпавочника.");

@@ -15,6 +15,7 @@ using VALSANO.Web.SmartBudget.PelneNo;
 using VALSANO.Web.SmartBudget.KSPrimary;
 using VALSANO.Web.SmartBudget.Interfaces;
 using VALSANO.Web.SmartBudget.Service;
+using ObjectManager = VALSANO.Web.SmartBudget.Service.ObjectManager;
 
 using Infragistics.Win.UltraWinStatusBar;
 

@@ -79,7 +79,7 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
         {
             // Requires Bind to have been called first, since the collection is built from the
             // bound document's schema.
-            m_controls = new ControlsCollection(m_model, m_model.Schema.ControlsList);
+            m_controls = new Controls.ControlsCollection(m_model, m_model.Schema.ControlsList);
             m_controls.Init();
 
             InitHandlers(m_controls);

@@ -51,7 +51,7 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
             // field is skipped silently.
             IControl[] found = this.Controls.GetControl( ( (IDocBase) Model ).Schema.Relations[ 0 ].ChildTable , field );
             if( found == null || found.Length == 0 ) return;
-            ( (ControlTemplate) found[ 0 ] ).Editable = EditableModes.ENABLED;
+            ( (Controls.ControlTemplate) found[ 0 ] ).Editable = EditableModes.ENABLED;
             found[ 0 ].Enabled = true;
         }
 

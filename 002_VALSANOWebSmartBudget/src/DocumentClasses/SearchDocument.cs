@@ -15,6 +15,7 @@ using System.Text;
 using Dictionary=VALSANO.Web.SmartBudget.Classes.Dictionary;
 using VALSANO.Web.SmartBudget.Classes;
 using VALSANO.Web.SmartBudget.Service;
+using ObjectManager = VALSANO.Web.SmartBudget.Service.ObjectManager;
 using PelneNo.Services;
 
 namespace VALSANO.Web.SmartBudget.DocumentClasses

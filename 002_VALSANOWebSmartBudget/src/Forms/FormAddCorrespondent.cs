@@ -255,7 +255,7 @@ namespace VALSANO.Web.SmartBudget.Forms
 		{
 			// The column order here fixes the indexes into Values below: 0 is the bank name, 1 the
 			// bank code, 2 the correspondent account, 3 the short name and 4 the city.
-			Dictionary bankDic = Dictionary.PrepareDictionary("DICTIONARY_BANK", new string[] { BANK_NAME_FIELD, CBANK_FIELD, KS_FIELD, BANK_SNAME_FIELD, "CITY"});
+			DocumentClasses.Dictionary bankDic = DocumentClasses.Dictionary.PrepareDictionary("DICTIONARY_BANK", new string[] { BANK_NAME_FIELD, CBANK_FIELD, KS_FIELD, BANK_SNAME_FIELD, "CITY"});
 			if (bankDic.GetDictionaryWithProgress() == false)
 			{
 				return;

@@ -14,9 +14,12 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using VALSANO.Web.SmartBudget.Classes;
+using ToolBarManager = VALSANO.Web.SmartBudget.Classes.ToolBarManager;
 using VALSANO.Web.SmartBudget.DocumentClasses;
+using Document = VALSANO.Web.SmartBudget.DocumentClasses.Document;
 using VALSANO.Web.SmartBudget.Interfaces;
 using VALSANO.Web.SmartBudget.Service;
+using ObjectManager = VALSANO.Web.SmartBudget.Service.ObjectManager;
 using VALSANO.Web.SmartBudget.KSBase;
 using VALSANO.Web.SmartBudget.PelneNo;
 using VALSANO.Web.SmartBudget.KSPrimary;

@@ -10,6 +10,7 @@ using System.Windows.Forms;
 using Infragistics.Win.UltraWinToolTip;
 using VALSANO.Web.SmartBudget.Classes;
 using VALSANO.Web.SmartBudget.PelneNo;
+using ToolBarManager = VALSANO.Web.SmartBudget.PelneNo.ToolBarManager;
 using VALSANO.Web.SmartBudget.Plugin;
 using VALSANO.Web.SmartBudget.KSPrimary;
 using Infragistics.Win.UltraWinToolbars;

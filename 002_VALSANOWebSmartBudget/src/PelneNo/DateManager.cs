@@ -14,7 +14,7 @@ using PelneNo.Services;
 
 namespace VALSANO.Web.SmartBudget.PelneNo
 {
-    public sealed class DateManager : IManagableObject
+    public sealed class DateManager : Interfaces.IManagableObject
     {
         #region Constants
 

@@ -189,7 +189,7 @@ namespace VALSANO.Web.SmartBudget.Service
                 path = SchemesPath;
             if (obj is IDocument)
                 path = LocalDocsPath;
-            if (obj is ToolBarManager)
+            if (obj is Classes.ToolBarManager)
                 path = ToolbarsPath;
             if (obj is IDictionary)
                 path = DictionariesPath;

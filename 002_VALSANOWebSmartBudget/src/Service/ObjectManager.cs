@@ -5,6 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using VALSANO.Web.SmartBudget.Forms;
 using VALSANO.Web.SmartBudget.Interfaces;
+using IManagableObject = VALSANO.Web.SmartBudget.Interfaces.IManagableObject;
 using VALSANO.Web.SmartBudget.KSBase;
 using VALSANO.Web.SmartBudget.KSPrimary;
 using VALSANO.Web.SmartBudget.PelneNo;
