@@ -303,7 +303,7 @@ namespace VALSANO.Web.SmartBudget.Classes
             }
             catch (Exception e)
             {
-                VALSANO.Web.SmartBudget.KSBase.ClientLogger.Error(string.Format("Ошибка вставки значения в {0} ряд {1} .", coord.Field, rowNum), e);
+                VALSANO.Web.SmartBudget.PelneNo.ClientLogger.Error(string.Format("Ошибка вставки значения в {0} ряд {1} .", coord.Field, rowNum), e);
             }
             finally
             {

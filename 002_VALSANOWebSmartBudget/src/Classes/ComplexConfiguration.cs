@@ -3,6 +3,7 @@ using System.IO;
 using VALSANO.Web.SmartBudget.Service;
 using VALSANO.Web.SmartBudget.KSPrimary;
 using VALSANO.Web.SmartBudget.KSBase;
+using ClientLogger = VALSANO.Web.SmartBudget.PelneNo.ClientLogger;
 using System.Configuration;
 
 namespace VALSANO.Web.SmartBudget.Classes{

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 
-namespace VALSANO.Web.SmartBudget.Classes
+namespace VALSANO.Web.SmartBudget.KSBase
     {
     /// <summary>
     /// Структура описывающая параметр вызова функции, полученный из XML описателя
     /// </summary>
-    internal class ParamRecord
+    public class ParamRecord
         {
         /// <summary>
         /// Fields default to "" rather than null, so a param with no value or rel children still
@@ -24,12 +24,42 @@ namespace VALSANO.Web.SmartBudget.Classes
             {
             Type = paramType;
             }
+
+        public ParamRecord(String paramType, String paramValue)
+            {
+            Type = paramType;
+            Value = paramValue;
+            }
+
+        public ParamRecord(String paramType, String paramValue, String paramRel)
+            : this(paramType, paramValue)
+            {
+            Rel = paramRel;
+            }
+
+        /// <summary>
+        /// The older code keeps a parameter as its value text (DictionaryCallParametres.ConditionClient).
+        /// </summary>
+        public static implicit operator String(ParamRecord record)
+            {
+            return record == null ? null : record.Value;
+            }
+
+        public static implicit operator ParamRecord(String value)
+            {
+            return value == null ? null : new ParamRecord("", value);
+            }
+
+        public override String ToString()
+            {
+            return Value;
+            }
         }
 
     /// <summary>
     /// Структура для хранинения распарсеного вызова функции, полученного из XML описателя
     /// </summary>
-    internal class FunctionRecord
+    public class FunctionRecord
         {
         /// <summary>
         /// Имя вызываемой функции

@@ -9,6 +9,7 @@ namespace VALSANO.Web.SmartBudget.Classes
     using VALSANO.Web.SmartBudget.Interfaces;
     using System.Xml;
     using VALSANO.Web.SmartBudget.KSBase;
+    using ClientLogger = VALSANO.Web.SmartBudget.PelneNo.ClientLogger;
     using VALSANO.Web.SmartBudget.Service;
 
     /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using VALSANO.Web.SmartBudget.KSBase;
+using ClientLogger = VALSANO.Web.SmartBudget.PelneNo.ClientLogger;
 using VALSANO.Web.SmartBudget.KSPrimary;
 using VALSANO.Web.SmartBudget.Service;
 

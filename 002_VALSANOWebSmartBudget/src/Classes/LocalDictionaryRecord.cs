@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using VALSANO.Web.SmartBudget.Interfaces;
 using VALSANO.Web.SmartBudget.KSPrimary;
 using VALSANO.Web.SmartBudget.KSBase;
+using ClientLogger = VALSANO.Web.SmartBudget.PelneNo.ClientLogger;
 
 namespace VALSANO.Web.SmartBudget.Classes
 {

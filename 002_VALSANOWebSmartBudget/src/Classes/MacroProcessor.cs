@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Xml;
 using VALSANO.Web.SmartBudget.PelneNo;
 using VALSANO.Web.SmartBudget.KSPrimary;
+using VALSANO.Web.SmartBudget.KSBase;
 
 
 namespace VALSANO.Web.SmartBudget.Classes

@@ -60,7 +60,7 @@ namespace VALSANO.Web.SmartBudget.Classes
             // as a null DataSet.
             if (!res.S)
             {
-                KSBase.ClientLogger.Error(string.Format("Ошибка на сервисе при получении отчета. {0}", res.L));
+                PelneNo.ClientLogger.Error(string.Format("Ошибка на сервисе при получении отчета. {0}", res.L));
                 return null;
             }
             // The payload is a packed byte array; a missing or empty payload is treated like
@@ -79,7 +79,7 @@ namespace VALSANO.Web.SmartBudget.Classes
                 );
             if (!res.S)
             {
-                KSBase.ClientLogger.Error(string.Format("Ошибка на сервисе при получении отчета. {0}", res.L));
+                PelneNo.ClientLogger.Error(string.Format("Ошибка на сервисе при получении отчета. {0}", res.L));
                 return null;
             }
             byte[] arr = ((ServerQueryResult)res).D as byte[];
@@ -96,7 +96,7 @@ namespace VALSANO.Web.SmartBudget.Classes
                 );
             if (!res.S)
             {
-                KSBase.ClientLogger.Error(string.Format("Ошибка на сервисе при получении отчета. {0}", res.L));
+                PelneNo.ClientLogger.Error(string.Format("Ошибка на сервисе при получении отчета. {0}", res.L));
                 return null;
             }
             byte[] arr = ((ServerQueryResult)res).D as byte[];

@@ -1,6 +1,7 @@
 using VALSANO.Web.SmartBudget.Classes;
 using VALSANO.Web.SmartBudget.Interfaces;
 using VALSANO.Web.SmartBudget.KSBase;
+using ClientLogger = VALSANO.Web.SmartBudget.PelneNo.ClientLogger;
 
 namespace VALSANO.Web.SmartBudget.Controls
 {

@@ -3,6 +3,7 @@ using System;
 using VALSANO.Web.SmartBudget.Classes;
 using VALSANO.Web.SmartBudget.Interfaces;
 using VALSANO.Web.SmartBudget.KSBase;
+using ClientLogger = VALSANO.Web.SmartBudget.PelneNo.ClientLogger;
 using VALSANO.Web.SmartBudget.KSPrimary;
 
 namespace VALSANO.Web.SmartBudget.DocumentClasses

@@ -143,7 +143,7 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
         /// </summary>
         public virtual void Init()
         {
-            VALSANO.Web.SmartBudget.KSBase.ClientLogger.Debug(
+            VALSANO.Web.SmartBudget.PelneNo.ClientLogger.Debug(
                 string.Format("Инициализируем документ [{0}][{1}]",
                               Schema.ObjectCode, Link));
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using VALSANO.Web.SmartBudget.Classes;
 using VALSANO.Web.SmartBudget.KSBase;
+using ClientLogger = VALSANO.Web.SmartBudget.PelneNo.ClientLogger;
 using VALSANO.Web.SmartBudget.KSPrimary;
 using VALSANO.Web.SmartBudget.Interfaces;
 using PelneNo.Services;

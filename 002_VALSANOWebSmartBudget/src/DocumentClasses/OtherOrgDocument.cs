@@ -5,6 +5,7 @@ using VALSANO.Web.SmartBudget.Classes;
 using VALSANO.Web.SmartBudget.KSPrimary;
 using VALSANO.Web.SmartBudget.Service;
 using VALSANO.Web.SmartBudget.KSBase;
+using ClientLogger = VALSANO.Web.SmartBudget.PelneNo.ClientLogger;
 
 namespace VALSANO.Web.SmartBudget.DocumentClasses
 {

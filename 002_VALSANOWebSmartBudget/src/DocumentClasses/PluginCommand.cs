@@ -3,6 +3,8 @@ using System.Text;
 
 using VALSANO.Web.SmartBudget.Interfaces;
 using VALSANO.Web.SmartBudget.KSBase;
+using VALSANO.Web.SmartBudget.PelneNo;
+using VALSANO.Web.SmartBudget.Plugin;
 
 namespace VALSANO.Web.SmartBudget.DocumentClasses
 {

@@ -12,6 +12,7 @@ using VALSANO.Web.SmartBudget.Controls;
 using VALSANO.Web.SmartBudget.Forms;
 using VALSANO.Web.SmartBudget.Interfaces;
 using VALSANO.Web.SmartBudget.KSBase;
+using ClientLogger = VALSANO.Web.SmartBudget.PelneNo.ClientLogger;
 using VALSANO.Web.SmartBudget.KSPrimary;
 
 namespace VALSANO.Web.SmartBudget.DocumentClasses

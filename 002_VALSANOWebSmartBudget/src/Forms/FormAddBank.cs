@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using VALSANO.Web.SmartBudget.Classes;
 using VALSANO.Web.SmartBudget.KSBase;
+using ClientLogger = VALSANO.Web.SmartBudget.PelneNo.ClientLogger;
 
 namespace VALSANO.Web.SmartBudget.Forms
 {

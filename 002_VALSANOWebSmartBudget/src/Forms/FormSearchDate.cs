@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using VALSANO.Web.SmartBudget.KSBase;
+using ClientLogger = VALSANO.Web.SmartBudget.PelneNo.ClientLogger;
 using Infragistics.Win;
 using System.Text.RegularExpressions;
 using VALSANO.Web.SmartBudget.KSPrimary;

@@ -104,7 +104,7 @@ namespace VALSANO.Web.SmartBudget.PelneNo
             }
             catch (Exception ex)
             {
-                VALSANO.Web.SmartBudget.KSBase.ClientLogger.Error(string.Format("Ошибка при сохранении размеров и положения формы [form: {0}, documentCode: {1}, loadDefault: {2}]", form, documentCode, saveDefault), ex);
+                VALSANO.Web.SmartBudget.PelneNo.ClientLogger.Error(string.Format("Ошибка при сохранении размеров и положения формы [form: {0}, documentCode: {1}, loadDefault: {2}]", form, documentCode, saveDefault), ex);
             }
         }
 
@@ -117,12 +117,12 @@ namespace VALSANO.Web.SmartBudget.PelneNo
         {
             if (form == null)
             {
-                VALSANO.Web.SmartBudget.KSBase.ClientLogger.Error("Для сохранения размеров и положения подана не инициализированная форма.");
+                VALSANO.Web.SmartBudget.PelneNo.ClientLogger.Error("Для сохранения размеров и положения подана не инициализированная форма.");
                 return;
             }
             if (String.IsNullOrEmpty(docCode))
             {
-                VALSANO.Web.SmartBudget.KSBase.ClientLogger.Error("Код документа для сохранения размеров и положения формы не определен.");
+                VALSANO.Web.SmartBudget.PelneNo.ClientLogger.Error("Код документа для сохранения размеров и положения формы не определен.");
                 return;
             }
 
@@ -133,7 +133,7 @@ namespace VALSANO.Web.SmartBudget.PelneNo
         {
             if (form == null)
             {
-                VALSANO.Web.SmartBudget.KSBase.ClientLogger.Error("Для сохранения размеров и положения подана не инициализированная форма.");
+                VALSANO.Web.SmartBudget.PelneNo.ClientLogger.Error("Для сохранения размеров и положения подана не инициализированная форма.");
                 return;
             }
 
@@ -192,7 +192,7 @@ namespace VALSANO.Web.SmartBudget.PelneNo
             }
             catch(Exception ex)
             {
-                VALSANO.Web.SmartBudget.KSBase.ClientLogger.Error(string.Format("Ошибка при загрузке размеров и положения формы [form: {0}, documentCode: {1}, loadDefault: {2}]", form, documentCode, loadDefault), ex);
+                VALSANO.Web.SmartBudget.PelneNo.ClientLogger.Error(string.Format("Ошибка при загрузке размеров и положения формы [form: {0}, documentCode: {1}, loadDefault: {2}]", form, documentCode, loadDefault), ex);
                 
                 return false;
             }
@@ -206,12 +206,12 @@ namespace VALSANO.Web.SmartBudget.PelneNo
         {
             if (form == null)
             {
-                VALSANO.Web.SmartBudget.KSBase.ClientLogger.Error("Для загрузки размеров и положения подана не инициализированная форма.");
+                VALSANO.Web.SmartBudget.PelneNo.ClientLogger.Error("Для загрузки размеров и положения подана не инициализированная форма.");
                 return false;
             }
             if (String.IsNullOrEmpty(docCode))
             {
-                VALSANO.Web.SmartBudget.KSBase.ClientLogger.Error("Код документа для загрузки размеров и положения формы не определен.");
+                VALSANO.Web.SmartBudget.PelneNo.ClientLogger.Error("Код документа для загрузки размеров и положения формы не определен.");
                 return false;
             }
 
@@ -222,7 +222,7 @@ namespace VALSANO.Web.SmartBudget.PelneNo
         {
             if (form == null)
             {
-                VALSANO.Web.SmartBudget.KSBase.ClientLogger.Error("Для загрузки размеров и положения подана не инициализированная форма.");
+                VALSANO.Web.SmartBudget.PelneNo.ClientLogger.Error("Для загрузки размеров и положения подана не инициализированная форма.");
                 return false;
             }
 
@@ -238,13 +238,13 @@ namespace VALSANO.Web.SmartBudget.PelneNo
         {
             if (form == null)
             {
-                VALSANO.Web.SmartBudget.KSBase.ClientLogger.Error("Для загрузки Position передана не инициализированная форма form == null");
+                VALSANO.Web.SmartBudget.PelneNo.ClientLogger.Error("Для загрузки Position передана не инициализированная форма form == null");
                 return false;
             }
 
             if (KSPrimary.Misc.IsStringEmpty(form.Name))
             {
-                VALSANO.Web.SmartBudget.KSBase.ClientLogger.Error("Для загрузки Position передана форма с неинициализированным значением form.Name");
+                VALSANO.Web.SmartBudget.PelneNo.ClientLogger.Error("Для загрузки Position передана форма с неинициализированным значением form.Name");
                 return false;
             }
 
@@ -261,7 +261,7 @@ namespace VALSANO.Web.SmartBudget.PelneNo
                 {
                     if (KSPrimary.Misc.IsStringEmpty(docCode) || boundsConfigSection.Bounds[docCode] == null)
                     {
-                        VALSANO.Web.SmartBudget.KSBase.ClientLogger.Warn(String.Format("Невозможно загрузить Position по DocCode[{0}]. Загружаем значение по умолчанию.", docCode));
+                        VALSANO.Web.SmartBudget.PelneNo.ClientLogger.Warn(String.Format("Невозможно загрузить Position по DocCode[{0}]. Загружаем значение по умолчанию.", docCode));
                         loadDefault = true;
                     }
                     else
@@ -285,7 +285,7 @@ namespace VALSANO.Web.SmartBudget.PelneNo
             }
             catch (Exception ex)
             {
-                VALSANO.Web.SmartBudget.KSBase.ClientLogger.Error("Ошибка при загрузке размеров и положения формы", ex);
+                VALSANO.Web.SmartBudget.PelneNo.ClientLogger.Error("Ошибка при загрузке размеров и положения формы", ex);
             }
 
             return true;
@@ -295,13 +295,13 @@ namespace VALSANO.Web.SmartBudget.PelneNo
         {
             // The form is dereferenced here before the null check inside, so a null form throws
             // NullReferenceException.
-            KSBase.ClientLogger.Debug(String.Format("Загружаем Position формы {0}, для документа {1}", form.Name, docCode));
+            ClientLogger.Debug(String.Format("Загружаем Position формы {0}, для документа {1}", form.Name, docCode));
             return LoadFormPosition(form, docCode, false);
         }
 
         public static bool LoadFormPosition(System.Windows.Forms.Form form)
         {
-            KSBase.ClientLogger.Debug(String.Format("Загружаем Position формы {0}, без спецификации документа", form.Name));
+            ClientLogger.Debug(String.Format("Загружаем Position формы {0}, без спецификации документа", form.Name));
             return LoadFormPosition(form, null, true);
         }
 

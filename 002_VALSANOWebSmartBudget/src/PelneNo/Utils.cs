@@ -139,7 +139,7 @@ namespace VALSANO.Web.SmartBudget.PelneNo
         /// </summary>
         /// <param name="fileName">Имя файла</param>
         /// <returns>Имя файла с добавоенной на его конец UTC-меткой</returns>
-        public static string GetUtcAppendedFileName( string fileName)
+        public static string GetUtcAppendedFileName(this string fileName)
         {
             // Both null and empty names throw ArgumentNullException.
             if (string.IsNullOrEmpty(fileName))
@@ -695,6 +695,57 @@ namespace VALSANO.Web.SmartBudget.PelneNo
 			// задаем индекс в табуляционном порядке для каждого контрола
 			for (int index = 0; index < allControls.Count; index++)
 				allControls[index].TabIndex = index;
+		}
+
+		/// <summary>
+		/// Вызов плагина, назначенного кнопке панели инструментов (ToolProps.Plugin в Tag кнопки)
+		/// </summary>
+		/// <param name="manager">Панель инструментов</param>
+		/// <param name="toolKey">Ключ нажатой кнопки</param>
+		/// <param name="argResolver">Разрешение аргументов плагина</param>
+		/// <returns>Результат плагина; null, если плагин не найден</returns>
+		public static object ExecutePlugin(Infragistics.Win.UltraWinToolbars.UltraToolbarsManager manager, string toolKey, KSBase.ArgumentResolverHandler argResolver)
+		{
+			ToolProps props = manager.Tools[toolKey].Tag as ToolProps;
+			return ExecutePlugin(props == null ? null : props.Plugin, toolKey, argResolver);
+		}
+
+		/// <summary>
+		/// Вызов плагина по строке вида SmartBudget.Name('arg1', ...). Имена параметров плагина
+		/// (CallParametersAttribute) задают порядок аргументов; CONN_PARAMS - строка подключения,
+		/// остальные разрешает argResolver.
+		/// </summary>
+		/// <returns>Результат плагина; null, если плагин не найден</returns>
+		public static object ExecutePlugin(string callString, string pressedToolKey, KSBase.ArgumentResolverHandler argResolver)
+		{
+			string plugin;
+			string[] args = ExtractPluginArguments(callString, out plugin);
+
+			Plugin.IPluginInterface pi = AssemblyHandler.GetPluginInterface(plugin);
+			if (pi == null)
+				return null;
+
+			Plugin.CallParametersAttribute cpa = (Plugin.CallParametersAttribute)Attribute.GetCustomAttribute(pi.GetType(), typeof(Plugin.CallParametersAttribute));
+			string[] names = cpa.methodParams.Split(',');
+			object[] p = new object[names.Length];
+			for (int i = 0; i < names.Length; i++)
+			{
+				string name = names[i].Trim().ToUpper();
+				p[i] = name == "CONN_PARAMS" ? SmartClientSettings.ConnectionString : argResolver(name, pressedToolKey, args);
+			}
+			return pi.Execute(p);
+		}
+
+		/// <summary>
+		/// Индекс строки грида по индексу строки в источнике данных (после сортировки они различаются)
+		/// </summary>
+		/// <returns>Индекс строки или -1, если строки нет</returns>
+		public static int GetRowIndexByListIndex(UltraGrid grid, int listIndex)
+		{
+			foreach (UltraGridRow row in grid.Rows)
+				if (row.ListIndex == listIndex)
+					return row.Index;
+			return -1;
 		}
 	}
 

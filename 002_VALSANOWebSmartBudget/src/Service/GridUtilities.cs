@@ -7,6 +7,7 @@ using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win;
 using VALSANO.Web.SmartBudget.KSBase;
+using ClientLogger = VALSANO.Web.SmartBudget.PelneNo.ClientLogger;
 using VALSANO.Web.SmartBudget.Interfaces;
 using VALSANO.Web.SmartBudget.Classes;
 using System.Windows.Forms;
