@@ -13,7 +13,17 @@ namespace VALSANO.Web.SmartBudget.PelneNo
         None,
         Canceled,
         Error,
-        Success
+        Success,
+
+        // The same results under the names other parts of the code use.
+        Cancelled = Canceled,
+        Failure = Error,
+        WithError = Error,
+        rsFail = Error,
+        Ok = Success,
+        Completed = Success,
+        SuccessfulyDone = Success,
+        rsSuccess = Success
     }
 
     /// <summary>
