@@ -17,7 +17,8 @@ namespace VALSANO.Web.SmartBudget.Classes
         Loading,
         Loaded,
         Updating,
-        Updated
+        Updated,
+        Error
     }
 
     public enum LoadedFrom

@@ -14,6 +14,7 @@ using Infragistics.Win.UltraWinTabControl;
 using Infragistics.Win.UltraWinToolbars;
 
 using VALSANO.Web.SmartBudget.Classes;
+using DictionaryCacheState = VALSANO.Web.SmartBudget.Classes.DictionaryStatus;
 using VALSANO.Web.SmartBudget.PelneNo;
 using VALSANO.Web.SmartBudget.KSPrimary;
 
