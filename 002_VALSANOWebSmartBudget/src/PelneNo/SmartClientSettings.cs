@@ -142,6 +142,8 @@ namespace VALSANO.Web.SmartBudget.PelneNo
         public static string PrimaryScannedPath { get; set; }
         public static int CacheVersion { get; set; }
         public static bool SaveWindowPosition { get; set; }
+        public static bool Lan { get; set; }
+        public static bool CompressPrimary { get; set; }
 
 
         /// <summary>
@@ -287,6 +289,8 @@ namespace VALSANO.Web.SmartBudget.PelneNo
                 PrimaryScannedPath = smartSection.PrimaryScannedPath;
                 CacheVersion = smartSection.CacheVersion;
                 SaveWindowPosition = smartSection.SaveWindowPosition;
+                Lan = smartSection.Lan;
+                CompressPrimary = smartSection.CompressPrimary;
                 //
                 BuildConnectionString();
             }
@@ -410,6 +414,8 @@ namespace VALSANO.Web.SmartBudget.PelneNo
                     smartSection.PrimaryScannedPath = PrimaryScannedPath;
                     smartSection.CacheVersion = CacheVersion;
                     smartSection.SaveWindowPosition = SaveWindowPosition;
+                    smartSection.Lan = Lan;
+                    smartSection.CompressPrimary = CompressPrimary;
 
                     // Moves the property values into the section's configuration elements before
                     // saving.
