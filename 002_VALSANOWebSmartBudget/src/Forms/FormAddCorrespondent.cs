@@ -5,6 +5,7 @@ using Infragistics.Win;
 using VALSANO.Web.SmartBudget.Classes;
 using VALSANO.Web.SmartBudget.Interfaces;
 using VALSANO.Web.SmartBudget.KSBase;
+using ClientLogger = VALSANO.Web.SmartBudget.PelneNo.ClientLogger;
 using VALSANO.Web.SmartBudget.KSPrimary;
 using VALSANO.Web.SmartBudget.DocumentClasses;
 
@@ -255,7 +256,7 @@ namespace VALSANO.Web.SmartBudget.Forms
 		{
 			// The column order here fixes the indexes into Values below: 0 is the bank name, 1 the
 			// bank code, 2 the correspondent account, 3 the short name and 4 the city.
-			Dictionary bankDic = Dictionary.PrepareDictionary("DICTIONARY_BANK", new string[] { BANK_NAME_FIELD, CBANK_FIELD, KS_FIELD, BANK_SNAME_FIELD, "CITY"});
+			DocumentClasses.Dictionary bankDic = DocumentClasses.Dictionary.PrepareDictionary("DICTIONARY_BANK", new string[] { BANK_NAME_FIELD, CBANK_FIELD, KS_FIELD, BANK_SNAME_FIELD, "CITY"});
 			if (bankDic.GetDictionaryWithProgress() == false)
 			{
 				return;
