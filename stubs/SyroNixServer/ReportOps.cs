@@ -1,0 +1,103 @@
+// Stand-in for the program's application server (SyroNix): register report and service modes.
+// Both answer packed HTML made from the stored documents; a service mode (objects/<CODE>.xml,
+// table modes: MODE_CODE, NAME, FIELD, VALUE) sets FIELD to VALUE in each document it is run on.
+using System;
+using System.Data;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using PelneNo.Services;
+
+namespace SyroNixServer
+{
+    public sealed class ReportOps : Ops
+    {
+        public ReportOps(Store store) : base(store) { }
+
+        /// <summary>The register (реестр) of the given documents: their list fields and the totals.</summary>
+        public ServerQueryResult CreateReestrReport(string cS, string[] docLinks)
+        {
+            Store.Login(cS);
+            var html = new StringBuilder("<html><head><meta charset=\"utf-8\"/></head><body>");
+            foreach (string file in Directory.GetFiles(Path.Combine(Store.Folder, "objects"), "*.xml").OrderBy(f => f))
+            {
+                DataSet obj = Store.Object(Path.GetFileNameWithoutExtension(file));
+                DataTable main = Store.Docs(obj).Tables[DocumentOps.MainAlias(obj)];
+                string key = Store.Property(obj, "CLOSE_CODE");
+                DataRow[] rows = main.Rows.Cast<DataRow>().Where(r => (docLinks ?? new string[0]).Contains(r[key].ToString())).ToArray();
+                if (rows.Length == 0)
+                    continue;
+                DataRow[] fields = obj.Tables["list"].Rows.Cast<DataRow>().Where(f => main.Columns.Contains(f["FIELD_DATA"].ToString())).ToArray();
+                html.AppendFormat("<h3>Реестр: {0}</h3><table border=\"1\" cellspacing=\"0\"><tr><th>№</th>", Enc(obj.Tables["object"].Rows[0]["NAME"]));
+                foreach (DataRow f in fields)
+                    html.AppendFormat("<th>{0}</th>", Enc(f["TITLE"]));
+                html.Append("</tr>");
+                for (int i = 0; i < rows.Length; i++)
+                {
+                    html.AppendFormat("<tr><td>{0}</td>", i + 1);
+                    foreach (DataRow f in fields)
+                        html.AppendFormat("<td>{0}</td>", Text(rows[i][f["FIELD_DATA"].ToString()]));
+                    html.Append("</tr>");
+                }
+                html.AppendFormat("<tr><td>Итого: {0}</td>", rows.Length);
+                foreach (DataRow f in fields)
+                {
+                    DataColumn c = main.Columns[f["FIELD_DATA"].ToString()];
+                    html.AppendFormat("<td>{0}</td>", c.DataType == typeof(decimal)
+                        ? Text(rows.Where(r => r[c] != DBNull.Value).Sum(r => (decimal)r[c])) : "");
+                }
+                html.Append("</tr></table>");
+            }
+            if (html.ToString().IndexOf("<table", StringComparison.Ordinal) < 0)
+                throw new Refusal("Не найдено ни одного документа для реестра.");
+            return Packed(html.Append("</body></html>").ToString());
+        }
+
+        /// <summary>Runs a service mode of the object on the documents and answers its protocol.</summary>
+        public ServerQueryResult ExecuteServiceMode(string cS, string d, string m, string[] l)
+        {
+            Store.Login(cS);
+            DataSet obj = Store.Object(d);
+            DataRow mode = obj.Tables.Contains("modes")
+                ? obj.Tables["modes"].Rows.Cast<DataRow>().FirstOrDefault(r => string.Equals(r["MODE_CODE"].ToString(), m, StringComparison.OrdinalIgnoreCase))
+                : null;
+            if (mode == null)
+                throw new Refusal(string.Format("Сервисный режим {0} объекта {1} не описан в данных сервера.", m, d));
+            DataSet docs = Store.Docs(obj);
+            DataTable main = docs.Tables[DocumentOps.MainAlias(obj)];
+            string key = Store.Property(obj, "CLOSE_CODE"), field = mode["FIELD"].ToString();
+            var html = new StringBuilder();
+            html.AppendFormat("<html><head><meta charset=\"utf-8\"/></head><body><h3>{0}</h3><table border=\"1\" cellspacing=\"0\"><tr><th>Документ</th><th>Результат</th></tr>", Enc(mode["NAME"]));
+            foreach (string link in l ?? new string[0])
+            {
+                DataRow row = main.Rows.Cast<DataRow>().FirstOrDefault(r => r[key].ToString() == link);
+                string outcome = "не найден";
+                if (row != null)
+                {
+                    row[field] = Convert.ChangeType(mode["VALUE"], main.Columns[field].DataType, CultureInfo.InvariantCulture);
+                    outcome = string.Format("{0} = {1}", field, mode["VALUE"]);
+                }
+                html.AppendFormat("<tr><td>{0}</td><td>{1}</td></tr>", Enc(link), Enc(outcome));
+            }
+            docs.AcceptChanges();
+            Store.SaveDocs(obj);
+            return Packed(html.Append("</table></body></html>").ToString());
+        }
+
+        private static string Text(object value)
+        {
+            if (value is DateTime)
+                return ((DateTime)value).ToString("dd.MM.yyyy");
+            if (value is decimal)
+                return ((decimal)value).ToString("N2", CultureInfo.GetCultureInfo("ru-RU"));
+            return Enc(value);
+        }
+
+        private static string Enc(object value)
+        {
+            return WebUtility.HtmlEncode(Convert.ToString(value, CultureInfo.InvariantCulture));
+        }
+    }
+}
