@@ -46,7 +46,9 @@ namespace SyroNixServer
         {
             m_store = store;
             object[] areas = { new SessionOps(store), new NavigatorOps(store), new DocumentOps(store), new DictionaryOps(store), new ReportOps(store) };
-            var importer = new XmlReflectionImporter();
+            // Types without their own namespace (ArrayOfString in D) take the binding's, as in the proxy.
+            var binding = (System.Web.Services.WebServiceBindingAttribute)Attribute.GetCustomAttribute(typeof(SyroNix), typeof(System.Web.Services.WebServiceBindingAttribute));
+            var importer = new XmlReflectionImporter(binding == null || string.IsNullOrEmpty(binding.Namespace) ? "http://tempuri.org/" : binding.Namespace);
             foreach (MethodInfo m in typeof(SyroNix).GetMethods(BindingFlags.Public | BindingFlags.Instance))
             {
                 var soap = (SoapDocumentMethodAttribute)Attribute.GetCustomAttribute(m, typeof(SoapDocumentMethodAttribute));

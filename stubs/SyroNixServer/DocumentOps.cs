@@ -87,6 +87,12 @@ namespace SyroNixServer
             return Packed(result);
         }
 
+        /// <summary>The older call: the document's values.</summary>
+        public ServerQueryResult GetDocumentValues(string cS, string objCode, string link)
+        {
+            return GetDocumentValues(cS, objCode, link, false, null);
+        }
+
         /// <summary>New save: packed {script, secondScript}; the sys_values algorithm is not part of this data.</summary>
         public SaveDocumentResult SaveDocument(string cS, string link, string objCode, byte[] data, bool skipControl, bool newSaveAlg, string guid)
         {
@@ -157,11 +163,11 @@ namespace SyroNixServer
             DataSet docs = Store.Docs(obj);
             int count = 0;
             foreach (string link in links ?? new string[0])
-                foreach (DataRow row in DocumentRows(obj, docs, link))
-                {
-                    row.Delete();
-                    count++;
-                }
+            {
+                List<DataRow> rows = DocumentRows(obj, docs, link);
+                rows.ForEach(r => r.Delete());
+                count += rows.Count > 0 ? 1 : 0;
+            }
             docs.AcceptChanges();
             Store.SaveDocs(obj);
             return Ok(count);

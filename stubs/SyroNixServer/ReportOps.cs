@@ -6,7 +6,6 @@ using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Text;
 using PelneNo.Services;
 
@@ -97,7 +96,7 @@ namespace SyroNixServer
 
         private static string Enc(object value)
         {
-            return WebUtility.HtmlEncode(Convert.ToString(value, CultureInfo.InvariantCulture));
+            return Convert.ToString(value, CultureInfo.InvariantCulture).Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;");
         }
     }
 }
