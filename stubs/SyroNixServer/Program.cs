@@ -22,12 +22,14 @@ namespace SyroNixServer
             Console.WriteLine("SyroNix stand-in listening on {0}, data in {1}", server.Prefix, server.Store.Folder);
             var stop = new ManualResetEvent(false);
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
-            // Ends when stdin closes or reads "quit", or on Ctrl+C.
+            // Ends on a "quit" line on stdin, on Ctrl+C, or when the process is killed; a closed stdin
+            // (started with no console) leaves it running.
             new Thread(() =>
             {
                 string line;
-                while ((line = Console.In.ReadLine()) != null && line.Trim() != "quit") { }
-                stop.Set();
+                while ((line = Console.In.ReadLine()) != null)
+                    if (line.Trim() == "quit")
+                        stop.Set();
             }) { IsBackground = true }.Start();
             stop.WaitOne();
             server.Stop();

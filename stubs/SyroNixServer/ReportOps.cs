@@ -7,6 +7,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using PelneNo.Services;
 
 namespace SyroNixServer
@@ -58,6 +59,44 @@ namespace SyroNixServer
         public ServerQueryResult ExecuteServiceMode(string cS, string d, string m, string[] l)
         {
             Store.Login(cS);
+            int done;
+            return Packed(RunMode(d, m, l, out done));
+        }
+
+        /// <summary>The older service-mode call (Utils.ExecServiceModule) as SQL: the links in a temp
+        /// table and exec EXECUTE_SERVICE_MODES; answers Tables[0] (result, htmlcode). Other SQL is refused.</summary>
+        public ServerQueryResult ExecutePackedDataSet(string cS, string q)
+        {
+            Store.Login(cS);
+            Match m = ServiceModesSql.Match(q ?? "");
+            if (!m.Success)
+                throw new Refusal(string.Format("Заменитель сервера приложений не выполняет SQL: {0}", (q ?? "").Trim()));
+            string[] links = m.Groups["rec"].Captures.Cast<Capture>().Select(c => c.Value).ToArray();
+            int done;
+            string html = RunMode(m.Groups["doc"].Value.Replace("''", "'"), m.Groups["mode"].Value.Replace("''", "'"), links, out done);
+            var table = new DataTable("Table");
+            table.Columns.Add("result", typeof(int));
+            table.Columns.Add("htmlcode", typeof(string));
+            table.Rows.Add(done, done > 0 ? html : "Ни один документ не обработан.");
+            var ds = new DataSet("result");
+            ds.Tables.Add(table);
+            return Packed(ds);
+        }
+
+        /// <summary>The same SQL sent packed (CommonUtils.GetDataSet).</summary>
+        public ServerQueryResult ExecutePackedDS(string cS, byte[] q)
+        {
+            return ExecutePackedDataSet(cS, VALSANO.Web.SmartBudget.KSPrimary.Misc.UnPackData<string>(q));
+        }
+
+        private static readonly Regex ServiceModesSql = new Regex(
+            @"^\s*(if\s+object_id\('tempdb\.\.(?<t>#\w+)'\)\s+is\s+not\s+null\s+drop\s+table\s+\k<t>\s+)?create\s+table\s+(?<t2>#\w+)\s*\(\s*record\s+int\s*\)" +
+            @"(\s*insert\s+into\s+\k<t2>\s*\(\s*record\s*\)\s*values\s*\(\s*(?<rec>-?\d+)\s*\))*" +
+            @"\s*exec\s+(dbo\.)?EXECUTE_SERVICE_MODES\s+@cDocCode\s*=\s*'(?<doc>(''|[^'])*)'\s*,\s*@cModeCode\s*=\s*'(?<mode>(''|[^'])*)'\s*,\s*@cTable\s*=\s*\k<t2>\s*$",
+            RegexOptions.IgnoreCase);
+
+        private string RunMode(string d, string m, string[] l, out int done)
+        {
             DataSet obj = Store.Object(d);
             DataRow mode = obj.Tables.Contains("modes")
                 ? obj.Tables["modes"].Rows.Cast<DataRow>().FirstOrDefault(r => string.Equals(r["MODE_CODE"].ToString(), m, StringComparison.OrdinalIgnoreCase))
@@ -69,6 +108,7 @@ namespace SyroNixServer
             string key = Store.Property(obj, "CLOSE_CODE"), field = mode["FIELD"].ToString();
             var html = new StringBuilder();
             html.AppendFormat("<html><head><meta charset=\"utf-8\"/></head><body><h3>{0}</h3><table border=\"1\" cellspacing=\"0\"><tr><th>Документ</th><th>Результат</th></tr>", Enc(mode["NAME"]));
+            done = 0;
             foreach (string link in l ?? new string[0])
             {
                 DataRow row = main.Rows.Cast<DataRow>().FirstOrDefault(r => r[key].ToString() == link);
@@ -77,12 +117,13 @@ namespace SyroNixServer
                 {
                     row[field] = Convert.ChangeType(mode["VALUE"], main.Columns[field].DataType, CultureInfo.InvariantCulture);
                     outcome = string.Format("{0} = {1}", field, mode["VALUE"]);
+                    done++;
                 }
                 html.AppendFormat("<tr><td>{0}</td><td>{1}</td></tr>", Enc(link), Enc(outcome));
             }
             docs.AcceptChanges();
             Store.SaveDocs(obj);
-            return Packed(html.Append("</table></body></html>").ToString());
+            return html.Append("</table></body></html>").ToString();
         }
 
         private static string Text(object value)

@@ -52,6 +52,13 @@ namespace SyroNixServer
             return Store.Setting("VERSION")["VALUE"].ToString();
         }
 
+        /// <summary>The version of the budget classification (БКС) the server holds.</summary>
+        public ServerQueryResult GetBksVersion(string cS)
+        {
+            Store.Login(cS);
+            return Ok(Store.Setting("BKS_VERSION")["VALUE"].ToString());
+        }
+
         /// <summary>0 when the client's cache version is current, else the server's version (the client clears its cache).</summary>
         public ServerQueryResult CheckCacheVersion(string cS, int vn)
         {
