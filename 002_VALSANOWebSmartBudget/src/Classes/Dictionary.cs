@@ -14,6 +14,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using PelneNo.Services;
+using Mapper = VALSANO.Web.SmartBudget.Service.Mapper;
 
 namespace VALSANO.Web.SmartBudget.Classes
 {

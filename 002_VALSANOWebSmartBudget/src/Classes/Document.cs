@@ -13,6 +13,7 @@ using Infragistics.Win.UltraWinToolTip;
 using VALSANO.Web.SmartBudget.PelneNo;
 using VALSANO.Web.SmartBudget.KSPrimary;
 using PelneNo.Services;
+using Mapper = VALSANO.Web.SmartBudget.Service.Mapper;
 
 namespace VALSANO.Web.SmartBudget.Classes
 {

@@ -11,6 +11,7 @@ using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinToolTip;
 using VALSANO.Web.SmartBudget;
 using VALSANO.Web.SmartBudget.PelneNo;
+using Mapper = VALSANO.Web.SmartBudget.Service.Mapper;
 
 namespace VALSANO.Web.SmartBudget.Classes
 {

@@ -17,6 +17,7 @@ using VALSANO.Web.SmartBudget.Classes;
 using DictionaryCacheState = VALSANO.Web.SmartBudget.Classes.DictionaryStatus;
 using VALSANO.Web.SmartBudget.PelneNo;
 using VALSANO.Web.SmartBudget.KSPrimary;
+using Mapper = VALSANO.Web.SmartBudget.Service.Mapper;
 
 namespace VALSANO.Web.SmartBudget.Forms
 {

@@ -30,7 +30,7 @@ namespace VALSANO.Web.SmartBudget.KSPrimary
         /// <summary>
         /// Путь к папке с созданными отчетами
         /// </summary>
-        public static string pathTempl = VALSANO.Web.SmartBudget.PelneNo.Mapper.RepPath();
+        public static string pathTempl = VALSANO.Web.SmartBudget.Service.Mapper.RepPath();
         /// <summary>
         /// Both paths are taken from the executable's own folder, so the DBF and Reports folders
         /// always sit next to the program.

@@ -10,6 +10,7 @@ using Infragistics.Win.UltraWinToolbars;
 using PelneNo;
 using PelneNo.Services;
 using VALSANO.Web.SmartBudget.KSPrimary;
+using Mapper = VALSANO.Web.SmartBudget.Service.Mapper;
 
 namespace VALSANO.Web.SmartBudget.PelneNo
 {

@@ -81,7 +81,7 @@ namespace VALSANO.Web.SmartBudget.Service
         /// Every property built on this creates the folder on first read, so reading a path has a
         /// disk side effect.
         /// </summary>
-        private static string DirPath(string path)
+        public static string DirPath(string path)
         {
             string s = string.Format("{0}{1}{2}", UserCachePath, System.IO.Path.DirectorySeparatorChar, path);
             if (!System.IO.Directory.Exists(s))
@@ -233,6 +233,22 @@ namespace VALSANO.Web.SmartBudget.Service
             return String.Format("{0}{3}{1}{3}{2}.xml", 
                 DirPath("Layouts"), folderName, code, System.IO.Path.DirectorySeparatorChar);
         }
+        /// <summary>
+        /// Папка Layout объекта: User Cache/Layouts/code (создается при обращении).
+        /// </summary>
+        public static string LayoutPath(string code)
+        {
+            return DirPath(String.Format("Layouts{0}{1}", System.IO.Path.DirectorySeparatorChar, code));
+        }
+
+        /// <summary>
+        /// Папка для сохранения репортов
+        /// </summary>
+        public static string RepPath()
+        {
+            return ReportsPath;
+        }
+
         private static string LayoutDir(string folderName)
         {
             return String.Format("{0}{1}{2}", LayoutsPath, System.IO.Path.DirectorySeparatorChar, folderName);
