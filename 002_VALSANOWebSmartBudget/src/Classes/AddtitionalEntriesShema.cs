@@ -11,7 +11,7 @@ namespace VALSANO.Web.SmartBudget.Classes
 	/// класс для сохранения-восстановления
 	/// списка "дополнительных атрибутов" пользователя
 	/// </summary>
-	public class AddtitionalEntriesShema : DocumentSchema
+	public class AddtitionalEntriesShema : DocumentClasses.DocumentSchema
 	{
 		/// <summary>
 		/// Код схемы редактирования "доп.атрибуты"
