@@ -2,7 +2,8 @@
 // generates (DocBase.GetSQLScriptCreate/Insert) without running T-SQL:
 //   CREATE TABLE #<alias> (row_id UNIQUEIDENTIFIER,  [col] <Type>,…)
 //   INSERT INTO #<alias> ([c1],[c2]) values ('text', 12, 3.00, CONVERT(DATETIME, '31.12.2024', 104), null)
-// plus the object's own SAVE_OBJECT_METHOD_SQL; any other statement is refused.
+// plus the object's own SAVE_OBJECT_METHOD_SQL; any other statement is refused. Rows of #tables
+// that are not aliases of the object are dropped.
 using System;
 using System.Data;
 using System.Globalization;
@@ -30,17 +31,15 @@ namespace SyroNixServer
                 Match m = Create.Match(script, pos);
                 if (m.Success)
                 {
-                    if (!template.Tables.Contains(m.Groups[1].Value))
-                        throw new Refusal(string.Format("Таблица #{0} не входит в документ.", m.Groups[1].Value));
                     pos = SkipParens(script, m.Index + m.Length);
                     continue;
                 }
                 m = Insert.Match(script, pos);
                 if (!m.Success)
                     throw new Refusal(string.Format("Заменитель сервера приложений не выполняет SQL: {0}", Head(script.Substring(pos))));
-                DataTable table = template.Tables[m.Groups[1].Value];
-                if (table == null)
-                    throw new Refusal(string.Format("Таблица #{0} не входит в документ.", m.Groups[1].Value));
+                // Rows of a #table that is not an alias of the object are read and dropped, as the
+                // save procedure reads only the tables it knows.
+                DataTable table = template.Tables[m.Groups[1].Value] ?? new DataTable();
                 string[] columns = m.Groups[2].Value.Split(',');
                 pos = m.Index + m.Length;
                 DataRow row = table.NewRow();
@@ -53,7 +52,8 @@ namespace SyroNixServer
                     SkipSpace(script, ref pos);
                     Expect(script, ref pos, i == columns.Length - 1 ? ')' : ',');
                 }
-                table.Rows.Add(row);
+                if (table.DataSet != null)
+                    table.Rows.Add(row);
             }
             return template;
         }

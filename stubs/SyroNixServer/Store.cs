@@ -98,7 +98,9 @@ namespace SyroNixServer
             {
                 string alias = c["ALIAS"].ToString();
                 DataTable t = ds.Tables.Contains(alias) ? ds.Tables[alias] : ds.Tables.Add(alias);
-                t.Columns.Add(c["ColumnName"].ToString(), ClrType(Convert.ToInt32(c["ProviderType"])));
+                DataColumn column = t.Columns.Add(c["ColumnName"].ToString(), ClrType(Convert.ToInt32(c["ProviderType"])));
+                if (column.DataType == typeof(DateTime))
+                    column.DateTimeMode = DataSetDateTime.Unspecified;
             }
             return ds;
         }
