@@ -205,8 +205,16 @@ namespace Infragistics.Win.UltraWinGrid
                 return;
             }
             UltraGridBand root = BuildBand(key, list, new PropertyDescriptor[0], table, null, old);
+            if (same && root != rows.Band)
+            {
+                rows.Detach();
+                same = false;
+            }
             if (same)
             {
+                // Child lists are made again from the new bands when asked for.
+                foreach (UltraGridRow r in rows.ListRows)
+                    r.DetachChildren();
                 rows.MarkDirty();
             }
             else
