@@ -274,8 +274,18 @@ namespace Infragistics.Win.UltraWinToolbars
         {
         }
 
-        /// <summary>Segmented: the button part raises ToolClick and the arrow opens the popup.</summary>
-        public DropDownArrowStyle DropDownArrowStyle { get; set; }
+        private DropDownArrowStyle dropDownArrowStyle;
+
+        /// <summary>Segmented: the button part raises ToolClick and the arrow opens the popup. Shared by all instances.</summary>
+        public DropDownArrowStyle DropDownArrowStyle
+        {
+            get { return Root == this ? dropDownArrowStyle : ((PopupToolBase)Root).DropDownArrowStyle; }
+            set
+            {
+                dropDownArrowStyle = value;
+                OnStructureChanged();
+            }
+        }
     }
 
     public class PopupMenuTool : PopupToolBase
@@ -292,7 +302,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
         internal override ToolBase CreateInstance()
         {
-            return new PopupMenuTool(Key) { DropDownArrowStyle = DropDownArrowStyle };
+            return new PopupMenuTool(Key);
         }
     }
 
