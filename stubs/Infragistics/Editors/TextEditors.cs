@@ -81,12 +81,24 @@ namespace Infragistics.Win.UltraWinEditors
         /// <summary>Shows an editor button as a push button at the right edge.</summary>
         internal void ShowButton(EditorButtonBase button)
         {
-            Button b = new Button { Dock = DockStyle.Right, Width = 24, TabStop = false, Text = button.Text, Enabled = button.Enabled };
+            Button b = new EditorPushButton { Dock = DockStyle.Right, Width = 24, TabStop = false, Text = button.Text, Enabled = button.Enabled };
             b.Click += (s, e) => button.OnClick(this);
             button.Shown = b;
             Controls.Add(b);
             b.BringToFront();
             box.BringToFront();
+        }
+    }
+
+    /// <summary>The push button of an editor button; it draws its caption itself, since a button as low as
+    /// a text box may leave it out.</summary>
+    internal class EditorPushButton : Button
+    {
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            TextRenderer.DrawText(e.Graphics, Text, Font, ClientRectangle, Enabled ? ForeColor : SystemColors.GrayText,
+                TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.NoPadding);
         }
     }
 
