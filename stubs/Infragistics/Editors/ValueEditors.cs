@@ -17,7 +17,7 @@ namespace Infragistics.Win.UltraWinEditors
     {
         private readonly TextBox box;
         private object value;
-        private bool showing;
+        private bool showing, quiet;
 
         public UltraNumericEditor()
         {
@@ -25,8 +25,9 @@ namespace Infragistics.Win.UltraWinEditors
             Host(box);
             box.TextChanged += BoxTextChanged;
             box.KeyPress += BoxKeyPress;
-            box.Enter += (s, e) => ShowValue();
-            box.Leave += (s, e) => ShowValue();
+            // Entering and leaving only switch between plain and formatted text: no TextChanged.
+            box.Enter += (s, e) => ShowValue(false);
+            box.Leave += (s, e) => ShowValue(false);
             PromptChar = '_';
         }
 
@@ -70,7 +71,7 @@ namespace Infragistics.Win.UltraWinEditors
             set
             {
                 SetValue(Parse(value));
-                ShowValue();
+                ShowValue(true);
             }
         }
 
@@ -132,15 +133,17 @@ namespace Infragistics.Win.UltraWinEditors
             return d.ToString((groups ? "#,##0" : "0") + (decimals > 0 ? "." + new string('0', decimals) : ""));
         }
 
-        private void ShowValue()
+        private void ShowValue(bool raiseTextChanged)
         {
             showing = true;
+            quiet = !raiseTextChanged;
             box.Text = Format(box.Focused);
-            showing = false;
+            showing = quiet = false;
         }
 
         private void BoxTextChanged(object sender, EventArgs e)
         {
+            if (quiet) return;
             if (!showing)
             {
                 double d;
