@@ -142,6 +142,14 @@ namespace Infragistics.Win.UltraWinGrid
         public event CancelEventHandler BeforeEnterEditMode;
         public event EventHandler AfterEnterEditMode;
         public event AfterRowFilterChangedEventHandler AfterRowFilterChanged;
+        /// <summary>Raised after another row became the active row.</summary>
+        public event EventHandler AfterRowActivate;
+
+        private void RowActivated(UltraGridRow old)
+        {
+            if (activeRow != old && activeRow != null && AfterRowActivate != null)
+                AfterRowActivate(this, EventArgs.Empty);
+        }
 
         #endregion
 
@@ -346,16 +354,20 @@ namespace Infragistics.Win.UltraWinGrid
         {
             if (activeCell != null && activeCell.Row != row)
                 activeCell = null;
+            UltraGridRow old = activeRow;
             activeRow = row;
             if (row != null)
                 ShowCurrent(row, null);
+            RowActivated(old);
         }
 
         internal void SetActiveCell(UltraGridCell cell)
         {
+            UltraGridRow old = activeRow;
             activeCell = cell;
             activeRow = cell.Row;
             ShowCurrent(cell.Row, cell.Column);
+            RowActivated(old);
         }
 
         /// <summary>Deletes rows from their lists, raising BeforeRowsDeleted (which may cancel or turn off the prompt) and AfterRowsDeleted.</summary>
@@ -971,8 +983,10 @@ namespace Infragistics.Win.UltraWinGrid
             UltraGridRow m = view.CurrentCell.OwningRow.Tag as UltraGridRow;
             if (m == null)
                 return;
+            UltraGridRow old = activeRow;
             activeRow = m;
             activeCell = CellAt(view.CurrentCell);
+            RowActivated(old);
         }
 
         private void View_SelectionChanged(object sender, EventArgs e)
