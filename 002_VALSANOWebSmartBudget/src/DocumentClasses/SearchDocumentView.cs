@@ -103,6 +103,76 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
             return true;
         }
 
+        public bool OnAfterDeleteRow(IDataCoordinates coords)
+        {
+            return true;
+        }
+
+        public bool OnGUIMessage(GUISubMessage message, GUISubMessageArg arg)
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// A field is shown when the search table has a row for it.
+        /// </summary>
+        public bool IsVisibleData(IDataCoordinates coord)
+        {
+            if (m_table == null || coord == null)
+                return false;
+            foreach (DataRow row in m_table.Rows)
+                if (coord.Field.Equals(Convert.ToString(row[VAR_CODE_KEY]), StringComparison.InvariantCultureIgnoreCase))
+                    return true;
+            return false;
+        }
+
+        /// <summary>
+        /// The grid is sized by the search form, so the container keeps its size.
+        /// </summary>
+        public void ResizeContainer(Control container)
+        {
+        }
+
+        public int GetActiveNum(string alias)
+        {
+            return 0;
+        }
+
+        public IDataCoordinates GetActiveCoord()
+        {
+            if (m_grid == null || m_grid.ActiveRow == null)
+                return DataCoordinates.Empty;
+            return new DataCoordinates(m_table.TableName, m_grid.ActiveRow.Cells[VAR_CODE_KEY].Text);
+        }
+
+        public bool CheckData()
+        {
+            return UpdateData();
+        }
+
+        /// <summary>
+        /// Commits the cell being edited, which reports its value through grid_AfterCellUpdate.
+        /// </summary>
+        public bool UpdateData()
+        {
+            if (m_grid != null)
+                m_grid.UpdateData();
+            return true;
+        }
+
+        public bool ResolveArg(string arg, out object argValue)
+        {
+            argValue = null;
+            if (arg == null || !arg.Equals("grid", StringComparison.InvariantCultureIgnoreCase) || m_grid == null)
+                return false;
+            argValue = m_grid;
+            return true;
+        }
+
+        public void SaveDocSettings()
+        {
+        }
+
         /// <summary>
         /// Order matters: handlers are attached before DataBind so InitializeRow sees every row on
         /// the first bind, and InitGrid runs after binding because it needs the bound columns.
