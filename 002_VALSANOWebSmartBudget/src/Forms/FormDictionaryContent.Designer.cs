@@ -337,14 +337,17 @@ namespace VALSANO.Web.SmartBudget.Forms
             // 
             this.statusBar.Location = new System.Drawing.Point(0, 358);
             this.statusBar.Name = "statusBar";
+            statusBarPanel1.Key = "status";
             statusBarPanel1.SizingMode = Infragistics.Win.UltraWinStatusBar.PanelSizingMode.Automatic;
             statusBarPanel1.WrapText = Infragistics.Win.DefaultableBoolean.False;
+            statusBarPanel2.Key = "progress";
             statusBarPanel2.ProgressBarInfo.Label = "Кэширование";
             statusBarPanel2.ProgressBarInfo.Maximum = 500;
             statusBarPanel2.ProgressBarInfo.SegmentWidth = 1;
             statusBarPanel2.ProgressBarInfo.Value = 50;
-            statusBarPanel2.Style = Infragistics.Win.UltraWinStatusBar.PanelStyle.ProgressBar;
+            statusBarPanel2.Style = Infragistics.Win.UltraWinStatusBar.PanelStyle.Progress;
             statusBarPanel2.Width = 300;
+            statusBarPanel3.Key = "period";
             statusBarPanel3.SizingMode = Infragistics.Win.UltraWinStatusBar.PanelSizingMode.Automatic;
             statusBarPanel3.ToolTipText = "Расчетный период";
             statusBarPanel3.WrapText = Infragistics.Win.DefaultableBoolean.False;

@@ -172,7 +172,7 @@ namespace VALSANO.Web.SmartBudget.Forms
 
             //нам НЕ надо скрывать выпадающие окна в ОТДЕЛЬНОМ ПОТОКЕ, потому члена статусбар объекта SB инициализируем в null
             m_statusmanager = new StatusBarManager(statusBar, null);
-            m_statusmanager.SetStatusBarInfo(statusBar, true, false);
+            StatusBarManager.SetStatusBarInfo(statusBar, true, false);
 
             //нам нужно перевести грид на русский
             GridUtilities.LocalizeUltraGridStrings();
@@ -1131,9 +1131,9 @@ namespace VALSANO.Web.SmartBudget.Forms
         /// <returns>True, если запись была отредактирована, false в противном случае</returns>
         private bool EditLocalCorrespondent(UltraGridRow ultraGridRow, string caption)
         {
-            FormAddCorrespondent formAddCorrespondent = new FormAddCorrespondent(ultraGridRow, m_dictionary);
+            FormAddCorrespondent formAddCorrespondent = new FormAddCorrespondent(GetRowData(ultraGridRow), m_dictionary as Interfaces.IDictionary);
             formAddCorrespondent.Text = caption;
-            return formAddCorrespondent.ShowDialog() == DialogResult.OK;
+            return formAddCorrespondent.ShowDialog() == DialogResult.OK && SetRowData(ultraGridRow, formAddCorrespondent.Result);
         }
 
         /// <summary>
@@ -1143,9 +1143,9 @@ namespace VALSANO.Web.SmartBudget.Forms
         /// <returns>True, если запись была отредактирована, false в противном случае</returns>
         private bool EditLocalNote(UltraGridRow ultraGridRow, string caption)
         {
-            FormAddNote formAddNote = new FormAddNote(ultraGridRow, m_dictionary);
+            FormAddNote formAddNote = new FormAddNote(GetRowData(ultraGridRow), m_dictionary as Interfaces.IDictionary);
             formAddNote.Text = caption;
-            return formAddNote.ShowDialog() == DialogResult.OK;
+            return formAddNote.ShowDialog() == DialogResult.OK && SetRowData(ultraGridRow, formAddNote.Result);
         }
 
         /// <summary>
@@ -1155,9 +1155,34 @@ namespace VALSANO.Web.SmartBudget.Forms
         /// <returns>True, если запись была отредактирована, false в противном случае</returns>
         private bool EditLocalBank(UltraGridRow ultraGridRow, string caption)
         {
-            FormAddBank formAddBank = new FormAddBank(ultraGridRow, m_dictionary);
+            FormAddBank formAddBank = new FormAddBank(GetRowData(ultraGridRow), m_dictionary as Interfaces.IDictionary);
             formAddBank.Text = caption;
-            return formAddBank.ShowDialog() == DialogResult.OK;
+            return formAddBank.ShowDialog() == DialogResult.OK && SetRowData(ultraGridRow, formAddBank.Result);
+        }
+
+        /// <summary>
+        /// Значения ячеек строки для формы редактирования записи (пустые - как пустая строка)
+        /// </summary>
+        private static Dictionary<string, object> GetRowData(UltraGridRow ultraGridRow)
+        {
+            var rowData = new Dictionary<string, object>(StringComparer.InvariantCultureIgnoreCase);
+            foreach (UltraGridCell cell in ultraGridRow.Cells)
+                rowData[cell.Column.Key] = (cell.Value == null || cell.Value == DBNull.Value) ? "" : cell.Value;
+            return rowData;
+        }
+
+        /// <summary>
+        /// Запись результата формы редактирования в строку
+        /// </summary>
+        /// <returns>false, если результата нет</returns>
+        private static bool SetRowData(UltraGridRow ultraGridRow, Dictionary<string, object> result)
+        {
+            if (result == null)
+                return false;
+            foreach (KeyValuePair<string, object> pair in result)
+                if (ultraGridRow.Cells.IndexOf(pair.Key) >= 0)
+                    ultraGridRow.Cells[pair.Key].Value = pair.Value;
+            return true;
         }
 
         /// <summary>

@@ -93,10 +93,13 @@ namespace VALSANO.Web.SmartBudget.Forms
             // 
             statusBar.Location = new Point(0, 643);
             statusBar.Name = "statusBar";
+            ultraStatusPanel1.Key = "status";
             ultraStatusPanel1.SizingMode = PanelSizingMode.Automatic;
+            ultraStatusPanel2.Key = "progress";
             ultraStatusPanel2.ProgressBarInfo.Maximum = 500;
             ultraStatusPanel2.Style = PanelStyle.Progress;
             ultraStatusPanel2.Width = 300;
+            ultraStatusPanel3.Key = "period";
             ultraStatusPanel3.SizingMode = PanelSizingMode.Automatic;
             ultraStatusPanel3.ToolTipText = "Расчетный период";
             ultraStatusPanel3.WrapText = Infragistics.Win.DefaultableBoolean.False;
