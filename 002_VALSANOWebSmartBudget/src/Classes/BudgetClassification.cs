@@ -15,7 +15,7 @@ namespace VALSANO.Web.SmartBudget.Classes
 	{
 		private readonly BudgetClassificationSchema m_budgetSchema;
 		private readonly BudgetClassificationView m_view;
-		private readonly IDocument m_document;
+		private readonly Interfaces.IDocument m_document;
 		private readonly IDataCoordinates m_bkCoords;
 		private readonly string m_parentTableAlias;
 		private readonly string m_bcTableAlias;
@@ -32,7 +32,7 @@ namespace VALSANO.Web.SmartBudget.Classes
 			get { return m_filteredBidnableView; }
 		}
 
-		public BudgetClassification(BudgetClassificationSchema schema, IDocument document, IDataCoordinates srcCoord) :
+		public BudgetClassification(BudgetClassificationSchema schema, Interfaces.IDocument document, IDataCoordinates srcCoord) :
 			base(schema, new DocumentClasses.DocumentController(), new BudgetClassificationView(), "-1", null)
 		{
 			m_budgetSchema = schema;

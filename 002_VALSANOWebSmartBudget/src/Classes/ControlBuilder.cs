@@ -4,6 +4,7 @@ using VALSANO.Web.SmartBudget.PelneNo;
 using VALSANO.Web.SmartBudget.Interfaces;
 using VALSANO.Web.SmartBudget.KSPrimary;
 using System.Windows.Forms;
+using IControl = VALSANO.Web.SmartBudget.Classes.Legacy.IControl;
 
 namespace VALSANO.Web.SmartBudget.Classes
 {

@@ -15,6 +15,7 @@ using Infragistics.Win;
 using Infragistics.Win.UltraWinToolTip;
 using Infragistics.Win.UltraWinTabControl;
 
+using IControl = VALSANO.Web.SmartBudget.Classes.Legacy.IControl;
 
 namespace VALSANO.Web.SmartBudget.Classes
 {
@@ -215,6 +216,29 @@ namespace VALSANO.Web.SmartBudget.Classes
         		return m_fieldData;
         	}
 		}
+
+		#region IDataCoordinates: контрол - координата своего поля
+		string IDataCoordinates.Field
+		{
+			get { return m_fieldData; }
+			set { throw new NotSupportedException(); }
+		}
+
+		bool IDataCoordinates.IsEmpty()
+		{
+			return Misc.IsStringEmpty(m_fieldAlias);
+		}
+
+		int IDataCoordinates.GetRowNum()
+		{
+			return 0;
+		}
+
+		IDataCoordinates IDataCoordinates.SmartCopy(string alias, string field)
+		{
+			return new DataCoordinates(alias, field);
+		}
+		#endregion
         public string ControlDictMethod
         {
             get

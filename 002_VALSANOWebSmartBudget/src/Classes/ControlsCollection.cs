@@ -11,6 +11,8 @@ using VALSANO.Web.SmartBudget.KSPrimary;
 using Infragistics.Win.UltraWinTabControl;
 using Infragistics.Win.UltraWinToolTip;
 using Infragistics.Win.UltraWinDataSource;
+using IControl = VALSANO.Web.SmartBudget.Classes.Legacy.IControl;
+using IDocument = VALSANO.Web.SmartBudget.Classes.Legacy.IDocument;
 
 namespace VALSANO.Web.SmartBudget.Classes
 {

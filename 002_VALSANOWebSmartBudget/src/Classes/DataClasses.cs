@@ -23,9 +23,9 @@ namespace VALSANO.Web.SmartBudget.Classes
     /// </summary>
     public class CurrentRowCoord : MultiRowCoord
     {
-        private readonly IDocument m_document;
+        private readonly Interfaces.IDocument m_document;
 
-        public CurrentRowCoord(IDocument doc, string alias, string fieldData)
+        public CurrentRowCoord(Interfaces.IDocument doc, string alias, string fieldData)
             : base(alias, fieldData)
         {
             m_document = doc;

@@ -14,10 +14,11 @@ using VALSANO.Web.SmartBudget.PelneNo;
 using VALSANO.Web.SmartBudget.KSPrimary;
 using PelneNo.Services;
 using Mapper = VALSANO.Web.SmartBudget.Service.Mapper;
+using IDocument = VALSANO.Web.SmartBudget.Classes.Legacy.IDocument;
 
 namespace VALSANO.Web.SmartBudget.Classes
 {
-    public class Document : Interfaces.IDocument, IManagableObject
+    public class Document : IDocument, IManagableObject
     {
         #region Constants
         public const string LOCAL_DOCS_ALIAS = "LOCALDOCS";

@@ -9,6 +9,7 @@ using Infragistics.Win.UltraWinMaskedEdit;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinEditors;
 using Mapper = VALSANO.Web.SmartBudget.Service.Mapper;
+using IDocument = VALSANO.Web.SmartBudget.Classes.Legacy.IDocument;
 
 namespace VALSANO.Web.SmartBudget.Classes
 {

@@ -10,6 +10,7 @@ using Infragistics.Win.UltraWinToolTip;
 using VALSANO.Web.SmartBudget.PelneNo;
 using VALSANO.Web.SmartBudget.Interfaces;
 using VALSANO.Web.SmartBudget.KSPrimary;
+using IControl = VALSANO.Web.SmartBudget.Classes.Legacy.IControl;
 
 namespace VALSANO.Web.SmartBudget.Classes
 {

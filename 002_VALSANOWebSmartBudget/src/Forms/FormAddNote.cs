@@ -74,8 +74,8 @@ namespace VALSANO.Web.SmartBudget.Forms
             this.tableFields.Anchor = ((AnchorStyles)((((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Left) | AnchorStyles.Right)));
             this.tableFields.AutoScroll = true;
             this.tableFields.ColumnCount = 2;
-            this.tableFields.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
-            this.tableFields.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+            this.tableFields.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(SizeType.AutoSize));
+            this.tableFields.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(SizeType.Percent, 100F));
             this.tableFields.Location = new Point(8, 8);
             this.tableFields.Name = "tableFields";
             this.tableFields.Size = new Size(416, 216);
