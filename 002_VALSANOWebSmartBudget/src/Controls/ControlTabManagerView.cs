@@ -82,7 +82,7 @@ namespace VALSANO.Web.SmartBudget.Controls
         private void model_OnAfterInit(object sender, EventArgs e)
         {
             System.Collections.Generic.SortedList<int, ControlTab> nc = new System.Collections.Generic.SortedList<int, ControlTab>();
-            ControlTab[] tabs = m_model.ChildControls.GetControls<ControlTab>();
+            ControlTab[] tabs = CommonUtils.GetControls<ControlTab>(m_model.ChildControls);
             int i;
             foreach (ControlTab child in tabs)
             {
@@ -108,7 +108,7 @@ namespace VALSANO.Web.SmartBudget.Controls
 
         private ControlTab GetActiveTab()
         {
-            ControlTab[] tabs = m_model.ChildControls.GetControls<ControlTab>();
+            ControlTab[] tabs = CommonUtils.GetControls<ControlTab>(m_model.ChildControls);
             // With no child tabs, there is no active tab and null is returned.
             if (tabs == null || tabs.Length == 0) return null;
             foreach (ControlTab tab in tabs)

@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Drawing;
 using VALSANO.Web.SmartBudget.Interfaces;
+using EditableModes = VALSANO.Web.SmartBudget.Classes.EditableModes;
 using Infragistics.Win.UltraWinToolTip;
 using Control=System.Windows.Forms.Control;
 
@@ -210,7 +211,7 @@ namespace VALSANO.Web.SmartBudget.Controls
 				control.Height = (int)
                   (double.Parse(model.HeightStr.Trim('%'))*container.Height/100.0);
 			}
-			if (!model.Editable) control.Enabled = false;
+			if (model.Editable == EditableModes.DISABLED) control.Enabled = false;
 			control.Visible = model.Visible;
 			// Children are drawn only after this control joins its container, so their percent
 			// sizes use this control's final size.
