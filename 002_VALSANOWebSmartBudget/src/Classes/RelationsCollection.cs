@@ -144,7 +144,7 @@ namespace VALSANO.Web.SmartBudget.Classes
             get { return m_relations.Count; }
         }
 
-        public IEnumerator GetEnumerator()
+        public IEnumerator<Relation> GetEnumerator()
         {
             return m_relations.GetEnumerator();
         }

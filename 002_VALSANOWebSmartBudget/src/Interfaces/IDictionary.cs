@@ -44,5 +44,10 @@ namespace VALSANO.Web.SmartBudget.Interfaces
         /// Получает данные справочника с индикацией хода загрузки
         /// </summary>
         bool GetDictionaryWithProgress();
+
+        /// <summary>
+        /// Все значения справочника: первая строка - имена колонок, далее записи
+        /// </summary>
+        object[][] GetAllValues();
     }
 }
