@@ -8,6 +8,7 @@ using VALSANO.Web.SmartBudget.KSPrimary;
 using VALSANO.Web.SmartBudget.Interfaces;
 using PelneNo.Services;
 using KSSmallBu = VALSANO.Web.SmartBudget.PelneNo.SmartClientSettings;
+using TableSchemaCollection = VALSANO.Web.SmartBudget.PelneNo.TableSchemaCollection;
 
 namespace VALSANO.Web.SmartBudget.DocumentClasses
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using VALSANO.Web.SmartBudget.Controls.Grid;
 
 namespace VALSANO.Web.SmartBudget.PelneNo
 {
@@ -13,13 +14,13 @@ namespace VALSANO.Web.SmartBudget.PelneNo
         /// <summary>
         /// Column lookups ignore case, and the constructor also stores names lower-cased.
         /// </summary>
-        private Dictionary<string, string> m_columnTypes = new Dictionary<string, string>(StringComparer.InvariantCultureIgnoreCase);
+        private Dictionary<string, TypeContainer> m_columnTypes = new Dictionary<string, TypeContainer>(StringComparer.InvariantCultureIgnoreCase);
 
         /// <summary>
         /// словарь, хранящий пары 
         /// [Имя колонки, Тип колонки]
         /// </summary>
-        public Dictionary<string, string> ColumnTypes
+        public Dictionary<string, TypeContainer> ColumnTypes
         {
             get { return m_columnTypes; }
         }
@@ -60,20 +61,20 @@ namespace VALSANO.Web.SmartBudget.PelneNo
                     || type == System.Data.SqlDbType.Char)
                 {
                     // For example a VarChar column of size 50 becomes "VarChar(50)".
-                    m_columnTypes.Add(column, string.Format("{0}({1})", type, size));
+                    m_columnTypes.Add(column, new TypeContainer(type, size));
                 }
 
                 else if (type == System.Data.SqlDbType.Decimal)
                 {
                     // Scale is always fixed at 2, so a Decimal of size 18 becomes "Decimal(18,2)"
                     // whatever its real scale.
-                    m_columnTypes.Add(column, string.Format("{0}({1},2)", type, size));
+                    m_columnTypes.Add(column, new TypeContainer(type, size));
                 }
 
                 else
                 {
                     // Add throws if two columns share a name regardless of case.
-                    m_columnTypes.Add(column, type.ToString());
+                    m_columnTypes.Add(column, new TypeContainer(type, size));
                 }
             }
         }
@@ -93,7 +94,7 @@ namespace VALSANO.Web.SmartBudget.PelneNo
         /// </summary>
         /// <param name="columnName"></param>
         /// <returns></returns>
-        public string this[string columnName]
+        public TypeContainer this[string columnName]
         {
             get
             {
