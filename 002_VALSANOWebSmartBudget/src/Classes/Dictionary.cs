@@ -25,7 +25,7 @@ namespace VALSANO.Web.SmartBudget.Classes
     /// Loaded, and on refresh Updating, Updated, and returns to NotInitialized when an update
     /// fails.
     /// </summary>
-    public class Dictionary : IManagableObject
+    public class Dictionary : IManagableObject, Interfaces.IFieldsSchema
     {
         #region Fields
         public const string DICTIONARIES_PATH = "DICTIONARIES";
