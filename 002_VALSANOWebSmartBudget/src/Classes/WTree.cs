@@ -149,8 +149,8 @@ namespace VALSANO.Web.SmartBudget.Classes
             set { m_verticalResizable = value; }
         }
 
-        private ToolBarManager m_toolBarManager;
-        public ToolBarManager ToolBarManager
+        private PelneNo.ToolBarManager m_toolBarManager;
+        public PelneNo.ToolBarManager ToolBarManager
         {
             get { return m_toolBarManager; }
             set { m_toolBarManager = value; }
@@ -781,7 +781,7 @@ namespace VALSANO.Web.SmartBudget.Classes
             if (!AllowContextMenu)
                 return;
 
-            ToolBarManager = ToolBarManager.PrepareToolBarManager(ObjCode, false, "");
+            ToolBarManager = PelneNo.ToolBarManager.PrepareToolBarManager(ObjCode, false, "");
 
             // The menu layout comes from TOOLBARS\toolbar_edit_<objcode>.xml, with the ObjCode
             // lowercased.

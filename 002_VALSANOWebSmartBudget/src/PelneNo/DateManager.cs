@@ -273,7 +273,7 @@ namespace VALSANO.Web.SmartBudget.PelneNo
         public bool GetData(bool force)
         {
             ClientLogger.Debug("Получаем расчетный период");
-            ObjectManager manager = ObjectManager.PrepareManager(this);
+            Service.ObjectManager manager = Service.ObjectManager.PrepareManager(this);
             if (manager == null)
             {
                 return false;
