@@ -127,12 +127,12 @@ namespace VALSANO.Web.SmartBudget.Classes
         /// <summary>
         /// Возвращает заполненный и инициализированный справочник лицевых счетов
         /// </summary>
-        private Dictionary GetAccountsDictionary(string additionalFilter)
+        private DocumentClasses.Dictionary GetAccountsDictionary(string additionalFilter)
         {
             var filter = "";
             try
             {
-                var dictionary = Dictionary.PrepareDictionary("DICTIONARY_PERSONAL_ACCOUNT", new[]{ m_textField, m_accountField});
+                var dictionary = DocumentClasses.Dictionary.PrepareDictionary("DICTIONARY_PERSONAL_ACCOUNT", new[]{ m_textField, m_accountField});
                 // Returns null when loading the dictionary does not succeed, and also when an
                 // exception is thrown.
                 if (dictionary.GetDictionaryWithProgress())
