@@ -210,7 +210,7 @@ namespace VALSANO.Web.SmartBudget.Controls
 				control.Height = (int)
                   (double.Parse(model.HeightStr.Trim('%'))*container.Height/100.0);
 			}
-			if (!model.Editable) control.Enabled = false;
+			if (model.Editable == Classes.EditableModes.DISABLED) control.Enabled = false;
 			control.Visible = model.Visible;
 			// Children are drawn only after this control joins its container, so their percent
 			// sizes use this control's final size.
