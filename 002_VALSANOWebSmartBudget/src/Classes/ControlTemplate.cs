@@ -215,6 +215,24 @@ namespace VALSANO.Web.SmartBudget.Classes
         		return m_fieldData;
         	}
 		}
+		// Координаты контрола как IDataCoordinates: поле данных контрола, первая строка
+		string IDataCoordinates.Field
+		{
+			get { return m_fieldData; }
+			set { throw new NotSupportedException("Координаты контрола не меняются"); }
+		}
+		bool IDataCoordinates.IsEmpty()
+		{
+			return Misc.IsStringEmpty(m_fieldAlias);
+		}
+		int IDataCoordinates.GetRowNum()
+		{
+			return 0;
+		}
+		IDataCoordinates IDataCoordinates.SmartCopy(string alias, string field)
+		{
+			return new DataCoordinates(alias, field);
+		}
         public string ControlDictMethod
         {
             get
