@@ -61,6 +61,11 @@ namespace VALSANO.Web.SmartBudget.Interfaces
         bool IsNewDocument { get; }
 
         /// <summary>
+        /// Есть ли документ в локальном кэше
+        /// </summary>
+        bool IsCached { get; }
+
+        /// <summary>
         /// Вызывается перед сохранением документа, если результат false, то сохранение прерывается
         /// </summary>
         event BoolHandler BeforeSave;
