@@ -78,22 +78,9 @@ namespace VALSANO.Web.SmartBudget.Classes
             return IsEmpty() || m_alias.Equals(alias ?? "", StringComparison.InvariantCultureIgnoreCase);
         }
 
-        public override bool Equals(object obj)
-        {
-            var other = obj as IDataCoordinates;
-            if (other == null) return false;
-            if (ReferenceEquals(this, other)) return true;
-            return string.Equals(Alias, other.Alias, StringComparison.InvariantCultureIgnoreCase) &&
-                   string.Equals(Field, other.Field, StringComparison.InvariantCultureIgnoreCase) &&
-                   GetRowNum() == other.GetRowNum();
-        }
-
-        public override int GetHashCode()
-        {
-            return StringComparer.InvariantCultureIgnoreCase.GetHashCode(Alias) ^
-                   StringComparer.InvariantCultureIgnoreCase.GetHashCode(Field ?? "") ^ GetRowNum();
-        }
-
+        /// <summary>
+        /// Координаты для сообщений журнала: [таблица, поле, строка]
+        /// </summary>
         public override string ToString()
         {
             return string.Format("[{0}, {1}, {2}]", Alias, Field, GetRowNum());
