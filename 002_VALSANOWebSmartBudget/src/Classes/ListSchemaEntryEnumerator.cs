@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using VALSANO.Web.SmartBudget.Classes.Schema;
 
 namespace VALSANO.Web.SmartBudget.Classes
 {

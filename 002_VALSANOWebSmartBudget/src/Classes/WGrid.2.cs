@@ -1,7 +1,5 @@
 using System.Windows.Forms;
 
-using VALSANO.Web.SmartBudget.AxisoftGrid;
-using VALSANO.Web.SmartBudget.Classes.Schema;
 
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;

@@ -10,11 +10,9 @@ using Infragistics.Win.UltraWinToolTip;
 
 using log4net;
 
-using VALSANO.Web.SmartBudget.Common;
 using VALSANO.Web.SmartBudget.Forms;
 using VALSANO.Web.SmartBudget.PelneNo;
 using VALSANO.Web.SmartBudget.KSPrimary;
-using VALSANO.Eggplant.PluginsCore;
 using PelneNo;
 using Infragistics.Shared;
 using System.Web;

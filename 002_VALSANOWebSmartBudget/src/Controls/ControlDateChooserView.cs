@@ -6,7 +6,6 @@ using Infragistics.Win;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinToolTip;
 using VALSANO.Web.SmartBudget.Classes;
-using VALSANO.Web.SmartBudget.DataProvider;
 using VALSANO.Web.SmartBudget.Interfaces;
 using VALSANO.Web.SmartBudget.KSBase;
 using VALSANO.Web.SmartBudget.PelneNo;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using Infragistics.Win;
 using VALSANO.Web.SmartBudget.Classes;
-using VALSANO.Web.SmartBudget.Components;
 using VALSANO.Web.SmartBudget.Interfaces;
 using VALSANO.Web.SmartBudget.KSPrimary;
 using Infragistics.Win.Misc;

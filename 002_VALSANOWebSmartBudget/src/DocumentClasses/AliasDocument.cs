@@ -1,7 +1,5 @@
 using VALSANO.Web.SmartBudget.Classes;
-using VALSANO.Web.SmartBudget.Constants;
 using VALSANO.Web.SmartBudget.Interfaces;
-using PelneNo.T2Sprav;
 
 namespace VALSANO.Web.SmartBudget.DocumentClasses
 { 

@@ -7,7 +7,6 @@ using VALSANO.Web.SmartBudget.Interfaces;
 using VALSANO.Web.SmartBudget.KSBase;
 using VALSANO.Web.SmartBudget.PelneNo;
 using VALSANO.Web.SmartBudget.Controls;
-using VALSANO.Web.SmartBudget.Classes.IntegratedCommands;
 using VALSANO.Web.SmartBudget.KSPrimary;
 using VALSANO.Web.SmartBudget.Service;
 

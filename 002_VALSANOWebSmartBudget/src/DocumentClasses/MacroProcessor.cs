@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using VALSANO.Web.SmartBudget.Classes;
-using VALSANO.Web.SmartBudget.Constants;
 using VALSANO.Web.SmartBudget.Interfaces;
 using VALSANO.Web.SmartBudget.KSPrimary;
-using PelneNo.T2Sprav;
 using Infragistics.Win.UltraWinStatusBar;
 
 namespace VALSANO.Web.SmartBudget.DocumentClasses

@@ -3,7 +3,6 @@ using VALSANO.Web.SmartBudget.KSBase;
 using VALSANO.Web.SmartBudget.KSPrimary;
 using VALSANO.Web.SmartBudget.Classes;
 using VALSANO.Web.SmartBudget.Interfaces;
-using VALSANO.Web.DocProcessor.DocumentHelper;
 
 namespace VALSANO.Web.SmartBudget.DocumentClasses
 {

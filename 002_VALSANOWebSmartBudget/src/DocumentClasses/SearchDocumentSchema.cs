@@ -1,6 +1,5 @@
 using System;
 using VALSANO.Web.SmartBudget.KSBase;
-using VALSANO.Web.SmartBudget.Parameters;
 using VALSANO.Web.SmartBudget.PelneNo;
 using VALSANO.Web.SmartBudget.KSPrimary;
 using VALSANO.Web.SmartBudget.Classes;

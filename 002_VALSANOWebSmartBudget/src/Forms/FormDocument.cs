@@ -23,9 +23,6 @@ using ObjectManager = VALSANO.Web.SmartBudget.Service.ObjectManager;
 using VALSANO.Web.SmartBudget.KSBase;
 using VALSANO.Web.SmartBudget.PelneNo;
 using VALSANO.Web.SmartBudget.KSPrimary;
-using VALSANO.Web.SmartBudget.KSPrimary.Exceptions;
-using VALSANO.Web.SmartBudget.KSPrimary.CommonGridSettings;
-using VALSANO.Web.SmartBudget.KSPrimary.DialogWindows;
 
 using KSDial;
 using System.Deployment.Application;
@@ -43,7 +40,6 @@ using System.Security.Permissions;
 using System.Resources;
 
 
-using VALSANO.Web.SmartBudget.Forms.Dialogs;
 
 namespace VALSANO.Web.SmartBudget.Forms
 {

@@ -1,9 +1,6 @@
 using VALSANO.Web.SmartBudget.KSPrimary;
-using VALSANO.Web.SmartBudget.KSPrimary.Managers;
-using VALSANO.Web.SmartBudget.KSPrimary.Managers.Messages;
 
 using PelneNo.Services;
-using VALSANO.Web.SmartBudget.KSPrimary.Metadata.DatabaseSchema;
 
 namespace VALSANO.Web.SmartBudget.PelneNo
 {
