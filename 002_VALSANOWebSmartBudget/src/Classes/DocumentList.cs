@@ -22,7 +22,7 @@ namespace VALSANO.Web.SmartBudget.Classes
     /// through the IManagableObject members, and the grid is bound separately by BindGrid. Locally
     /// cached documents are tracked by link so their rows can be colored.
     /// </summary>
-    public class DocumentList : IManagableObject
+    public class DocumentList : IManagableObject, Interfaces.IDocumentList
     {
         private const string CHECKED_COLUMN = "checked";
         private const string ANALITIC_COLUMN = "canalitic";
@@ -638,6 +638,12 @@ namespace VALSANO.Web.SmartBudget.Classes
             m_localDocumentsLinks = new List<string>();
             foreach (string filename in filenames)
             {
+                // Newer documents are cached as "<code>#<link>.xml" (a DataSet, not DocumentData);
+                // the list window adds those through AddLocalDocument.
+                if (filename.EndsWith(".xml", StringComparison.InvariantCultureIgnoreCase))
+                {
+                    continue;
+                }
                 string link = filename.Substring(filename.IndexOf('#') + 1);
                 try
                 {
@@ -1114,6 +1120,170 @@ namespace VALSANO.Web.SmartBudget.Classes
         {
             get { return m_objectManagerParams; }
         }
+
+        #region IDocumentList Members
+
+        public string Link
+        {
+            get { return m_navigatorLink; }
+        }
+
+        public void SetAllChecks(bool state)
+        {
+            Service.GridUtilities.SetAllChecks(m_grid, state);
+        }
+
+        public void InverseSelection()
+        {
+            Service.GridUtilities.InverseSelection(m_grid);
+        }
+
+        public void CheckFromStartTillCurrent()
+        {
+            CheckRange(true);
+        }
+
+        public void CheckFromCurrenttTillEnd()
+        {
+            CheckRange(false);
+        }
+
+        public void CheckBeetweenSelected()
+        {
+            GridUtilities.CheckBeetweenSelected(m_grid);
+        }
+
+        /// <summary>
+        /// Marks the rows before (toStart) or after the active row, the active row included.
+        /// </summary>
+        private void CheckRange(bool toStart)
+        {
+            if (m_grid == null || m_grid.ActiveRow == null || m_grid.DisplayLayout.Bands[0].Columns.IndexOf(CHECKED_COLUMN) < 0)
+            {
+                return;
+            }
+
+            UltraGridColumn column = m_grid.DisplayLayout.Bands[0].Columns[CHECKED_COLUMN];
+            bool inRange = toStart;
+            foreach (UltraGridRow row in m_grid.Rows.GetRowEnumerator(GridRowType.DataRow, null, null))
+            {
+                bool isActive = row == m_grid.ActiveRow;
+                if (isActive)
+                {
+                    inRange = true;
+                }
+
+                if (inRange)
+                {
+                    row.Cells[column].Value = true;
+                    row.Update();
+                }
+
+                if (isActive && toStart)
+                {
+                    break;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Adds or refreshes the row of a document of the newer classes (FormDocument), as
+        /// AddDocument does for Document: list fields come from the document's fields of the same
+        /// name, the key column holds the link.
+        /// </summary>
+        public void AddLocalDocument(Interfaces.IDocument doc)
+        {
+            if (doc == null)
+            {
+                throw new ArgumentNullException("doc", "Невозможно добавить документ == null в список документов");
+            }
+
+            bool cached = Service.ObjectManager.IsCached(doc);
+            if (cached && m_localDocumentsLinks.IndexOf(doc.Link) < 0)
+            {
+                m_localDocumentsLinks.Add(doc.Link);
+            }
+
+            DataRow currentRow = null;
+            foreach (DataRow row in m_documentListTable.Rows)
+            {
+                if (doc.Link.Equals(row[Schema.CloseCode].ToString(), StringComparison.InvariantCultureIgnoreCase))
+                {
+                    currentRow = row;
+                    break;
+                }
+            }
+
+            DataRow gridRow = currentRow ?? m_documentListTable.NewRow();
+            string header = doc.Schema.ResolveAlias("1");
+            foreach (DataColumn column in m_documentListTable.Columns)
+            {
+                try
+                {
+                    object value = DBNull.Value;
+                    if (column.ColumnName.Equals(Schema.CloseCode, StringComparison.InvariantCultureIgnoreCase))
+                    {
+                        value = doc.Link;
+                    }
+                    else if (column.ColumnName.Equals(ANALITIC_COLUMN, StringComparison.InvariantCultureIgnoreCase))
+                    {
+                        value = cached ? (doc.IsNewDocument ? "Локальный" : "Локальный,Серверный") : (object)DBNull.Value;
+                    }
+                    else if (column.ColumnName.Equals(CHECKED_COLUMN, StringComparison.InvariantCultureIgnoreCase))
+                    {
+                        continue;
+                    }
+                    else
+                    {
+                        string alias = header;
+                        if (doc.Schema.ControlsList != null)
+                        {
+                            foreach (ColumnDescription cd in doc.Schema.ControlsList)
+                            {
+                                if (column.ColumnName.Equals(cd.FieldData, StringComparison.InvariantCultureIgnoreCase) && !Misc.IsStringEmpty(cd.Alias))
+                                {
+                                    alias = cd.Alias;
+                                    break;
+                                }
+                            }
+                        }
+
+                        DataCoordinates coord = new DataCoordinates(alias, column.ColumnName);
+                        if (doc.HasAlias(alias) && doc.HasColumn(coord))
+                        {
+                            value = doc.GetValue(coord) ?? DBNull.Value;
+                        }
+                    }
+
+                    if (!column.AllowDBNull && value == DBNull.Value)
+                    {
+                        value = 0;
+                    }
+
+                    gridRow[column] = value;
+                }
+                catch (Exception e)
+                {
+                    ClientLogger.Error(string.Format("Ошибка при простановке значения в колонку [{0}]", column.ColumnName), e);
+                }
+            }
+
+            gridRow[CHECKED_COLUMN] = false;
+            if (currentRow == null)
+            {
+                m_documentListTable.Rows.Add(gridRow);
+            }
+            m_documentListTable.AcceptChanges();
+            if (m_grid != null)
+            {
+                m_grid.EndUpdate();
+                ColorizeGrid();
+            }
+
+            OnDocumentListChanged();
+        }
+
+        #endregion
 
         #region IManagableObject Members
 

@@ -327,19 +327,18 @@ namespace VALSANO.Web.SmartBudget.Classes
             bool bStart = false;
             foreach (UltraGridRow row in ultraGrid.Rows.GetRowEnumerator(GridRowType.DataRow, null, null))
             {
-                // Equals(1) matches only a boxed int 1, so a bool true or other numeric type does
-                // not count as a mark here.
-                if (row.Cells[colChecked].Value.Equals(1) && !bStart)
+                // A mark is "True" or "1" in any of the column's types, as in GetLinksStr.
+                if (IsMarked(row.Cells[colChecked].Value) && !bStart)
                 {
                     bStart = true;
                 }
                 else
                 {
-                    if (row.Cells[colChecked].Value.Equals(1))
+                    if (IsMarked(row.Cells[colChecked].Value))
                     {
                         if (bStart) break;
                     }
-                    if (row.Cells[colChecked].Value.Equals(0))
+                    if (!IsMarked(row.Cells[colChecked].Value))
                     {
                         if (bStart) row.Cells[colChecked].Value = true;
                     }
@@ -347,6 +346,10 @@ namespace VALSANO.Web.SmartBudget.Classes
             }
             // Committed once at the end, not after each row.
             ultraGrid.UpdateData();
+        }
+        private static bool IsMarked(object value)
+        {
+            return value != null && (value.ToString() == "True" || value.ToString() == "1");
         }
         /// <summary>
         /// Получить строки грида, у которых значение колонки линка входит в переданный массив
