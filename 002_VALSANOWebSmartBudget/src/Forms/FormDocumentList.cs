@@ -473,6 +473,75 @@ namespace VALSANO.Web.SmartBudget.Forms
             Utils.ShowDocument("Ошибка открытия первичного документа.", ((ServerQueryResult)result).Data as string);
         }
 
+        /// <summary>
+        /// Deletes the documents: their local copies (both cache layouts), then the ones on the
+        /// server; the list is read again.
+        /// </summary>
+        /// <returns>false when the server refused</returns>
+        public bool DeleteDocuments(string[] links)
+        {
+            if (links == null || links.Length == 0 || m_docList == null)
+            {
+                return false;
+            }
+            foreach (string link in links)
+            {
+                string path = string.Format("{0}{1}{2}#{3}.xml", Mapper.LocalDocsPath, Path.DirectorySeparatorChar, m_objCode, link);
+                if (File.Exists(path))
+                {
+                    File.Delete(path);
+                }
+            }
+            string[] serverLinks;
+            bool hasDeleted;
+            m_docList.DeleteLocalDocuments(links, out serverLinks, out hasDeleted);
+            bool ok = true;
+            if (serverLinks.Length > 0)
+            {
+                ok = !Utils.ShowErrMsg(m_docList.DeleteDocumentsFromServer(serverLinks), "Ошибка удаления документов. ");
+            }
+            RefreshList();
+            return ok;
+        }
+
+        /// <summary>
+        /// Sends the documents saved locally among links (negative links: not yet on the server)
+        /// to the server and takes them out of the cache; the list is read again.
+        /// </summary>
+        /// <returns>the number of documents sent</returns>
+        public int UploadDocuments(string[] links)
+        {
+            if (links == null || m_docList == null || m_docList.IsDictionary || GetDocSchema() == null)
+            {
+                return 0;
+            }
+            int sent = 0;
+            string errors = "";
+            foreach (string link in links)
+            {
+                Document doc = new Document(m_docSchema, link, m_docList);
+                if (!doc.IsCached || NewObjectManager.LoadCached(doc) == null)
+                {
+                    continue;
+                }
+                doc.FillDocument();
+                SaveDocumentResult result = doc.SaveToServer();
+                if (!Misc.IsStringEmpty(result.ER) || Misc.IsStringEmpty(result.LN))
+                {
+                    errors += string.Format("{0}: {1}\r\n", link, result.ER);
+                    continue;
+                }
+                NewObjectManager.DeleteFromCache(doc);
+                sent++;
+            }
+            if (errors.Length > 0)
+            {
+                MessageBox.Show("Не удалось сохранить документы на сервере.\r\n" + errors, "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            RefreshList();
+            return sent;
+        }
+
         private void grid_DoubleClickRow(object sender, DoubleClickRowEventArgs e)
         {
             if (e.Row == null || m_docList == null || e.Row.Cells == null || e.Row.Cells.IndexOf(m_listSchema.CloseCode) < 0)
