@@ -424,7 +424,7 @@ namespace VALSANO.Web.SmartBudget.Plugins
             {
                 return false;
             }
-            return CommonUtils.ExportExcel(form.Grid, form.ObjectCode, "checked", new PelneNo.ExcelPrintParams { title = form.Text, dateStr = DateTime.Now.ToShortDateString() });
+            return CommonUtils.ExportExcel(form.Grid, form.ObjectCode, "checked", new global::PelneNo.ExcelPrintParams { title = form.Text, dateStr = DateTime.Now.ToShortDateString() });
         }
     }
 
