@@ -227,9 +227,7 @@ namespace VALSANO.Web.SmartBudget.Classes
                 // The packed bytes are replaced by the unpacked DataSet, so D's type changes for
                 // the caller.
                 res.D = tmd;
-                // Loaded is set without InitData here, so Title and SettingsTable keep their
-                // previous values until the cached data is loaded.
-                m_loaded = true;
+                InitData(tmd);
 
                 return res;
             }

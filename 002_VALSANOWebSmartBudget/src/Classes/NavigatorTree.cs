@@ -15,7 +15,7 @@ namespace VALSANO.Web.SmartBudget.Classes
     /// <summary>
     /// Менеджер для управления деревом навигатора. Управляет загрузкой дерева, построением в TreeView.
     /// </summary>
-    public sealed class NavigatorTree : IManagableObject
+    public sealed class NavigatorTree : Interfaces.IManagableObject
     {
         private System.Data.DataTable m_navigatorNodes;
         /// <summary>

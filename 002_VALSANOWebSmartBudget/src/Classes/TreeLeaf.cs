@@ -32,6 +32,27 @@ namespace VALSANO.Web.SmartBudget.Classes
         }
 
         /// <summary>
+        /// Конструктор элемента навигатора
+        /// </summary>
+        /// <param name="objectCode">Код объекта</param>
+        /// <param name="parentKey">Ключ (LINK) родительского узла</param>
+        /// <param name="key">Ключ (LINK) узла</param>
+        public TreeLeaf(String objectCode, String parentKey, String key) : this(objectCode, parentKey)
+        {
+            m_key = key;
+        }
+
+        private string m_key;
+
+        /// <summary>
+        /// Ключ (LINK) узла навигатора
+        /// </summary>
+        public string Key
+        {
+            get { return m_key; }
+        }
+
+        /// <summary>
         /// Строковое представление
         /// </summary>
         public override string ToString()
