@@ -236,9 +236,12 @@ namespace VALSANO.Web.SmartBudget.Forms
             OpenSelectedNode();
         }
 
-        private void navigator_KeyDown(object sender, KeyEventArgs e)
+        /// <summary>
+        /// Enter в навигаторе (форма видит клавиши раньше элементов: KeyPreview).
+        /// </summary>
+        private void FormMain_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyCode == Keys.Enter)
+            if (e.KeyCode == Keys.Enter && navigator.ContainsFocus)
             {
                 OpenSelectedNode();
                 e.Handled = true;
@@ -534,7 +537,6 @@ namespace VALSANO.Web.SmartBudget.Forms
             navigator.Size = new Size(260, 549);
             navigator.TabIndex = 1;
             navigator.DoubleClick += navigator_DoubleClick;
-            navigator.KeyDown += navigator_KeyDown;
             // 
             // splitter
             // 
@@ -587,9 +589,11 @@ namespace VALSANO.Web.SmartBudget.Forms
             Controls.Add(Toolbars_Dock_Area_Bottom);
             Controls.Add(statusBar);
             IsMdiContainer = true;
+            KeyPreview = true;
             Name = "FormMain";
             Text = "Смарт-клиент";
             Load += FormMain_Load;
+            KeyDown += FormMain_KeyDown;
             FormClosing += FormMain_FormClosing;
             FormClosed += FormMain_FormClosed;
             ((ISupportInitialize)utm).EndInit();
