@@ -420,6 +420,11 @@ namespace VALSANO.Web.SmartBudget.Forms
                 return null;
             }
 
+            if (m_objCode.Equals(InitialDocument.OBJ_CODE, StringComparison.InvariantCultureIgnoreCase))
+            {
+                return OpenInitialDocument(Misc.IsStringEmpty(link) ? new string[0] : new string[] { link });
+            }
+
             Form form;
             if (m_docList.IsDictionary)
             {

@@ -263,21 +263,26 @@ namespace VALSANO.Web.SmartBudget.Forms
         }
 
         /// <summary>
-        /// Открывает список объекта навигатора по коду объекта и ссылке узла. Окна списка
-        /// документов еще нет: справочник открывается окном справочника, о прочих объектах
-        /// сообщается в строке состояния.
+        /// Открывает окно списка объекта навигатора (FormDocumentList) по коду объекта и ссылке
+        /// узла; уже открытый список того же узла активируется.
         /// </summary>
         /// <param name="code">Код объекта (OBJ_CODE узла)</param>
         /// <param name="link">Ссылка узла навигатора (LINK)</param>
-        public void OpenList(string code, string link)
+        public FormDocumentList OpenList(string code, string link)
         {
             ClientLogger.Debug(string.Format("Открываем список объекта [{0}] узла навигатора [{1}]", code, link));
-            if (code.StartsWith("DICTIONARY_", StringComparison.InvariantCultureIgnoreCase))
+            foreach (Form child in MdiChildren)
             {
-                new Dictionary(code).Show();
-                return;
+                FormDocumentList open = child as FormDocumentList;
+                if (open != null && open.ObjectCode == code && open.NavigatorLink == link)
+                {
+                    open.Activate();
+                    return open;
+                }
             }
-            SetStatusText(string.Format("Список [{0}] пока не открывается.", code));
+            FormDocumentList form = new FormDocumentList(code, link);
+            form.Show();
+            return form;
         }
 
         /// <summary>
