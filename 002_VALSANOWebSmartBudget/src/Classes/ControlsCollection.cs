@@ -26,7 +26,7 @@ namespace VALSANO.Web.SmartBudget.Classes
         private List<WGrid>     m_documentGridsList;
         private List<WTree>     m_documentTreeList;
         private List<WTab>      m_documentTabList;
-        private IDocument       m_document;
+        private Document       m_document;
         public List<WGrid> DocumentGridsList
         {
             get
@@ -64,7 +64,7 @@ namespace VALSANO.Web.SmartBudget.Classes
 
         #region .ctor
 
-        public IDocument Document
+        public Document Document
         {
             get { return m_document; }
             set { m_document = value; }

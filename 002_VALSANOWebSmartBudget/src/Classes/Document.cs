@@ -17,7 +17,7 @@ using Mapper = VALSANO.Web.SmartBudget.Service.Mapper;
 
 namespace VALSANO.Web.SmartBudget.Classes
 {
-    public class Document : Interfaces.IDocument, IManagableObject
+    public class Document : IManagableObject
     {
         #region Constants
         public const string LOCAL_DOCS_ALIAS = "LOCALDOCS";

@@ -14,9 +14,9 @@ namespace VALSANO.Web.SmartBudget.Classes
 {
     public class Layout : ILayout
     {
-        private IDocument m_document;
+        private Document m_document;
 
-        public Layout(IDocument document)
+        public Layout(Document document)
         {
             m_document = document;
         }

@@ -343,7 +343,7 @@ namespace VALSANO.Web.SmartBudget.PelneNo
 
 			foreach (string link in links)
 			{
-				IDocument currentDocument = new Document(documentSchema, link, null);
+				Document currentDocument = new Document(documentSchema, link, null);
 				if (currentDocument.IsCached)
 					return true;
 			}
