@@ -396,7 +396,7 @@ namespace VALSANO.Web.SmartBudget.Plugins
     /// A server service mode (ARGS[0]) over the marked documents; its protocol is shown.
     /// </summary>
     [CallParameters("FORM, ARGS, SELECTED_LINKS")]
-    public class ExecServiceModule : IPluginInterface
+    public class ExecServiceMode : IPluginInterface
     {
         public object Execute(object[] p)
         {
@@ -408,6 +408,19 @@ namespace VALSANO.Web.SmartBudget.Plugins
             }
             CommonUtils.ExecServiceModule(form.ObjectCode, args[0], p[2] as string[]);
             return true;
+        }
+    }
+
+    /// <summary>
+    /// The dictionary window (choice and local records) of a dictionary list.
+    /// </summary>
+    [CallParameters("FORM")]
+    public class OpenDictionary : IPluginInterface
+    {
+        public object Execute(object[] p)
+        {
+            FormDocumentList form = p[0] as FormDocumentList;
+            return form != null && new Classes.Dictionary(form.ObjectCode).Show();
         }
     }
 
