@@ -265,13 +265,21 @@ namespace VALSANO.Web.SmartBudget.Forms
         /// <returns>false when the load could not start or (synchronously) failed</returns>
         public bool LoadList(bool force, bool async)
         {
-            if (m_docList != null)
-            {
-                m_docList.DocumentListChanged -= OnDocumentListChanged;
-            }
             m_loading = true;
             grid.BeginUpdate();
-            m_docList = DocumentList.PrepareDocumentList(m_listSchema, m_navLink, grid, force);
+            // One DocumentList per window: the documents opened from it keep it as their list.
+            if (m_docList == null)
+            {
+                m_docList = DocumentList.PrepareDocumentList(m_listSchema, m_navLink, grid, force);
+                if (m_docList != null)
+                {
+                    m_docList.DocumentListChanged += OnDocumentListChanged;
+                }
+            }
+            else
+            {
+                m_docList.ManagerParams.isDownloadForced = force;
+            }
             ObjectManager manager = m_docList == null ? null : ObjectManager.PrepareManager(m_docList);
             if (manager == null)
             {
@@ -323,7 +331,6 @@ namespace VALSANO.Web.SmartBudget.Forms
                 m_docList.BindGrid();
                 AddLocalDocuments();
                 statusBar.Panels[StatusBarManager.STATUS_KEY].Text = string.Format("Документов: {0}", grid.Rows.Count);
-                m_docList.DocumentListChanged += OnDocumentListChanged;
                 return true;
             }
             finally
