@@ -28,7 +28,7 @@ namespace VALSANO.Web.SmartBudget.Classes
         private List<WGrid>     m_documentGridsList;
         private List<WTree>     m_documentTreeList;
         private List<WTab>      m_documentTabList;
-        private Document       m_document;
+        private IDocument       m_document;
         public List<WGrid> DocumentGridsList
         {
             get
@@ -66,7 +66,7 @@ namespace VALSANO.Web.SmartBudget.Classes
 
         #region .ctor
 
-        public Document Document
+        public IDocument Document
         {
             get { return m_document; }
             set { m_document = value; }

@@ -15,9 +15,9 @@ namespace VALSANO.Web.SmartBudget.Classes
 {
     public class Layout : ILayout
     {
-        private Document m_document;
+        private IDocument m_document;
 
-        public Layout(Document document)
+        public Layout(IDocument document)
         {
             m_document = document;
         }
