@@ -737,9 +737,9 @@ namespace VALSANO.Web.SmartBudget.Classes
             {
                 // The ordinal is applied only when it is within range. SetOrdinal with an
                 // out-of-range index would throw.
-                if (m_documentListTable.Columns.Contains(columnName) && m_documentListTable.Columns.Count > m_documentSchema.GridSettings.ColumnOrder(columnName))
+                if (m_documentListTable.Columns.Contains(columnName) && m_documentListTable.Columns.Count > m_documentSchema.GridSettings.GetColumnOrder(columnName))
                 {
-                    m_documentListTable.Columns[columnName].SetOrdinal(m_documentSchema.GridSettings.ColumnOrder(columnName));
+                    m_documentListTable.Columns[columnName].SetOrdinal(m_documentSchema.GridSettings.GetColumnOrder(columnName));
                 }
             }
         }

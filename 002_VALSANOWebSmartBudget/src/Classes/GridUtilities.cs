@@ -57,7 +57,7 @@ namespace VALSANO.Web.SmartBudget.Classes
                 if (documentList.Schema.GridSettings.Contains(column.Key))
                 {
                     column.Hidden  = documentList.Schema.GridSettings.IsColumnHidden(column.Key);
-                    column.Width = documentList.Schema.GridSettings.ColumnWidth(column.Key);
+                    column.Width = documentList.Schema.GridSettings.GetColumnWidth(column.Key);
                 }
                 string key = column.Key.ToLower();
                 // Columns whose key looks numeric sort with NumSortComparer instead of the default

@@ -111,5 +111,17 @@ namespace VALSANO.Web.SmartBudget.Classes
                 return Misc.IsStringEmpty(m_parentTable);
             }
         }
+
+        /// <summary>
+        /// Kinds of relation (table_type of the alias table): 1 is the header's one-to-one table,
+        /// 2 a table of rows under the header; the rows of a filtered one-to-one table follow a
+        /// selected parent row.
+        /// </summary>
+        public static class TableTypes
+        {
+            public const int OneToOne = 1;
+            public const int OneToMany = 2;
+            public const int FilteredOneToOne = 3;
+        }
     }
 }

@@ -21,7 +21,7 @@ using Infragistics.Win.UltraWinStatusBar;
 
 namespace VALSANO.Web.SmartBudget.DocumentClasses
 {
-    public class Document : DocBase, IDocument
+    public class Document : DocBase, IDocument, Interfaces.IManagableObject
     {
         private readonly Type[] m_possibleTypes = new Type[] { typeof(DocumentData), typeof(DataSet) };
 
