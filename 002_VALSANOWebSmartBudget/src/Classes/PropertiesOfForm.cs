@@ -34,6 +34,10 @@ namespace VALSANO.Web.SmartBudget.Classes
         {
             get { return m_maxSize; }
         }
+        /// <summary>
+        /// форма с прокруткой (scrollable=1 или true)
+        /// </summary>
+        public bool Scrollable { get; private set; }
         public PropertiesOfForm()
         {
             m_Size = new Size();
@@ -95,6 +99,10 @@ namespace VALSANO.Web.SmartBudget.Classes
                     int maxHeight;
                     int.TryParse(val, out maxHeight);
                     m_maxSize.Height = maxHeight;
+                }
+                if (name.Equals("scrollable", StringComparison.InvariantCultureIgnoreCase))
+                {
+                    Scrollable = val == "1" || val == "true";
                 }
                 if (name.Equals("maxwidth", StringComparison.InvariantCultureIgnoreCase))
                 {

@@ -375,14 +375,15 @@ namespace VALSANO.Web.SmartBudget.PelneNo
 		/// <param name="workHandler">Обработчик события работы</param>
 		/// <param name="completeHandler">Обработчик события окончания работы</param>
 		/// <param name="passValue">Формальный параметр</param>
-		public static void StartToWork(DoWorkEventHandler workHandler,
+		public static BackgroundWorker StartToWork(DoWorkEventHandler workHandler,
 			RunWorkerCompletedEventHandler completeHandler, object passValue)
 		{
-			// The worker is not kept; completion is reported only through completeHandler.
+			// The worker is returned so callers can cancel it (FormDocument) or keep it (ObjectManager.LoadAsync).
 			BackgroundWorker worker = new BackgroundWorker();
 			worker.DoWork += workHandler;
 			worker.RunWorkerCompleted += completeHandler;
 			worker.RunWorkerAsync(passValue);
+			return worker;
 		}
 
 		/// <summary>
