@@ -378,7 +378,8 @@ namespace VALSANO.Web.SmartBudget.PelneNo
 		public static BackgroundWorker StartToWork(DoWorkEventHandler workHandler,
 			RunWorkerCompletedEventHandler completeHandler, object passValue)
 		{
-			// The worker is returned so callers can cancel it (FormDocument) or keep it (ObjectManager.LoadAsync).
+			// The worker is not kept here; it is returned to the caller, and completion is
+			// reported through completeHandler.
 			BackgroundWorker worker = new BackgroundWorker();
 			worker.DoWork += workHandler;
 			worker.RunWorkerCompleted += completeHandler;
