@@ -1613,9 +1613,9 @@ namespace VALSANO.Web.SmartBudget.Classes
             string filterFields = m_saveCode;
             // Server-side query parts are hashed with MD5 and Base64-encoded so the save code
             // stays short. The result can contain '/' or '+', which are placed in the file name.
-            if (!m_callParams.sField.IsStringEmpty() || !m_callParams.sFrom.IsStringEmpty() || !m_callParams.sWhere.IsStringEmpty())
+            if (!m_callParams.SField.IsStringEmpty() || !m_callParams.SFrom.IsStringEmpty() || !m_callParams.SWhere.IsStringEmpty())
             {
-                string serverFind = string.Format("[{0}][{1}][{2}]", m_callParams.sField.ToLower(), m_callParams.sFrom.ToLower(), m_callParams.sWhere.ToLower());
+                string serverFind = string.Format("[{0}][{1}][{2}]", m_callParams.SField.ToLower(), m_callParams.SFrom.ToLower(), m_callParams.SWhere.ToLower());
                 filterFields += serverFind;
                 byte[] pathArray = Encoding.Default.GetBytes(serverFind);
                 MD5 MD = MD5.Create();

@@ -387,7 +387,7 @@ internal class MacroProcessor
                  // them one by one.
                  DictionaryCallParametres arg = new DictionaryCallParametres();
 
-                 arg.Doc = control.DocumentControls.Document as Document;
+                 arg.Doc = control.DocumentControls.Document as Interfaces.IDocument;
                  //Параметры по умолчанию
                  arg.DictionaryFields = control.DictionaryFieldsList;
                  arg.ColumnsFields = control.DictionaryColumnList;

@@ -20,7 +20,7 @@ using PelneNo.Services;
 
 namespace VALSANO.Web.SmartBudget.DocumentClasses
 {
-    public class Dictionary : IParamDictionary, Interfaces.IDictionary, Interfaces.IManagableObject, ICacheable, IGetable, IParted, ILoadResult, ILayout, IFieldsSchema, IDisposable
+    public class Dictionary : IParamDictionary, Interfaces.IDictionary, Interfaces.IManagableObject, ICacheable, IGetable, IParted, ILoadResult, Service.ILayout, IFieldsSchema, IDisposable
     {
         private readonly Type[] m_possibleTypes = new Type[] { typeof(DataSet) };
         private const string SCHEMA_TABLE_KEY = "schemaTable";

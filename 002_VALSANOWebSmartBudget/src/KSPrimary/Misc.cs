@@ -36,6 +36,14 @@ namespace VALSANO.Web.SmartBudget.KSPrimary
         }
 
         /// <summary>
+        /// The same for a value that holds text (a column's Tag): compared by its string form.
+        /// </summary>
+        public static bool IsStringsEqual(object first, string second)
+        {
+            return IsStringsEqual(first == null ? null : first.ToString(), second);
+        }
+
+        /// <summary>
         /// Packs data for the service: ObjectSerializer (XML) and then Zipper (GZip).
         /// UnPackData is the inverse.
         /// </summary>
