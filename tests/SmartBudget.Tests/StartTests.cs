@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinTree;
+using VALSANO.Web.SmartBudget;
+using VALSANO.Web.SmartBudget.Classes;
+using VALSANO.Web.SmartBudget.Forms;
+using VALSANO.Web.SmartBudget.PelneNo;
+using Xunit;
+
+namespace SmartBudget.Tests
+{
+    /// <summary>The start: log-in against the stand-in server, the main window and its navigator.</summary>
+    [Collection("session")]
+    public class StartTests
+    {
+        private readonly Session m_session;
+
+        public StartTests(Session session)
+        {
+            m_session = session;
+        }
+
+        /// <summary>Pumps the window messages until the condition holds (loads finish in the background).</summary>
+        public static void WaitFor(Func<bool> condition, int seconds = 30)
+        {
+            DateTime until = DateTime.Now.AddSeconds(seconds);
+            while (!condition())
+            {
+                Assert.True(DateTime.Now < until, "timed out");
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+        }
+
+        public static IEnumerable<UltraTreeNode> AllNodes(TreeNodesCollection nodes)
+        {
+            foreach (UltraTreeNode node in nodes)
+            {
+                yield return node;
+                foreach (UltraTreeNode child in AllNodes(node.Nodes))
+                    yield return child;
+            }
+        }
+
+        [Fact]
+        public void StartShowsTheMainWindowWithTheServersNavigator()
+        {
+            m_session.WriteUserConfig();
+            var asked = new List<string>();
+            FormMain form = Program.Start((text, buttons, icon) => { asked.Add(text); return DialogResult.Cancel; }, () => false);
+            Assert.NotNull(form);
+            Assert.Empty(asked);
+            try
+            {
+                form.Show();
+                Assert.Same(form, Application.OpenForms["FormMain"]);
+                Assert.True(form.IsMdiContainer);
+                UltraTree navigator = form.Controls.OfType<UltraTree>().Single();
+                WaitFor(() => AllNodes(navigator.Nodes).Any(n => n.Nodes.Count == 0 && n.Tag is TreeLeaf));
+                // the payment orders leaf of the server's navigator carries its object code
+                Assert.Contains(AllNodes(navigator.Nodes), n => n.Tag != null && n.Tag.ToString() == "DOCUMENTS_T0401002");
+                Assert.True(SmartClientSettings.Authorized);
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void WrongPasswordIsRefused()
+        {
+            m_session.WriteUserConfig();
+            System.IO.File.WriteAllText(m_session.UserConfig,
+                System.IO.File.ReadAllText(m_session.UserConfig).Replace("Password=12345", "Password=wrong"));
+            try
+            {
+                var asked = new List<string>();
+                int logins = 0;
+                FormMain form = Program.Start((text, buttons, icon) => { asked.Add(text); return DialogResult.OK; },
+                                              () => { logins++; return false; });
+                Assert.Null(form);
+                Assert.Single(asked);
+                Assert.Contains("Неверное имя пользователя или пароль", asked[0]);
+                Assert.Equal(1, logins);
+            }
+            finally
+            {
+                m_session.WriteUserConfig();
+            }
+        }
+
+        [Fact]
+        public void ChangedPeriodIsReadBackFromTheServer()
+        {
+            m_session.WriteUserConfig();
+            VALSANO.Web.SmartBudget.Service.ObjectManager.State = VALSANO.Web.SmartBudget.Service.ManagerState.Online;
+            DateManager dates = DateManager.GetDateManager();
+            Assert.True(dates.GetData(true));
+            DateTime current = dates.Current.Date == new DateTime(2026, 3, 15) ? new DateTime(2026, 4, 20) : new DateTime(2026, 3, 15);
+            dates.Current = current;
+            OperationResult saved = OperationResult.None;
+            dates.Saved += (sender, result) => saved = result;
+            dates.Save();
+            WaitFor(() => saved != OperationResult.None);
+            Assert.Equal(OperationResult.rsSuccess, saved);
+
+            DateManager again = DateManager.GetDateManager();
+            Assert.True(again.GetData(true));
+            Assert.Equal(current, again.Current.Date);
+        }
+    }
+}
