@@ -581,6 +581,8 @@ namespace VALSANO.Web.SmartBudget.Forms
             AutoScaleDimensions = new SizeF(6F, 13F);
             AutoScaleMode = AutoScaleMode.Font;
             ClientSize = new Size(900, 600);
+            // the MDI client goes first, so the docked controls take their edges before it fills the rest
+            IsMdiContainer = true;
             Controls.Add(splitter);
             Controls.Add(navigator);
             Controls.Add(Toolbars_Dock_Area_Left);
@@ -588,7 +590,6 @@ namespace VALSANO.Web.SmartBudget.Forms
             Controls.Add(Toolbars_Dock_Area_Top);
             Controls.Add(Toolbars_Dock_Area_Bottom);
             Controls.Add(statusBar);
-            IsMdiContainer = true;
             KeyPreview = true;
             Name = "FormMain";
             Text = "Смарт-клиент";
