@@ -17,7 +17,11 @@ namespace SyroNixServer
         public ServerQueryResult GetSchema(string cS, string objCode)
         {
             Store.Login(cS);
-            return Packed(Schema(Store.Object(objCode), new ObjectSchema()));
+            DataSet obj = Store.Object(objCode);
+            ObjectSchema s = Schema(obj, new ObjectSchema());
+            // a new document starts from one blank header row, into which its fields are entered
+            s.DocumentValues.Tables[MainAlias(obj)].Rows.Add();
+            return Packed(s);
         }
 
         /// <summary>The older schema call: the same DataSets as SchemaTransferObject.</summary>

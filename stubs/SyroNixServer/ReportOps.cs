@@ -1,5 +1,7 @@
-// Stand-in for the program's application server (SyroNix): register report and service modes.
-// Both answer packed HTML made from the stored documents; a service mode (objects/<CODE>.xml,
+// Stand-in for the program's application server (SyroNix): reports, the register and service modes.
+// A report (reports/<CODE>.xml: report, c_nastr, rekv, variant) answers its settings, variants and
+// data (the stored documents of its object); the register and a service mode answer packed HTML
+// made from the stored documents; a service mode (objects/<CODE>.xml,
 // table modes: MODE_CODE, NAME, FIELD, VALUE) sets FIELD to VALUE in each document it is run on.
 using System;
 using System.Data;
@@ -68,6 +70,9 @@ namespace SyroNixServer
         public ServerQueryResult ExecutePackedDataSet(string cS, string q)
         {
             Store.Login(cS);
+            DataSet state = StateOps.Answer(Store, q);
+            if (state != null)
+                return Packed(state);
             Match m = ServiceModesSql.Match(q ?? "");
             if (!m.Success)
                 throw new Refusal(string.Format("Заменитель сервера приложений не выполняет SQL: {0}", (q ?? "").Trim()));
@@ -124,6 +129,78 @@ namespace SyroNixServer
             docs.AcceptChanges();
             Store.SaveDocs(obj);
             return html.Append("</table></body></html>").ToString();
+        }
+
+        /// <summary>Settings of a report (reports/&lt;p0&gt;.xml): its row, the settings table c_nastr and
+        /// the requisites (rekv) of the user logged in. p1..p3 are not used by the stand-in.</summary>
+        public ServerQueryResult GetNewReportSettings(string cS, string p0, string p1, string p2, string p3)
+        {
+            DataRow user = Store.Login(cS);
+            DataSet rep = Report(p0);
+            var ds = new DataSet("settings");
+            ds.Tables.Add(rep.Tables["report"].Copy());
+            ds.Tables.Add(rep.Tables["c_nastr"].Copy());
+            DataTable rekv = rep.Tables["rekv"].Clone();
+            foreach (DataRow r in rep.Tables["rekv"].Rows)
+                if (string.Equals(r["USER_NAME"].ToString(), user["NAME"].ToString(), StringComparison.OrdinalIgnoreCase))
+                    rekv.ImportRow(r);
+            ds.Tables.Add(rekv);
+            return Packed(ds);
+        }
+
+        /// <summary>The saved variants of a report (all of them when p1 is empty): texts, checks, options
+        /// and otVals as ExportDBF takes them. p2 is not used by the stand-in.</summary>
+        public ServerQueryResult GetNewReportVariant(string cS, string p0, string p1, string p2)
+        {
+            Store.Login(cS);
+            DataTable all = Report(p0).Tables["variant"];
+            DataTable variant = all.Clone();
+            foreach (DataRow r in all.Rows)
+                if (string.IsNullOrEmpty(p1) || r["VARIANT"].ToString() == p1)
+                    variant.ImportRow(r);
+            var ds = new DataSet("variant");
+            ds.Tables.Add(variant);
+            return Packed(ds);
+        }
+
+        /// <summary>The data of a report: p0 the connection string, p1 the report code, p2/p3 the period
+        /// (dd.MM.yyyy, either may be empty), p4 an account (empty: all). Table "data" holds the report's
+        /// FIELDS of the stored documents of its object within the period. p5..p14 are not used.</summary>
+        public ServerQueryResult GetReportData(string p0, string p1, string p2, string p3, string p4, string p5, string p6, string p7,
+            string p8, string p9, string p10, string p11, string p12, string p13, string p14)
+        {
+            Store.Login(p0);
+            DataRow rep = Report(p1).Tables["report"].Rows[0];
+            DataSet obj = Store.Object(rep["OBJ_CODE"].ToString());
+            DataTable main = Store.Docs(obj).Tables[DocumentOps.MainAlias(obj)];
+            string dateField = rep["DATE_FIELD"].ToString(), accField = rep["ACCOUNT_FIELD"].ToString();
+            DateTime from = Day(p2, DateTime.MinValue), to = Day(p3, DateTime.MaxValue);
+            DataTable data = new DataView(main).ToTable("data", false, rep["FIELDS"].ToString().Split(','));
+            data.Rows.Clear();
+            foreach (DataRow r in main.Rows)
+            {
+                DateTime date = r[dateField] is DateTime ? (DateTime)r[dateField] : DateTime.MinValue;
+                if (date >= from && date <= to && (string.IsNullOrEmpty(p4) || r[accField].ToString() == p4))
+                    data.Rows.Add(data.Columns.Cast<DataColumn>().Select(c => r[c.ColumnName]).ToArray());
+            }
+            var ds = new DataSet("report");
+            ds.Tables.Add(data);
+            return Packed(ds);
+        }
+
+        private DataSet Report(string code)
+        {
+            string path = Path.Combine(Store.Folder, "reports", (code ?? "") + ".xml");
+            if (!Regex.IsMatch(code ?? "", @"^\w+$") || !File.Exists(path))
+                throw new Refusal(string.Format("Отчет {0} не описан в данных сервера.", code));
+            var ds = new DataSet();
+            ds.ReadXml(path, XmlReadMode.ReadSchema);
+            return ds;
+        }
+
+        private static DateTime Day(string text, DateTime empty)
+        {
+            return string.IsNullOrEmpty(text) ? empty : DateTime.ParseExact(text, "dd.MM.yyyy", CultureInfo.InvariantCulture);
         }
 
         private static string Text(object value)

@@ -1,6 +1,5 @@
+using System.Diagnostics;
 using System.IO;
-using System.Reflection;
-using VALSANO.Web.SmartBudget.PelneNo;
 using Xunit;
 
 namespace SmartBudget.Tests
@@ -15,33 +14,36 @@ namespace SmartBudget.Tests
             m_session = session;
         }
 
+        private string RunProbe(string args)
+        {
+            var start = new ProcessStartInfo("mono", Path.Combine(Session.Bin, "SettingsProbe.exe") + " " + args)
+                            { UseShellExecute = false, RedirectStandardOutput = true };
+            start.EnvironmentVariables["APPDATA"] = m_session.AppData;
+            using (Process process = Process.Start(start))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                Assert.Equal(0, process.ExitCode);
+                return output.Trim();
+            }
+        }
+
         [Fact]
         public void SavedSettingsAreReadBackFromTheUserConfig()
         {
-            SmartClientSettings.Load();
-            Assert.Equal(m_session.Url, SmartClientSettings.AppServer);
-            Assert.Equal("ivanov", SmartClientSettings.UserName);
+            m_session.WriteUserConfig();
             try
             {
-                SmartClientSettings.ServiceTimeout = 4321;
-                SmartClientSettings.Lan = true;
-                SmartClientSettings.UserName = "petrova";
-                // Save writes once per process (it guards against repeated calls); a run of the
-                // program saves once, so the flag is cleared as a new process would have it.
-                typeof(SmartClientSettings).GetField("m_configSaved", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
-                SmartClientSettings.Save(true);
+                Assert.Equal("30000 ivanov False True", RunProbe("load"));
+                RunProbe("save 4321 petrova");
 
-                // The connection strings are stored encrypted with the program's own provider.
+                // the connection strings are stored encrypted with the program's own provider
                 string text = File.ReadAllText(m_session.UserConfig);
+                Assert.Contains("ServiceTimeout=\"4321\"", text);
+                Assert.Contains("configProtectionProvider=\"MyProtectionProvider\"", text);
                 Assert.DoesNotContain("petrova", text);
 
-                SmartClientSettings.ServiceTimeout = 1;
-                SmartClientSettings.UserName = "";
-                SmartClientSettings.Load();
-                Assert.Equal(4321, SmartClientSettings.ServiceTimeout);
-                Assert.True(SmartClientSettings.Lan);
-                Assert.Equal("petrova", SmartClientSettings.UserName);
-                Assert.True(SmartClientSettings.HasConnectionString("petrova", "12345", "127.0.0.1", "BUDGET"));
+                Assert.Equal("4321 petrova True True", RunProbe("load"));
             }
             finally
             {

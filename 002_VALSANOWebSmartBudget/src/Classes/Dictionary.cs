@@ -25,7 +25,7 @@ namespace VALSANO.Web.SmartBudget.Classes
     /// Loaded, and on refresh Updating, Updated, and returns to NotInitialized when an update
     /// fails.
     /// </summary>
-    public class Dictionary : IManagableObject, Interfaces.IFieldsSchema
+    public class Dictionary : IManagableObject, Interfaces.IFieldsSchema, Interfaces.IDictionaryContent
     {
         #region Fields
         public const string DICTIONARIES_PATH = "DICTIONARIES";
@@ -268,6 +268,10 @@ namespace VALSANO.Web.SmartBudget.Classes
             get { return m_schema; }
             set { m_schema = value; }
         }
+
+        ObjectProperties Interfaces.IDictionaryContent.ObjectProperties { get { return m_schema.ObjectProperties; } }
+        string Interfaces.IDictionaryContent.CloseCode { get { return m_schema.CloseCode; } }
+        DataTable Interfaces.IDictionaryContent.ViewFields { get { return m_schema.ViewFields; } }
 
         public string[] SelectFormat
         {

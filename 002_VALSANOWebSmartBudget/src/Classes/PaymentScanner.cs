@@ -76,7 +76,7 @@ namespace VALSANO.Web.SmartBudget.Classes
 		/// GetProcAddress( LoadLibrary("BPKnlApi.dll"), "ApiInit")
 		/// </remarks>
 		[DllImport("kernel32", CharSet=CharSet.Ansi)] 
-		static extern int GetProcAddress(IntPtr hModule, string lpProcName); 
+		static extern IntPtr GetProcAddress(IntPtr hModule, string lpProcName); 
 		#endregion Объявления импортируемых функций
 
 
@@ -166,9 +166,9 @@ namespace VALSANO.Web.SmartBudget.Classes
 		/// <returns>Значение делегата</returns>
 		private static T GetDelegate<T>(IntPtr hLib, string functionName)
 		{
-			int fpAddress = GetProcAddress(hLib, functionName);
+			IntPtr fpAddress = GetProcAddress(hLib, functionName);
 			object obj = Marshal.GetDelegateForFunctionPointer(
-				new IntPtr(fpAddress), typeof(T));
+				fpAddress, typeof(T));
 			return (T) obj;
 		}
 

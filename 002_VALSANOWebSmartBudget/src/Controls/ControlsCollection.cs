@@ -59,6 +59,9 @@ namespace VALSANO.Web.SmartBudget.Controls
                     if (parent != null)
                     {
                         ((ControlsCollection)parent.ChildControls).m_controlsList.Add(ctrl);
+                        // колонка, вложенная в грид, знает свой грид (как и разложенная в Reorder)
+                        if (ctrl is ControlGridColumn && parent is ControlGrid)
+                            ((ControlGridColumn)ctrl).Grid = (ControlGrid)parent;
                         continue;
                     }
                 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Data;
 using System.IO;
 using System.Runtime.CompilerServices;
@@ -20,7 +21,7 @@ using PelneNo.Services;
 
 namespace VALSANO.Web.SmartBudget.DocumentClasses
 {
-    public class Dictionary : IParamDictionary, Interfaces.IDictionary, Interfaces.IManagableObject, ICacheable, IGetable, IParted, ILoadResult, Service.ILayout, IFieldsSchema, IDisposable
+    public class Dictionary : IParamDictionary, Interfaces.IDictionary, Interfaces.IManagableObject, ICacheable, IGetable, IParted, ILoadResult, Service.ILayout, IFieldsSchema, IDisposable, IDictionaryContent
     {
         private readonly Type[] m_possibleTypes = new Type[] { typeof(DataSet) };
         private const string SCHEMA_TABLE_KEY = "schemaTable";
@@ -574,7 +575,7 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
         /// <returns>true/false</returns>
         public bool Show()
         {
-            var dlg = new FormDictionary(this);
+            var dlg = new FormDictionaryContent(this);
             if (dlg.ShowDialog() != DialogResult.OK)
             {
                 dlg.Dispose();
@@ -1393,6 +1394,53 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
         public bool IsDownloadForced
         {
             get { return m_callParams.ForceServer; }
+        }
+
+        #endregion
+
+        #region Implementation of IDictionaryContent (форма выбора FormDictionaryContent)
+
+        Classes.DictionaryStatus IDictionaryContent.Status
+        {
+            get { return m_dictionaryStatus == DictionaryStatus.Complete ? Classes.DictionaryStatus.Loaded : Classes.DictionaryStatus.Error; }
+        }
+
+        string IDictionaryContent.DictionaryCode { get { return m_callParams.DictionaryCode; } }
+        string IDictionaryContent.SaveCode { get { return m_saveCode; } }
+        Classes.DocumentSchema IDictionaryContent.Schema { get { return null; } }
+        ObjectProperties IDictionaryContent.ObjectProperties { get { return new ObjectProperties { Code = m_schema.ObjectCode, Name = m_schema.ObjectName }; } }
+        string IDictionaryContent.CloseCode { get { return m_schema.CloseCode; } }
+
+        DataTable IDictionaryContent.ViewFields
+        {
+            get
+            {
+                var fields = new DataTable();
+                fields.Columns.Add(ColumnDescription.FIELD_DATA);
+                fields.Columns.Add(ColumnDescription.TITLE);
+                if (m_schema.DocListColumns != null)
+                    foreach (ColumnDescription column in m_schema.DocListColumns)
+                        fields.Rows.Add(column.FieldData, column.Title);
+                return fields;
+            }
+        }
+
+        Classes.ControlTemplate IDictionaryContent.Control { get { return null; } }
+
+        string[] IDictionaryContent.FieldList
+        {
+            get { return Array.ConvertAll(m_callParams.DictionaryFields.Split(','), f => f.Trim()); }
+        }
+
+        // Форма показывает текущий вид: записи сервера вместе с записями локального справочника
+        DataView IDictionaryContent.BindableView { get { return CurrentView; } }
+
+        private StringDictionary m_cachedValue;
+        StringDictionary IDictionaryContent.CachedValue { get { return m_cachedValue; } set { m_cachedValue = value; } }
+
+        Classes.LocalDictionaryDataType IDictionaryContent.LocalDictionaryType
+        {
+            get { return (Classes.LocalDictionaryDataType)LocalDictionaryType; }
         }
 
         #endregion

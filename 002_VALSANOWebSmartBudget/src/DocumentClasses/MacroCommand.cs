@@ -3494,6 +3494,72 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
             return ChangeTitle(coordinates);
         }
 
+        /// <summary>
+        /// SetMultiGrid: строки многострочной таблицы, в которых значение поля ctrlName входит в disableValues,
+        /// закрываются для редактирования в гриде ctrlIDs, остальные открываются
+        /// </summary>
+        private bool SelMultiGrid()
+        {
+            foreach (string p in new[] { "disableValues", "ctrlIDs", "ctrlName" })
+            {
+                if (!m_function.Arguments.ContainsKey(p))
+                {
+                    ClientLogger.Error(string.Format("В SetMultiGrid не найден обязательный параметр {0}", p));
+                    return false;
+                }
+            }
+            string[][] alias = m_document.GetCallAliases(m_function.Arguments["ctrlName"].Value);
+            string[] disableValues = m_function.Arguments["disableValues"].Value.Split(new[] { ',' });
+            string grid = m_function.Arguments["ctrlIDs"].Value;
+
+            for (int i = 0, count = m_document.GetRowCount(alias[0][0]); i < count; i++)
+            {
+                string rowValue = m_document.GetText(new MultiRowCoord(alias[0][0], alias[0][1], i));
+                bool editable = true;
+                foreach (string disableValue in disableValues)
+                {
+                    if (disableValue.Trim().Equals(rowValue, StringComparison.InvariantCultureIgnoreCase))
+                    {
+                        editable = false;
+                        break;
+                    }
+                }
+                m_document.SendMessage(GUISubMessage.SetRowEditable, new GUISubMessageArg(grid, new object[] { i, editable }));
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// AddRowMG: добавляет строку в многострочную таблицу dsNum
+        /// </summary>
+        private bool AddRowMG()
+        {
+            if (!m_function.Arguments.ContainsKey("dsNum"))
+            {
+                ClientLogger.Error("В AddRowMG не найден обязательный параметр dsNum");
+                return false;
+            }
+            string alias = m_document.Schema.ResolveAlias(m_function.Arguments["dsNum"].Value);
+            return m_document.AddRow(new DataCoordinates(alias, ""));
+        }
+
+        /// <summary>
+        /// RemoveRowMG: удаляет активную строку многострочной таблицы dsNum
+        /// </summary>
+        private bool RemoveRowMG()
+        {
+            if (!m_function.Arguments.ContainsKey("dsNum"))
+            {
+                ClientLogger.Error("В RemoveRowMG не найден обязательный параметр dsNum");
+                return false;
+            }
+            string alias = m_document.Schema.ResolveAlias(m_function.Arguments["dsNum"].Value);
+            int row = m_document.GetActiveNum(alias);
+            if (row < 0)
+                return false;
+            return m_document.DeleteRow(new MultiRowCoord(alias, "", row));
+        }
+
         public IDictionary GetDictionary(IDataCoordinates coord)
         {
             var arg = PrepareGetDictArgs(null);

@@ -42,7 +42,7 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
         /// <summary>
         /// Родительский код документа
         /// </summary>
-        public string ParentCode { get; set; }
+        public string ParentCode { get; set; } = "";
 
         /// <summary>
         /// Конструктор схемы.

@@ -120,13 +120,25 @@ namespace VALSANO.Web.SmartBudget.Forms
         }
 
         /// <summary>
+        /// Значения всех выбранных записей: по отмеченным строкам, без отметок - по выбранной записи
+        /// </summary>
+        private string[][] m_multiValues;
+        public string[][] MultiValues
+        {
+            get
+            {
+                return m_multiValues;
+            }
+        }
+
+        /// <summary>
         /// Справочник на показ
         /// </summary>
-        private readonly Dictionary m_dictionary;
+        private readonly Interfaces.IDictionaryContent m_dictionary;
         #endregion Поля и свойства
 
         #region Ctor
-        public FormDictionaryContent(Dictionary dictionary)
+        public FormDictionaryContent(Interfaces.IDictionaryContent dictionary)
         {
             // A null dictionary is logged and rejected before any control is created.
             if (dictionary == null)
@@ -184,7 +196,7 @@ namespace VALSANO.Web.SmartBudget.Forms
             }
             //если открыт справочник по кодам бюджетной классификации будем отображать вкладки. Первая вкладка содержит в себе грид,
             //вторая - документ, который отрисовывается в процессе работы формы
-            m_tabsMode = (konstTreeMode == false && m_dictionary.DictionaryCode.Equals("DICTIONARY_BK_WEB", StringComparison.InvariantCultureIgnoreCase)) ? true : false;
+            m_tabsMode = (konstTreeMode == false && m_dictionary.Schema != null && m_dictionary.DictionaryCode.Equals("DICTIONARY_BK_WEB", StringComparison.InvariantCultureIgnoreCase)) ? true : false;
 
             //выполним действия по загрузке формы
             ShowData();
@@ -420,7 +432,7 @@ namespace VALSANO.Web.SmartBudget.Forms
                 ultraGrid.DataSource = HierarchicalDictionary.PrepareHierarchicalDataset(m_dictionary.BindableView.Table);
 
             //установим заголовок формы
-            Text = String.Format("Справочник [{0}] ({1})", m_dictionary.Schema.ObjectProperties.Name, m_dictionary.Schema.ObjectProperties.Code);
+            Text = String.Format("Справочник [{0}] ({1})", m_dictionary.ObjectProperties.Name, m_dictionary.ObjectProperties.Code);
             if ((m_dictionary.SelectedLinks != null) && (m_dictionary.SelectedLinks.Length > 0))
             {
                 // A sorted copy is searched, so the caller's order of SelectedLinks is kept while
@@ -436,7 +448,7 @@ namespace VALSANO.Web.SmartBudget.Forms
                     // not listed are unticked.
                     foreach (var gridRow in ultraGrid.Rows)
                     {
-                        string closeCodeStr = m_dictionary.Schema.CloseCode;
+                        string closeCodeStr = m_dictionary.CloseCode;
                         string curLinkStr = gridRow.Cells[closeCodeStr].Value.ToString();
                         gridRow.Cells[m_checkedKey].Value = (Array.BinarySearch(preLinkArr, curLinkStr.Trim()) >= 0);
                         //и всех наследников тоже
@@ -636,7 +648,7 @@ namespace VALSANO.Web.SmartBudget.Forms
             // Quotes are doubled for the DataTable filter syntax, so a key O'K becomes FIELD_DATA
             // = 'O''K'.
             string filter = String.Format("FIELD_DATA = '{0}'", key.Replace("'", "''"));
-            DataRow[] arr = m_dictionary.Schema.ViewFields.Select(filter);
+            DataRow[] arr = m_dictionary.ViewFields.Select(filter);
             
             // Zero or several matches in ViewFields give an empty caption, which hides the column.
             if (arr.Length == 1)
@@ -810,9 +822,9 @@ namespace VALSANO.Web.SmartBudget.Forms
                     {
                         //если режим иерархического справочника, то к ссылке добавляем названия
                         if (konstTreeMode)
-                            retStr += row.Cells[m_dictionary.Schema.CloseCode].Value + "=" + row.Cells["name"].Value + ",";
+                            retStr += row.Cells[m_dictionary.CloseCode].Value + "=" + row.Cells["name"].Value + ",";
                         else//иначе просто ссылки, разделенные запятой
-                            retStr += row.Cells[m_dictionary.Schema.CloseCode].Value + ",";
+                            retStr += row.Cells[m_dictionary.CloseCode].Value + ",";
                     }
 
                     // Child bands are walked recursively, so ticks at any depth are collected.
@@ -822,6 +834,34 @@ namespace VALSANO.Web.SmartBudget.Forms
                             retStr += GetLinksString(row.ChildBands[i].Rows);
                 }
             return retStr;
+        }
+
+        /// <summary>
+        /// Значения отмеченных записей, в том же порядке, что и строка ссылок
+        /// </summary>
+        /// <param name="coll">Коллекция записей</param>
+        private string[][] GetMultiValues(RowsCollection coll)
+        {
+            var result = new List<string[]>();
+            string[] values = m_values;
+            foreach (UltraGridRow row in coll)
+            {
+                if (row is UltraGridGroupByRow)
+                    continue;
+
+                if (row.Cells[m_checkedKey].Value != null && row.Cells[m_checkedKey].Value.ToString() == "1")
+                {
+                    m_values = null;
+                    GetValues(row);
+                    result.Add(m_values);
+                }
+
+                if (row.HasChild())
+                    for (int i = 0; i < row.ChildBands.Count; i++)
+                        result.AddRange(GetMultiValues(row.ChildBands[i].Rows));
+            }
+            m_values = values;
+            return result.ToArray();
         }
 
         /// <summary>
@@ -914,6 +954,11 @@ namespace VALSANO.Web.SmartBudget.Forms
                     //установка возвращаемой переменной ссылок
                     m_dictionary.SelectedLinks = m_returnLinks.TrimEnd(',').Split(',');
                 }
+                //значения всех выбранных записей
+                if (Misc.IsStringEmpty(m_returnLinks))
+                    m_multiValues = m_values == null ? new string[0][] : new[] { m_values };
+                else
+                    m_multiValues = GetMultiValues(ultraGrid.Rows);
 
                 //Удаление выделения из Сообщения пользователю
                 char[] chars = new char[2] { '[', ']' };
@@ -1040,7 +1085,10 @@ namespace VALSANO.Web.SmartBudget.Forms
                         
                             nrow[column.ColumnName] = 0;
 
-                    nrow[m_dictionary.Schema.CloseCode] = DBNull.Value;
+                    nrow[m_dictionary.CloseCode] = DBNull.Value;
+                    //запись помечается как локальная (если у справочника есть такая колонка)
+                    if (nrow.Row.Table.Columns.Contains(DocumentClasses.Dictionary.LOCAL_COLUMN))
+                        nrow[DocumentClasses.Dictionary.LOCAL_COLUMN] = 1;
                 }
                 // ultraGrid_InitializeRow tints rows in Added state with the same colour when the
                 // grid reloads.
@@ -1065,11 +1113,10 @@ namespace VALSANO.Web.SmartBudget.Forms
             if (ultraGridRow == null)
                 return;
 
-            // Only rows added locally (Added or Detached state) can be deleted, and other rows are
+            // Only local rows (Added or Detached state, or marked local) can be deleted, and other rows are
             // refused with a warning. The state is read from the active row.
             DataRowView currentRowView = ultraGrid.ActiveRow.ListObject as DataRowView;
-            if (currentRowView == null || (currentRowView.Row.RowState != DataRowState.Added &&
-                currentRowView.Row.RowState != DataRowState.Detached))
+            if (!IsLocalRow(currentRowView))
             {
                 MessageBox.Show("Для удаления выберите строку из локального справочника.", "Удаление не возможно", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
@@ -1108,8 +1155,10 @@ namespace VALSANO.Web.SmartBudget.Forms
             }
             
             //ключ копии сбрасывается
-            if (m_dictionary != null && destRow.Cells.IndexOf(m_dictionary.Schema.CloseCode) >= 0)
-                destRow.Cells[m_dictionary.Schema.CloseCode].Value = null;
+            if (m_dictionary != null && destRow.Cells.IndexOf(m_dictionary.CloseCode) >= 0)
+                destRow.Cells[m_dictionary.CloseCode].Value = null;
+            if (destRow.Cells.IndexOf(DocumentClasses.Dictionary.LOCAL_COLUMN) >= 0)
+                destRow.Cells[DocumentClasses.Dictionary.LOCAL_COLUMN].Value = 1;
 
             // The copy's key was cleared above. If editing is cancelled, the copy is deleted and
             // the source row becomes active again.
@@ -1186,6 +1235,19 @@ namespace VALSANO.Web.SmartBudget.Forms
         }
 
         /// <summary>
+        /// Запись локального справочника: добавлена в форме или помечена колонкой локальных записей
+        /// </summary>
+        private static bool IsLocalRow(DataRowView rowView)
+        {
+            if (rowView == null)
+                return false;
+            if (rowView.Row.RowState == DataRowState.Added || rowView.Row.RowState == DataRowState.Detached)
+                return true;
+            return rowView.Row.Table.Columns.Contains(DocumentClasses.Dictionary.LOCAL_COLUMN) &&
+                   "1".Equals(rowView[DocumentClasses.Dictionary.LOCAL_COLUMN].ToString());
+        }
+
+        /// <summary>
         /// Редактирование записи локального справочника
         /// </summary>
         /// <param name="ultraGridRow">Строка, которую необходимо редактировать</param>
@@ -1195,11 +1257,10 @@ namespace VALSANO.Web.SmartBudget.Forms
             if (ultraGridRow == null)
                 return false;
 
-            // The same rule as for deleting: only rows in Added or Detached state, read from the
+            // The same rule as for deleting: only local rows, read from the
             // active row, can be edited.
             DataRowView currentRowView = ultraGrid.ActiveRow.ListObject as DataRowView;
-            if (currentRowView == null || (currentRowView.Row.RowState != DataRowState.Added &&
-                currentRowView.Row.RowState != DataRowState.Detached))
+            if (!IsLocalRow(currentRowView))
             {
                 MessageBox.Show("Для редактирования выберите строку из локального справочника.",
                                 "Редактирование не возможно", MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -1319,9 +1380,9 @@ namespace VALSANO.Web.SmartBudget.Forms
 
             DataRowView rowView = e.Row.ListObject as DataRowView;
 
-            // Rows in Added state are local records and get the local tint and a yellow row
+            // Local records (Added state or marked local) get the local tint and a yellow row
             // selector.
-            if (rowView != null && rowView.Row.RowState == DataRowState.Added)
+            if (IsLocalRow(rowView))
             {
                 e.Row.Appearance.BackColor = m_localRecordColor;
                 e.Row.RowSelectorAppearance.ForeColor = Color.Yellow;

@@ -24,7 +24,6 @@ using VALSANO.Web.SmartBudget.KSBase;
 using VALSANO.Web.SmartBudget.PelneNo;
 using VALSANO.Web.SmartBudget.KSPrimary;
 
-using KSDial;
 using System.Deployment.Application;
 
 using System.Diagnostics;

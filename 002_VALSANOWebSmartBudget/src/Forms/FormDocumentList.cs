@@ -445,7 +445,9 @@ namespace VALSANO.Web.SmartBudget.Forms
                 {
                     return null;
                 }
-                form = Misc.IsStringEmpty(link)
+                form = m_docSchema is DocumentClasses.StateSchema
+                           ? ((DocumentClasses.StateSchema)m_docSchema).CreateForm(link, m_docList)
+                           : Misc.IsStringEmpty(link)
                            ? new FormDocument(m_docSchema, m_docList)
                            : new FormDocument(m_docSchema, link, m_docList);
             }

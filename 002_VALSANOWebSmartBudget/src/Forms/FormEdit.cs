@@ -419,6 +419,9 @@ namespace VALSANO.Web.SmartBudget.Forms
             /// строим меню
             foreach (WTree treeCtrl in m_document.Controls.DocumentTreeList)
             {
+                // двойной щелчок по листу дерева вызывает метод из атрибута DblclickMethod
+                WTree tree = treeCtrl;
+                tree.DoubleClickNode += delegate { if (!Misc.IsStringEmpty(tree.DblClickMethod)) ExecutePlugin(tree.DblClickMethod); };
                 UltraToolbarsManager m = treeCtrl.BuildContextMenu();
                 if (m != null)
                 {

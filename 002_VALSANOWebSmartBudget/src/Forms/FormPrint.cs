@@ -27,7 +27,7 @@ namespace VALSANO.Web.SmartBudget.Forms
         private readonly string[] m_docLinks;
         private readonly StatusBarManager m_statusmanager;
         private readonly bool m_preSave;
-        private readonly string m_htmlCode = "";
+        private string m_htmlCode = "";
 
         private System.ComponentModel.IContainer components;
         private Infragistics.Win.UltraWinStatusBar.UltraStatusBar statusBar;
@@ -59,7 +59,7 @@ namespace VALSANO.Web.SmartBudget.Forms
         /// HTML mode: with preSave the HTML is first written to protocol.html in the protocols
         /// folder and loaded from that file instead of from memory.
         /// </summary>
-        public FormPrint(string text, bool preSave)
+        public FormPrint(string text, bool preSave) : base(true)
         {
             InitializeComponent();
             m_preSave = preSave;
@@ -145,7 +145,8 @@ namespace VALSANO.Web.SmartBudget.Forms
                 return;
 
             ClientLogger.Debug("Выводим полученный отчет");
-            ShowHtml(((ServerQueryResult)getResultObject).D as string);
+            m_htmlCode = ((ServerQueryResult)getResultObject).D as string;
+            ShowHtml(m_htmlCode);
         }
 
         private void ShowHtml(string html)
@@ -241,8 +242,7 @@ namespace VALSANO.Web.SmartBudget.Forms
                 if (sfile.ShowDialog() != DialogResult.OK)
                     return;
                 var stream = sfile.OpenFile();
-                // Saves the original HTML passed in, so in register mode this writes m_htmlCode,
-                // which is not the fetched report.
+                // The HTML shown: the text passed in, or in register mode the fetched report.
                 var buff = Encoding.GetEncoding("windows-1251").GetBytes(m_htmlCode);
                 stream.Write(buff, 0, buff.Length);
                 stream.Close();

@@ -15,7 +15,7 @@ namespace VALSANO.Web.SmartBudget.KSPrimary
     /// <summary>
     /// Writes the report's data tables and settings as dBase files into pathDbf. It tries the
     /// Visual FoxPro OLE DB provider first and falls back to the ODBC dBase driver when a table
-    /// cannot be saved that way.
+    /// cannot be saved that way; where the provider is not installed, DbfFolder writes them.
     /// </summary>
     public class ExportDBF
     {
@@ -23,6 +23,10 @@ namespace VALSANO.Web.SmartBudget.KSPrimary
         private DataSet ds;
         private DataSet ds1;
         private OdbcConnection oc1 = null;
+        /// <summary>
+        /// Writes the tables where there is no VFP OLE DB provider (null where there is one).
+        /// </summary>
+        private DbfFolder m_dbf;
         public string templName1 = "";
         public string templName = "";
         public string lcAddModule = "";
@@ -35,8 +39,8 @@ namespace VALSANO.Web.SmartBudget.KSPrimary
         /// Both paths are taken from the executable's own folder, so the DBF and Reports folders
         /// always sit next to the program.
         /// </summary>
-        public static string pathXml = Application.ExecutablePath.Substring(0, Application.ExecutablePath.LastIndexOf('\\')) + "\\Reports\\";
-        public static string pathDbf = Application.ExecutablePath.Substring(0, Application.ExecutablePath.LastIndexOf('\\')) + "\\DBF\\";
+        public static string pathXml = Application.ExecutablePath.Substring(0, Application.ExecutablePath.LastIndexOf(Path.DirectorySeparatorChar)) + "\\Reports\\";
+        public static string pathDbf = Application.ExecutablePath.Substring(0, Application.ExecutablePath.LastIndexOf(Path.DirectorySeparatorChar)) + "\\DBF\\";
         /// <summary>
         /// Built from the drive root of the system directory, so the file DSN always lands on the
         /// system drive whatever folder the program runs from.
@@ -136,11 +140,28 @@ namespace VALSANO.Web.SmartBudget.KSPrimary
             this.ds1 = _ds1;
         }
 
+        /// <summary>
+        /// True where the Visual FoxPro OLE DB provider is registered. Mono has no OLE DB at all: its
+        /// OleDb classes throw as soon as one is made, so none may be made there.
+        /// </summary>
+        private static bool hasVfpOleDb()
+        {
+            try
+            {
+                return Type.GetTypeFromProgID("VFPOLEDB.1") != null;
+            }
+            catch (NotImplementedException)
+            {
+                return false;
+            }
+        }
+
         public void export()
         {
             // The folder must be emptied before the tables are created, because create table fails
             // when the file already exists.
             createDir();
+            m_dbf = hasVfpOleDb() ? null : new DbfFolder(pathDbf);
             // Data tables are exported before the settings table. exportDataDbf renames every
             // table in ds with a "c_" prefix as it goes.
             exportDataDbf(this.ds);
@@ -219,6 +240,11 @@ namespace VALSANO.Web.SmartBudget.KSPrimary
         /// <param name="ds1">DataSet, содержащий настройки</param>
         private void exportNastrDbf(DataSet ds1)
         {
+            if (m_dbf != null)
+            {
+                exportNastrNoDriver(ds1);
+                return;
+            }
             //Первоначальное создание хранилища cnastr
             string resString = "Collating Sequence=MACHINE;User ID=;DSN=;Password=;Provider=VFPOLEDB.1;Cache Authentication=False;Data Source="
                                + ExportDBF.pathDbf + ";Mask Password=False;Mode=Share Deny None;Extended Properties=;Encrypt Password=False";
@@ -234,13 +260,11 @@ namespace VALSANO.Web.SmartBudget.KSPrimary
             conn.Open();
             // The three strings use different encodings: '*' or '_' stands for '=' and '$'
             // separates entries. Checkbox values become 0 or 1, so "chk1*true$" becomes "chk1=1;".
-            string nastr = texts.Replace('*', '=').Replace('$', ';') +
-                               checks.Replace('*', '=').Replace('$', ';').Replace("false", "0").Replace("true", "1") +
-                               options.Replace('_', '=').Replace('$', ';');
+            string nastr = nastrText();
 
             // nastr is limited to 20 characters, and longer keys are cut off by the provider.
             // value is a memo field, so its length is not limited.
-            string comm = "create table c_nastr([nastr] C(20), [value] M)";
+            string comm = createNastr;
             OleDbCommand oc = new OleDbCommand(comm, conn);
             oc.ExecuteNonQuery();
 
@@ -414,6 +438,54 @@ namespace VALSANO.Web.SmartBudget.KSPrimary
             }
         }
 
+        private const string createNastr = "create table c_nastr([nastr] C(20), [value] M)";
+
+        /// <summary>
+        /// The texts, checks and options strings as "name=value;" entries.
+        /// </summary>
+        private string nastrText()
+        {
+            return texts.Replace('*', '=').Replace('$', ';') +
+                   checks.Replace('*', '=').Replace('$', ';').Replace("false", "0").Replace("true", "1") +
+                   options.Replace('_', '=').Replace('$', ';');
+        }
+
+        /// <summary>
+        /// The settings table c_nastr with the rows exportNastrDbf inserts, written by DbfFolder.
+        /// </summary>
+        private void exportNastrNoDriver(DataSet ds1)
+        {
+            DataTable t = new DataTable("c_nastr");
+            t.Columns.Add("nastr");
+            t.Columns.Add("value");
+            foreach (string s in nastrText().Split(';'))
+                if (s != "")
+                    t.Rows.Add(s.Split('=')[0], s.Split('=')[1]);
+            int i = 1;
+            foreach (string s in otVals.Split('$'))
+            {
+                if (s != "")
+                    t.Rows.Add("nOtborLink" + i.ToString(), s.Substring(1));
+                i++;
+            }
+            string fot = "";
+            foreach (DataRow dr in ds1.Tables["c_nastr"].Rows)
+                if (dr["nastr"].ToString() != "cFooter")
+                    t.Rows.Add(dr["nastr"].ToString(), dr["value"].ToString());
+                else
+                    fot = dr["value"].ToString();
+            if (ds1.Tables["rekv"].Rows.Count > 0)
+            {
+                DataRow rekv = ds1.Tables["rekv"].Rows[0];
+                t.Rows.Add("User_Name", rekv["name"].ToString());
+                t.Rows.Add("User_INN", rekv["inn"].ToString());
+                t.Rows.Add("User_COFK", rekv["code_orfk"].ToString());
+                t.Rows.Add("User_CBP", rekv["code"].ToString());
+            }
+            t.Rows.Add("Footer", replParam(fot, t).Replace("\r\n", " ").TrimEnd());
+            m_dbf.Write(createNastr, t);
+        }
+
         /// <summary>
         /// Replaces each setting name in str with its value, ignoring case, in the order the rows
         /// come back from the table.
@@ -442,14 +514,17 @@ namespace VALSANO.Web.SmartBudget.KSPrimary
             string[] names = new string[ds.Tables.Count + 1];
             //Первоначальное создание хранилища datafile
 
-            OleDbConnection conn = new OleDbConnection("Collating Sequence=MACHINE;User ID=;DSN=;Password=;Provider=VFPOLEDB.1;Cache Authentication=False;Data Source="
+            OleDbConnection conn = m_dbf != null ? null : new OleDbConnection("Collating Sequence=MACHINE;User ID=;DSN=;Password=;Provider=VFPOLEDB.1;Cache Authentication=False;Data Source="
                     + ExportDBF.pathDbf + ";Mask Password=False;Mode=Share Deny None;Extended Properties=;Encrypt Password=False");
 
-            conn.Open();
-            conn.Close();
-            //Переход на кодировку RUSSIAN для создания записей в хранилище datafile
-            conn.ConnectionString = "Collating Sequence=RUSSIAN;User ID=;DSN=;Password=;Provider=VFPOLEDB.1;Cache Authentication=False;Data Source="
-                               + ExportDBF.pathDbf + ";Mask Password=False;Mode=Share Deny None;Extended Properties=;Encrypt Password=False";
+            if (conn != null)
+            {
+                conn.Open();
+                conn.Close();
+                //Переход на кодировку RUSSIAN для создания записей в хранилище datafile
+                conn.ConnectionString = "Collating Sequence=RUSSIAN;User ID=;DSN=;Password=;Provider=VFPOLEDB.1;Cache Authentication=False;Data Source="
+                                   + ExportDBF.pathDbf + ";Mask Password=False;Mode=Share Deny None;Extended Properties=;Encrypt Password=False";
+            }
 
 
             string createF = "";
@@ -526,6 +601,11 @@ namespace VALSANO.Web.SmartBudget.KSPrimary
             #region return
             for (int i = 0; i < ds.Tables.Count; i++)
             {
+                if (m_dbf != null)
+                {
+                    m_dbf.Write(createCommands[i], dsForeign.Tables[i]);
+                    continue;
+                }
                 //Сохранение сразу таблиц
                 try
                 {
@@ -541,7 +621,7 @@ namespace VALSANO.Web.SmartBudget.KSPrimary
                     SaveDS1(dsForeign, i, createCommands[i].Replace(" Y null", " Currency null"));
                 }
             }
-            if (conn.State == ConnectionState.Open)
+            if (conn != null && conn.State == ConnectionState.Open)
                 conn.Close();
             #endregion
         }

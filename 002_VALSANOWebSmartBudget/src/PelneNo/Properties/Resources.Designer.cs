@@ -50,6 +50,26 @@ namespace PelneNo.Properties {
         /// <summary>
         /// Ищет локализованный ресурс типа System.Drawing.Bitmap.
         /// </summary>
+        internal static System.Drawing.Bitmap copy {
+            get {
+                object obj = ResourceManager.GetObject("copy", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        /// Ищет локализованный ресурс типа System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Grid_Column {
+            get {
+                object obj = ResourceManager.GetObject("Grid_Column", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        /// Ищет локализованный ресурс типа System.Drawing.Bitmap.
+        /// </summary>
         internal static System.Drawing.Bitmap progbar {
             get {
                 object obj = ResourceManager.GetObject("progbar", resourceCulture);
