@@ -3,6 +3,8 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
+using System.Threading;
+using System.Windows.Forms;
 using VALSANO.Web.SmartBudget.PelneNo;
 using Xunit;
 
@@ -42,6 +44,15 @@ namespace SmartBudget.Tests
             config = Regex.Replace(config, @"http://127\.0\.0\.1:\d+/SyroNix\.asmx", Url);
             File.WriteAllText(UserConfig, config);
             SmartClientSettings.Load();
+        }
+
+        /// <summary>
+        /// Background workers report back on the window thread, as under Application.Run; xunit's own
+        /// synchronization context would run their completions on another thread.
+        /// </summary>
+        public static void UseWindowsFormsContext()
+        {
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
         }
 
         public static string Bin { get { return Path.GetDirectoryName(typeof(Session).Assembly.Location); } }

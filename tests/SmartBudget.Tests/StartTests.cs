@@ -20,6 +20,7 @@ namespace SmartBudget.Tests
         public StartTests(Session session)
         {
             m_session = session;
+            Session.UseWindowsFormsContext();
         }
 
         /// <summary>Pumps the window messages until the condition holds (loads finish in the background).</summary>
