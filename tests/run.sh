@@ -4,7 +4,7 @@
 set -uo pipefail
 cd "$(dirname "$0")/.."
 dotnet build SmartBudget.sln -c Release -v q -nologo || exit 1
-RUNNER=$(ls -d ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+RUNNER=tests/SmartBudget.Tests/bin/Release/xunit.console.exe  # copied there by the test project: the start folder
 LOG=$(mktemp)
 MONO_IOMAP=all xvfb-run -a mono "$RUNNER" tests/SmartBudget.Tests/bin/Release/SmartBudget.Tests.dll -noshadow -parallel none 2>&1 | tee "$LOG"
 rc=${PIPESTATUS[0]}

@@ -82,7 +82,7 @@ namespace SyroNixServer
             return View(obj, table, table.Select(), null);
         }
 
-        private static DataSet View(DataSet obj, DataTable table, DataRow[] rows, string[] columns)
+        internal static DataSet View(DataSet obj, DataTable table, DataRow[] rows, string[] columns)
         {
             var ds = new DataSet("dictionary");
             DataTable view = table.Clone();

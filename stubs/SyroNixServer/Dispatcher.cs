@@ -45,7 +45,7 @@ namespace SyroNixServer
         public Dispatcher(Store store)
         {
             m_store = store;
-            object[] areas = { new SessionOps(store), new NavigatorOps(store), new DocumentOps(store), new DictionaryOps(store), new ReportOps(store), new StateOps(store) };
+            object[] areas = { new SessionOps(store), new NavigatorOps(store), new DocumentOps(store), new DictionaryOps(store), new ReportOps(store), new StateOps(store), new SearchOps(store) };
             // Types without their own namespace (ArrayOfString in D) take the binding's, as in the proxy.
             var binding = (System.Web.Services.WebServiceBindingAttribute)Attribute.GetCustomAttribute(typeof(SyroNix), typeof(System.Web.Services.WebServiceBindingAttribute));
             var importer = new XmlReflectionImporter(binding == null || string.IsNullOrEmpty(binding.Namespace) ? "http://tempuri.org/" : binding.Namespace);

@@ -70,7 +70,7 @@ namespace SyroNixServer
         public ServerQueryResult ExecutePackedDataSet(string cS, string q)
         {
             Store.Login(cS);
-            DataSet state = StateOps.Answer(Store, q);
+            DataSet state = StateOps.Answer(Store, q) ?? SearchOps.Answer(Store, q);
             if (state != null)
                 return Packed(state);
             Match m = ServiceModesSql.Match(q ?? "");

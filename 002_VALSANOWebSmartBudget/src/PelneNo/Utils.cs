@@ -381,6 +381,8 @@ namespace VALSANO.Web.SmartBudget.PelneNo
 			// The worker is not kept here; it is returned to the caller, and completion is
 			// reported through completeHandler.
 			BackgroundWorker worker = new BackgroundWorker();
+			// FormDocument cancels the load or save it holds when it closes.
+			worker.WorkerSupportsCancellation = true;
 			worker.DoWork += workHandler;
 			worker.RunWorkerCompleted += completeHandler;
 			worker.RunWorkerAsync(passValue);

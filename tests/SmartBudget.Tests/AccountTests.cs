@@ -1,0 +1,187 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinGrid;
+using PelneNo.Services;
+using VALSANO.Web.SmartBudget;
+using VALSANO.Web.SmartBudget.Classes;
+using VALSANO.Web.SmartBudget.DocumentClasses;
+using VALSANO.Web.SmartBudget.Forms;
+using VALSANO.Web.SmartBudget.PelneNo;
+using Xunit;
+using Document = VALSANO.Web.SmartBudget.DocumentClasses.Document;
+using DocumentList = VALSANO.Web.SmartBudget.Classes.DocumentList;
+
+namespace SmartBudget.Tests
+{
+    /// <summary>A personal account's state, primary documents, the payment-order reader and the signing settings.</summary>
+    [Collection("session")]
+    public class AccountTests : IDisposable
+    {
+        private readonly Session m_session;
+        private readonly Boxes m_boxes = new Boxes();
+
+        public AccountTests(Session session)
+        {
+            m_session = session;
+            Session.UseWindowsFormsContext();
+        }
+
+        public void Dispose()
+        {
+            m_boxes.Dispose();
+            Assert.Empty(m_boxes.Asked);
+        }
+
+        private FormMain StartMain()
+        {
+            m_session.WriteUserConfig();
+            FormMain main = Program.Start((text, buttons, icon) => DialogResult.Cancel, () => false);
+            main.Show();
+            return main;
+        }
+
+        private static string[] Column(UltraGrid grid, string key)
+        {
+            return grid.Rows.Cast<UltraGridRow>().Select(r => r.Cells[key].Text).ToArray();
+        }
+
+        [Fact]
+        public void AccountStateIsEvaluatedFromTheServersData()
+        {
+            FormMain main = StartMain();
+            FormLsDocument form = null;
+            try
+            {
+                FormDocumentList list = main.OpenList("LOCAL_STATE_OBJECT", "8");
+                form = (FormLsDocument)list.OpenDocument("");
+                LsDocument doc = form.Document;
+                string alias = doc.Schema.ResolveAlias("0");
+                StartTests.WaitFor(() => doc.GetRowCount(alias) > 0);
+                doc.SetValue(new DataCoordinates(alias, "CACCOUNT"), "03123000101");
+                doc.SetValue(new DataCoordinates(alias, "ACCOUNT"), 101);
+                doc.SetValue(new DataCoordinates(alias, "DATE"), new DateTime(2025, 1, 31));
+
+                // the document's button: the payment orders of the account up to the date, per KBK
+                bool evaluated = false;
+                doc.AfterEvaluateState += (s, e) => evaluated = true;
+                doc.OnButtonAction();
+                StartTests.WaitFor(() => evaluated);
+                Assert.Equal(new[] { "10000.00", "5000.00", "4200.50" }, Column(form.StateGrid, "SUMMA"));
+
+                // the new recount: one row per account
+                evaluated = false;
+                doc.AfterEvaluateNewState += (s, e) => evaluated = true;
+                doc.EvaluateNewState();
+                StartTests.WaitFor(() => evaluated);
+                Assert.Equal(new[] { "19200.50" }, Column(form.StateGrid, "SUMMA"));
+            }
+            finally
+            {
+                // closing would ask to save the entered values
+                if (form != null)
+                {
+                    form.Hide();
+                    form.Dispose();
+                }
+                main.Close();
+            }
+        }
+
+        [Fact]
+        public void AttachedPrimaryFileIsReadBack()
+        {
+            FormMain main = StartMain();
+            string source = Path.Combine(m_session.AppData, "scan.txt");
+            File.WriteAllText(source, "Счет-фактура 5 от 20.01.2025");
+            string link = null;
+            FormDocumentList list = null;
+            FormDocument form = null;
+            try
+            {
+                list = main.OpenList("DOCUMENT_MODE_PRIMARY_IMAGE", "9");
+                StartTests.WaitFor(() => list.Grid.Rows.Count > 0);
+                ServerResult got = DocumentList.LoadPrimaryDocument(list.DocumentList.GetPrimaryPaths(new[] { "1501" })[0]);
+                Assert.True(got.S, got.L);
+                Assert.StartsWith("Акт сверки", File.ReadAllText((string)((ServerQueryResult)got).Data));
+
+                // a window closed while it still loads closes
+                Form early = list.OpenDocument("");
+                early.Close();
+                Assert.True(early.IsDisposed);
+
+                // a new primary document with a file, saved to the server, comes back in the list
+                form = (FormDocument)list.OpenDocument("");
+                var doc = (Document)typeof(FormDocument).GetField("m_doc", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                bool filled = false;
+                doc.AfterFillDocument += (s, e) => filled = true;
+                StartTests.WaitFor(() => filled);
+                string alias = doc.Schema.ResolveAlias("1");
+                doc.SetValue(new DataCoordinates(alias, "filename"), source);
+                SaveDocumentResult saved = doc.SaveToServer();
+                link = saved.LN;
+                Assert.True(string.IsNullOrEmpty(saved.ER), saved.ER);
+                list.LoadList(true, false);
+
+                ServerResult back = DocumentList.LoadPrimaryDocument(list.DocumentList.GetPrimaryPaths(new[] { link })[0]);
+                Assert.True(back.S, back.L);
+                Assert.Equal(File.ReadAllText(source), File.ReadAllText((string)((ServerQueryResult)back).Data));
+            }
+            finally
+            {
+                // closing would ask to save a document left changed
+                if (form != null)
+                    form.Dispose();
+                if (link != null)
+                    list.DeleteDocuments(new[] { link });
+                main.Close();
+            }
+        }
+
+        [Fact]
+        public void PaymentOrderIsReadThroughTheReaderLibrary()
+        {
+            string saved = SmartClientSettings.ReaderDllPath;
+            SmartClientSettings.ReaderDllPath = Path.Combine(Session.Bin, "BPKnlApi.dll");
+            try
+            {
+                Assert.Equal(0, PaymentScanner.LoadLibrary());
+                string xml;
+                Assert.Equal(0, PaymentScanner.GetPaymentXMLData(out xml));
+                Assert.Equal(File.ReadAllText(Path.Combine(Session.Bin, "payment.xml")), xml);
+            }
+            finally
+            {
+                Assert.True(PaymentScanner.CloseLibrary());
+                SmartClientSettings.ReaderDllPath = saved;
+            }
+        }
+
+        [Fact]
+        public void CryptoSettingsComeFromTheServer()
+        {
+            m_session.WriteUserConfig();
+            ServerResult result = CryptoSettings.GetCryptoSettings();
+            Assert.True(result.S, result.L);
+            var settings = (CryptoSettings)((ServerQueryResult)result).Data;
+            Assert.Equal("4A7F0C21D95E3B8866A1F0E2C47D19B3A5E6F708", settings.CertID);
+            Assert.Equal(75, settings.Provider);
+
+            // a setting without the provider part is a failed result, not an exception
+            DataRow row = m_session.Server.Store.Setting("CRYPTO_SETTINGS");
+            object value = row["VALUE"];
+            try
+            {
+                row["VALUE"] = "4A7F0C21D95E3B8866A1F0E2C47D19B3A5E6F708";
+                Assert.False(CryptoSettings.GetCryptoSettings().S);
+            }
+            finally
+            {
+                row["VALUE"] = value;
+            }
+        }
+    }
+}

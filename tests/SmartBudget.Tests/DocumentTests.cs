@@ -1,0 +1,333 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Infragistics.Win.Misc;
+using Infragistics.Win.UltraWinEditors;
+using Infragistics.Win.UltraWinGrid;
+using VALSANO.Web.SmartBudget.Classes;
+using VALSANO.Web.SmartBudget.Forms;
+using Xunit;
+using DocDictionary = VALSANO.Web.SmartBudget.DocumentClasses.Dictionary;
+using Document = VALSANO.Web.SmartBudget.DocumentClasses.Document;
+using ObjectManager = VALSANO.Web.SmartBudget.Service.ObjectManager;
+
+namespace SmartBudget.Tests
+{
+    /// <summary>Inside a payment order: the macros of its fields (getdict, valid, auto-sum, getdocfilter)
+    /// as the server's sample schema gives them, local correspondents and the date dialog of the search.</summary>
+    [Collection("session")]
+    public class DocumentTests : IDisposable
+    {
+        private const string CODE = "DOCUMENTS_T0401002";
+        private readonly List<Timer> m_timers = new List<Timer>();
+        private readonly List<string> m_errors = new List<string>();
+
+        public DocumentTests(Session session)
+        {
+            session.WriteUserConfig();
+            ObjectManager.State = VALSANO.Web.SmartBudget.Service.ManagerState.Online;
+            // a window nobody answers within a minute is closed, so a failure cannot block the run
+            DateTime until = DateTime.Now.AddMinutes(1);
+            var watchdog = new Timer { Interval = 1000 };
+            m_timers.Add(watchdog);
+            watchdog.Tick += (sender, e) =>
+            {
+                if (DateTime.Now < until)
+                    return;
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                {
+                    m_errors.Add("left open: " + form.GetType().Name + " " + form.Text);
+                    form.DialogResult = DialogResult.Cancel;
+                }
+            };
+            watchdog.Start();
+        }
+
+        public void Dispose()
+        {
+            m_timers.ForEach(t => t.Dispose());
+        }
+
+        /// <summary>Runs act on the next visible window of type T that matches, from a timer, so a
+        /// modal loop that shows it is answered; a failure is kept for the test and closes the window.</summary>
+        private Timer WhenOpen<T>(Func<T, bool> match, Action<T> act) where T : Form
+        {
+            var timer = new Timer { Interval = 100 };
+            m_timers.Add(timer);
+            timer.Tick += (sender, e) =>
+            {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && match(f));
+                if (form == null)
+                    return;
+                timer.Stop();
+                try { act(form); }
+                catch (Exception ex)
+                {
+                    m_errors.Add(ex.ToString());
+                    form.Close();
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        private void WhenOpen<T>(Action<T> act) where T : Form
+        {
+            WhenOpen(f => true, act);
+        }
+
+        /// <summary>A MessageBox (under Mono a MessageBoxForm): its text is kept, then it is answered.</summary>
+        private Timer AnswerMessage(DialogResult answer, Action<string> text = null)
+        {
+            return WhenOpen<Form>(f => f.GetType().Name == "MessageBoxForm", f =>
+            {
+                if (text != null)
+                    text(string.Join("\n", f.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
+                                          .Where(x => x.FieldType == typeof(string)).Select(x => (string)x.GetValue(f))));
+                f.DialogResult = answer;
+            });
+        }
+
+        private static T Find<T>(Control root, string name) where T : Control
+        {
+            return (T)root.Controls.Find(name, true).Single();
+        }
+
+        private static IEnumerable<Control> All(Control root)
+        {
+            foreach (Control c in root.Controls)
+            {
+                yield return c;
+                foreach (Control inner in All(c))
+                    yield return inner;
+            }
+        }
+
+        private static string Text(Document doc, string field)
+        {
+            return doc.GetText(new DataCoordinates("PP", field));
+        }
+
+        /// <summary>Payment order 1001 in its window, loaded from the server for editing.</summary>
+        private FormDocument OpenDocument(out Document doc)
+        {
+            var schema = VALSANO.Web.SmartBudget.DocumentClasses.SchemaBuilder.CreateSchema(CODE);
+            Assert.NotNull(ObjectManager.PrepareManager(schema).Load());
+            doc = new Document(schema, "1001", null);
+            var form = new FormDocument(doc);
+            Timer question = AnswerMessage(DialogResult.Yes);
+            form.Show();
+            Document loaded = doc;
+            StartTests.WaitFor(() => Text(loaded, "CORR_NAME") == "ООО \"Ромашка\"");
+            question.Stop();
+            return form;
+        }
+
+        private void Close(FormDocument form, Document doc)
+        {
+            AnswerMessage(DialogResult.No);
+            form.Close();
+            form.Dispose();
+            if (doc.IsCached)
+                ObjectManager.DeleteFromCache(doc);
+        }
+
+        [Fact]
+        public void DictionaryPickAndValidFillTheCorrespondentAndTheRequiredCheckHolds()
+        {
+            Document doc;
+            FormDocument form = OpenDocument(out doc);
+            try
+            {
+                // getdict: the correspondent picked in the dictionary window fills the linked fields
+                int shown = 0;
+                WhenOpen<FormDictionaryContent>(dict =>
+                {
+                    UltraGrid grid = Find<UltraGrid>(dict, "ultraGrid");
+                    shown = grid.Rows.Count;
+                    grid.ActiveRow = grid.Rows.First(r => r.Cells["CCORR"].Text == "7812345678");
+                    Find<UltraButton>(dict, "ubOK").PerformClick();
+                });
+                bool picked = doc.OnCallDictionary(new DataCoordinates("PP", "CORR_NAME"), null);
+                Assert.Empty(m_errors);
+                Assert.True(picked);
+                Assert.Equal(3, shown);
+                Assert.Equal("АО \"Северный поставщик\"", Text(doc, "CORR_NAME"));
+                Assert.Equal("7812345678", Text(doc, "CCORR"));
+                Assert.Equal("40702810900000000077", Text(doc, "CACCOUNT"));
+
+                // valid: an emptied correspondent clears its fields and the required check refuses the save
+                doc.OnValidate(new DataCoordinates("PP", "CORR_NAME"), "");
+                Assert.Equal("", Text(doc, "CCORR"));
+                string said = null;
+                AnswerMessage(DialogResult.OK, text => said = text);
+                Assert.False(doc.SaveToLocal());
+                Assert.Contains("Не заполнены следующие обязательные реквизиты:\r\n1. Получатель", said);
+
+                // valid: typed text that names one correspondent fills its fields without a window; then it saves
+                Assert.True(doc.OnValidate(new DataCoordinates("PP", "CORR_NAME"), "Ромашка"));
+                Assert.Equal("7701234567", Text(doc, "CCORR"));
+                Assert.Equal("044525225", Text(doc, "CBANK"));
+                Assert.True(doc.SaveToLocal());
+                Assert.Empty(m_errors);
+            }
+            finally
+            {
+                Close(form, doc);
+            }
+        }
+
+        [Fact]
+        public void AutoSumFollowsTheKbkRows()
+        {
+            Document doc;
+            FormDocument form = OpenDocument(out doc);
+            try
+            {
+                Assert.Equal(15000m, Convert.ToDecimal(doc.GetValue(new DataCoordinates("PP", "SUMMA"))));
+                doc.SetValue(new MultiRowCoord("PP_KBK", "SUMMA", 0), 12000m);
+                Assert.Equal(17000m, Convert.ToDecimal(doc.GetValue(new DataCoordinates("PP", "SUMMA"))));
+                doc.SetValue(new MultiRowCoord("PP_KBK", "SUMMA", 1), 0.5m);
+                Assert.Equal(12000.5m, Convert.ToDecimal(doc.GetValue(new DataCoordinates("PP", "SUMMA"))));
+            }
+            finally
+            {
+                Close(form, doc);
+            }
+        }
+
+        private static DocDictionary Accounts()
+        {
+            DocDictionary dict = DocDictionary.PrepareDictionary(DataCoordinates.Empty, new DictionaryCallParametres
+            {
+                DictionaryCode = "DICTIONARY_ACCOUNT", ReferenceDocCode = CODE,
+                DictionaryFields = "CORR_NAME,CCORR,LINK", ColumnsFields = "CORR_NAME,CCORR,ACCOUNT"
+            });
+            Assert.True(dict.GetDictionaryWithProgress());
+            return dict;
+        }
+
+        [Fact]
+        public void LocalCorrespondentIsFoundAgainInANewDictionary()
+        {
+            string file = Path.Combine(Environment.GetEnvironmentVariable("APPDATA"), "SBD", "local", "DICTIONARIES", "DICTIONARY_ACCOUNT_local.xml");
+            try
+            {
+                DocDictionary dict = Accounts();
+                WhenOpen<FormDictionaryContent>(window =>
+                {
+                    WhenOpen<FormAddCorrespondent>(add =>
+                    {
+                        Find<UltraTextEditor>(add, "ute_corr_name").Text = "ИП Петров";
+                        Find<UltraTextEditor>(add, "ute_ccorr").Text = "500100732259";
+                        Find<UltraButton>(add, "ubOK").PerformClick();
+                    });
+                    ToolStripItem[] tools = All(window).OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>()).ToArray();
+                    tools.First(i => i.Text == "Добавить").PerformClick();
+                    UltraGrid grid = Find<UltraGrid>(window, "ultraGrid");
+                    grid.ActiveRow = grid.Rows.First(r => r.Cells["CCORR"].Text == "500100732259");
+                    Find<UltraButton>(window, "ubOK").PerformClick();
+                });
+                bool shown = dict.Show();
+                Assert.Empty(m_errors);
+                Assert.True(shown);
+                Assert.Equal(new[] { "ИП Петров", "500100732259" }, dict.Values.Take(2));
+                Assert.True(File.Exists(file));
+
+                DocDictionary again = Accounts();
+                Assert.Contains(again.CurrentView.Cast<System.Data.DataRowView>(),
+                                r => r["CCORR"].ToString() == "500100732259" && r[DocDictionary.LOCAL_COLUMN].ToString() == "1");
+                Assert.Equal(4, again.Count);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void SearchByDateRangeFindsTheMatchingDocuments()
+        {
+            Document doc;
+            FormDocument form = OpenDocument(out doc);
+            try
+            {
+                string dateText = null;
+                var found = new List<string>();
+                WhenOpen<FormSearch>(search =>
+                {
+                    UltraGrid grid = Find<UltraGrid>(search, "ultraGrid");
+                    UltraGridRow date = grid.Rows.First(r => r.Cells["VAR_CODE"].Text == "DATE");
+                    WhenOpen<FormSearchDate>(dates =>
+                    {
+                        Find<RadioButton>(dates, "beetweenRadio").Checked = true;
+                        Find<UltraDateTimeEditor>(dates, "lowDate").Value = new DateTime(2025, 1, 12);
+                        Find<UltraDateTimeEditor>(dates, "highDate").Value = new DateTime(2025, 1, 31);
+                        Find<UltraButton>(dates, "okButton").PerformClick();
+                    });
+                    // a double click on the value of the date row opens the date dialog
+                    grid.ActiveCell = date.Cells["text"];
+                    DataGridView view = grid.Controls.OfType<DataGridView>().Single();
+                    DataGridViewRow viewRow = view.Rows.Cast<DataGridViewRow>().Single(r => r.Tag == date);
+                    int column = view.Columns.Cast<DataGridViewColumn>().Single(c => c.Tag == date.Cells["text"].Column).Index;
+                    typeof(DataGridView).GetMethod("OnCellDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                                        .Invoke(view, new object[] { new DataGridViewCellEventArgs(column, viewRow.Index) });
+                    dateText = date.Cells["text"].Text;
+                    WhenOpen<FormDictionaryContent>(list =>
+                    {
+                        UltraGrid rows = Find<UltraGrid>(list, "ultraGrid");
+                        found.AddRange(rows.Rows.Select(r => r.Cells["NUM"].Text));
+                        rows.ActiveRow = rows.Rows[0];
+                        Find<UltraButton>(list, "ubOK").PerformClick();
+                    });
+                    Find<Button>(search, "ubOK").PerformClick();
+                });
+                bool picked = doc.OnCallDictionary(new DataCoordinates("PP", "PURPOSE"), null);
+                Assert.Empty(m_errors);
+                Assert.True(picked);
+                Assert.Equal("Между " + new DateTime(2025, 1, 12).ToShortDateString() + " и " + new DateTime(2025, 1, 31).ToShortDateString(), dateText);
+                // only payment order 2 (14.01.2025) lies in the range; its purpose is taken over
+                Assert.Equal(new[] { "2" }, found);
+                Assert.Equal("Возмещение расходов по счету 7", Text(doc, "PURPOSE"));
+            }
+            finally
+            {
+                Close(form, doc);
+            }
+        }
+
+        [Fact]
+        public void DateDialogWritesTheRangeAndReadsItBack()
+        {
+            string[] result;
+            using (var dates = new FormSearchDate(new[] { "", "" }))
+            {
+                dates.Show();
+                Assert.True(Find<RadioButton>(dates, "emptyRadio").Checked);
+                Find<RadioButton>(dates, "beetweenRadio").Checked = true;
+                Find<UltraDateTimeEditor>(dates, "lowDate").Value = new DateTime(2025, 1, 1);
+                Find<UltraDateTimeEditor>(dates, "highDate").Value = new DateTime(2025, 1, 31);
+                Find<UltraButton>(dates, "okButton").PerformClick();
+                result = dates.Result;
+            }
+            Assert.StartsWith("Между ", result[0]);
+            Assert.Equal("''''20250101'''' and ''''20250131''''", result[1]);
+
+            using (var again = new FormSearchDate(result))
+            {
+                again.Show();
+                Assert.True(Find<RadioButton>(again, "beetweenRadio").Checked);
+                Assert.Equal(new DateTime(2025, 1, 31), Find<UltraDateTimeEditor>(again, "highDate").DateTime);
+                // one day: from its midnight to the end of that day
+                Find<RadioButton>(again, "forRadio").Checked = true;
+                Find<UltraDateTimeEditor>(again, "forDate").Value = new DateTime(2025, 1, 14);
+                Find<UltraButton>(again, "okButton").PerformClick();
+                Assert.StartsWith("За ", again.Result[0]);
+                Assert.Equal("''''20250114'''' and dateadd( millisecond, -2, dateadd(day, 1,''''20250114''''))", again.Result[1]);
+            }
+        }
+    }
+}

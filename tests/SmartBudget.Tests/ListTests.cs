@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinGrid;
+using Infragistics.Win.UltraWinTree;
+using VALSANO.Web.SmartBudget;
+using VALSANO.Web.SmartBudget.Classes;
+using VALSANO.Web.SmartBudget.Forms;
+using VALSANO.Web.SmartBudget.PelneNo;
+using Xunit;
+using Document = VALSANO.Web.SmartBudget.DocumentClasses.Document;
+using DocumentSchema = VALSANO.Web.SmartBudget.DocumentClasses.DocumentSchema;
+using Mapper = VALSANO.Web.SmartBudget.Service.Mapper;
+using NewObjectManager = VALSANO.Web.SmartBudget.Service.ObjectManager;
+
+namespace SmartBudget.Tests
+{
+    /// <summary>
+    /// The list window of a navigator leaf (payment orders) and the life of a document in it: saved
+    /// to the server, deleted from the list's toolbar, saved offline to the cache and uploaded.
+    /// </summary>
+    [Collection("session")]
+    public class ListTests : IDisposable
+    {
+        private const string Code = "DOCUMENTS_T0401002";
+        private readonly Session m_session;
+        private readonly FormMain m_main;
+        private readonly Timer m_boxes = new Timer { Interval = 50 };
+        private readonly List<string> m_asked = new List<string>();
+        private DialogResult m_answer = DialogResult.Cancel;
+
+        public ListTests(Session session)
+        {
+            m_session = session;
+            m_session.WriteUserConfig();
+            m_main = Program.Start((text, buttons, icon) => { throw new InvalidOperationException(text); }, () => false);
+            m_main.Show();
+            // a message box never blocks: it is answered and kept in m_asked
+            m_boxes.Tick += (sender, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && f.Visible).ToList())
+                {
+                    var text = box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                    m_asked.Add(box.Text + ": " + (text == null ? "" : text.GetValue(box)));
+                    box.DialogResult = m_answer;
+                }
+            };
+            m_boxes.Start();
+        }
+
+        public void Dispose()
+        {
+            m_boxes.Dispose();
+            NewObjectManager.State = VALSANO.Web.SmartBudget.Service.ManagerState.Online;
+            ObjectManager.State = ObjectManagerState.Online;
+            m_main.Close();
+            m_main.Dispose();
+        }
+
+        /// <summary>The list of the navigator's payment orders leaf, opened as a double click opens it.</summary>
+        private FormDocumentList OpenList()
+        {
+            UltraTree navigator = m_main.Controls.OfType<UltraTree>().Single();
+            StartTests.WaitFor(() => StartTests.AllNodes(navigator.Nodes).Any(n => n.Tag is TreeLeaf && n.Tag.ToString() == Code));
+            TreeLeaf leaf = (TreeLeaf)StartTests.AllNodes(navigator.Nodes).First(n => n.Tag is TreeLeaf && n.Tag.ToString() == Code).Tag;
+            FormDocumentList list = m_main.OpenList(leaf.ToString(), leaf.Key);
+            StartTests.WaitFor(() => list.DocumentList != null && list.DocumentList.ServerDocList != null && list.Grid.Rows.Count > 0);
+            return list;
+        }
+
+        private DataTable ServerRows()
+        {
+            SyroNixServer.Store store = m_session.Server.Store;
+            lock (store.Lock)
+            {
+                return store.Docs(store.Object(Code)).Tables["PP"].Copy();
+            }
+        }
+
+        private static string[] Links(UltraGrid grid)
+        {
+            return grid.Rows.Cast<UltraGridRow>().Select(r => r.Cells["LINK"].Text).ToArray();
+        }
+
+        /// <summary>A new payment order of the list, drawn and filled as its window does, with the required fields set.</summary>
+        private static Document NewDocument(FormDocumentList list, string corr)
+        {
+            DocumentSchema schema = list.GetDocSchema();
+            var doc = new Document(schema, "0", list.DocumentList);
+            doc.Init();
+            doc.Draw(new Panel(), false);
+            doc.FillDocument();
+            string pp = schema.ResolveAlias("1");
+            doc.SetValue(new DataCoordinates(pp, "NUM"), "77");
+            doc.SetValue(new DataCoordinates(pp, "PURPOSE"), "Оплата по счету 1");
+            doc.SetValue(new DataCoordinates(pp, "CORR_NAME"), corr);
+            doc.SetValue(new DataCoordinates(pp, "CCORR"), "7700000002");
+            doc.SetValue(new DataCoordinates(pp, "CACCOUNT"), "40702810000000000001");
+            doc.SetValue(new DataCoordinates(pp, "CBANK"), "044525225");
+            doc.SetValue(new DataCoordinates(pp, "BANK_NAME"), "ПАО Сбербанк");
+            doc.SetValue(new DataCoordinates(pp, "SUMMA"), 321.50m);
+            return doc;
+        }
+
+        /// <summary>Clicks the list toolbar's tool of that caption (the toolbar loads in the background).</summary>
+        private void ClickTool(FormDocumentList list, string caption)
+        {
+            Func<ToolStripItem> find = () => new Control[] { list, m_main }.SelectMany(AllControls).OfType<ToolStrip>()
+                                                 .SelectMany(s => s.Items.Cast<ToolStripItem>()).FirstOrDefault(i => i.Text == caption);
+            StartTests.WaitFor(() => find() != null);
+            find().PerformClick();
+        }
+
+        private static IEnumerable<Control> AllControls(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control child in AllControls(c))
+                    yield return child;
+            }
+        }
+
+        [Fact]
+        public void NavigatorLeafOpensTheListOfTheServersDocuments()
+        {
+            FormDocumentList list = OpenList();
+            DataTable server = ServerRows();
+            Assert.Equal("Платежное поручение", list.Text);
+            Assert.Equal(server.Rows.Count, list.Grid.Rows.Count);
+            foreach (DataRow row in server.Rows)
+            {
+                UltraGridRow shown = list.Grid.Rows.Cast<UltraGridRow>().Single(r => r.Cells["LINK"].Text == row["LINK"].ToString());
+                Assert.Equal(row["CORR_NAME"].ToString(), shown.Cells["CORR_NAME"].Text);
+                Assert.Equal(row["NUM"].ToString(), shown.Cells["NUM"].Text);
+            }
+            // the same leaf again brings the open window forward
+            Assert.Same(list, m_main.OpenList(list.ObjectCode, list.NavigatorLink));
+        }
+
+        [Fact]
+        public void SavedDocumentIsListedReadBackAndDeletedFromTheListToolbar()
+        {
+            FormDocumentList list = OpenList();
+            Document doc = NewDocument(list, "ООО \"Тест сохранения\"");
+            string local = doc.Link;
+            Assert.StartsWith("-", local);
+
+            object shown = list.Grid.DataSource;
+            Assert.Equal(true, new VALSANO.Web.SmartBudget.Plugins.SaveDocument().Execute(new object[] { null, doc }));
+            Assert.Empty(m_asked);
+            string link = doc.Link;
+            Assert.False(link.StartsWith("-"));
+            // the list is read again from the server
+            StartTests.WaitFor(() => list.Grid.DataSource != shown && Links(list.Grid).Contains(link) && !Links(list.Grid).Contains(local));
+            DataRow stored = ServerRows().Select("LINK = " + link).Single();
+            Assert.Equal("ООО \"Тест сохранения\"", stored["CORR_NAME"]);
+            Assert.Equal(321.50m, stored["SUMMA"]);
+
+            var back = new Document(list.GetDocSchema(), link, null) { IsCacheable = false };
+            NewObjectManager.PrepareManager(back).Load();
+            back.FillDocument();
+            Assert.Equal("7700000002", back.GetText(new DataCoordinates("PP", "CCORR")));
+
+            // the list's own Delete tool deletes the active row, once the user agrees
+            list.Grid.ActiveRow = list.Grid.Rows.Cast<UltraGridRow>().Single(r => r.Cells["LINK"].Text == link);
+            m_answer = DialogResult.Yes;
+            ClickTool(list, "Удалить");
+            StartTests.WaitFor(() => !Links(list.Grid).Contains(link));
+            Assert.Contains("Удалить документы (1)?", Assert.Single(m_asked));
+            Assert.Empty(ServerRows().Select("LINK = " + link));
+        }
+    }
+}
