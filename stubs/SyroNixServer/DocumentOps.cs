@@ -24,11 +24,14 @@ namespace SyroNixServer
             return Packed(s);
         }
 
-        /// <summary>The older schema call: the same DataSets as SchemaTransferObject.</summary>
+        /// <summary>The older schema call: the same DataSets as SchemaTransferObject (both generations cache it in one file).</summary>
         public ServerQueryResult GetDocumentSchema(string cS, string objCode)
         {
             Store.Login(cS);
-            return Packed(Schema(Store.Object(objCode), new SchemaTransferObject()));
+            DataSet obj = Store.Object(objCode);
+            ObjectSchema s = Schema(obj, new SchemaTransferObject());
+            s.DocumentValues.Tables[MainAlias(obj)].Rows.Add();
+            return Packed(s);
         }
 
         private static ObjectSchema Schema(DataSet obj, ObjectSchema s)

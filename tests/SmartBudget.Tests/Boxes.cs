@@ -6,12 +6,14 @@ using System.Windows.Forms;
 
 namespace SmartBudget.Tests
 {
-    /// <summary>Answers every message box the program shows (Cancel) and keeps its text, so none blocks a test.</summary>
+    /// <summary>Answers every message box the program shows (Cancel, or Answer) and keeps its text, so none blocks a test.</summary>
     public sealed class Boxes : IDisposable
     {
         private readonly Timer m_timer = new Timer { Interval = 50 };
 
         public List<string> Asked { get; private set; }
+
+        public DialogResult Answer { get; set; } = DialogResult.Cancel;
 
         public Boxes()
         {
@@ -22,7 +24,7 @@ namespace SmartBudget.Tests
                 {
                     FieldInfo text = box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                     Asked.Add(text == null ? box.Text : (string)text.GetValue(box));
-                    box.DialogResult = DialogResult.Cancel;
+                    box.DialogResult = Answer;
                 }
             };
             m_timer.Start();

@@ -28,9 +28,7 @@ namespace SmartBudget.Tests
         private const string Code = "DOCUMENTS_T0401002";
         private readonly Session m_session;
         private readonly FormMain m_main;
-        private readonly Timer m_boxes = new Timer { Interval = 50 };
-        private readonly List<string> m_asked = new List<string>();
-        private DialogResult m_answer = DialogResult.Cancel;
+        private readonly Boxes m_boxes = new Boxes();
 
         public ListTests(Session session)
         {
@@ -38,26 +36,17 @@ namespace SmartBudget.Tests
             m_session.WriteUserConfig();
             m_main = Program.Start((text, buttons, icon) => { throw new InvalidOperationException(text); }, () => false);
             m_main.Show();
-            // a message box never blocks: it is answered and kept in m_asked
-            m_boxes.Tick += (sender, e) =>
-            {
-                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && f.Visible).ToList())
-                {
-                    var text = box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                    m_asked.Add(box.Text + ": " + (text == null ? "" : text.GetValue(box)));
-                    box.DialogResult = m_answer;
-                }
-            };
-            m_boxes.Start();
         }
 
         public void Dispose()
         {
-            m_boxes.Dispose();
             NewObjectManager.State = VALSANO.Web.SmartBudget.Service.ManagerState.Online;
             ObjectManager.State = ObjectManagerState.Online;
             m_main.Close();
             m_main.Dispose();
+            m_boxes.Dispose();
+            foreach (string file in Directory.GetFiles(Mapper.LocalDocsPath, Code + "#*.xml"))
+                File.Delete(file);
         }
 
         /// <summary>The list of the navigator's payment orders leaf, opened as a double click opens it.</summary>
@@ -150,8 +139,9 @@ namespace SmartBudget.Tests
             Assert.StartsWith("-", local);
 
             object shown = list.Grid.DataSource;
-            Assert.Equal(true, new VALSANO.Web.SmartBudget.Plugins.SaveDocument().Execute(new object[] { null, doc }));
-            Assert.Empty(m_asked);
+            object saved = new VALSANO.Web.SmartBudget.Plugins.SaveDocument().Execute(new object[] { null, doc });
+            Assert.Empty(m_boxes.Asked);
+            Assert.Equal(true, saved);
             string link = doc.Link;
             Assert.False(link.StartsWith("-"));
             // the list is read again from the server
@@ -167,11 +157,45 @@ namespace SmartBudget.Tests
 
             // the list's own Delete tool deletes the active row, once the user agrees
             list.Grid.ActiveRow = list.Grid.Rows.Cast<UltraGridRow>().Single(r => r.Cells["LINK"].Text == link);
-            m_answer = DialogResult.Yes;
+            m_boxes.Answer = DialogResult.Yes;
             ClickTool(list, "Удалить");
             StartTests.WaitFor(() => !Links(list.Grid).Contains(link));
-            Assert.Contains("Удалить документы (1)?", Assert.Single(m_asked));
+            Assert.Contains("Удалить документы (1)?", Assert.Single(m_boxes.Asked));
             Assert.Empty(ServerRows().Select("LINK = " + link));
+        }
+
+        [Fact]
+        public void OfflineDocumentIsListedAsLocalAndUploadedOnceOnline()
+        {
+            FormDocumentList list = OpenList();
+            m_main.SwitchOffline();
+            Assert.True(NewObjectManager.IsOffline && ObjectManager.IsOffline);
+            Document doc = NewDocument(list, "ИП Автономный");
+            string local = doc.Link;
+
+            object shown = list.Grid.DataSource;
+            Assert.Equal(true, new VALSANO.Web.SmartBudget.Plugins.SaveDocumentLocal().Execute(new object[] { null, doc }));
+            string file = Path.Combine(Mapper.LocalDocsPath, Code + "#" + local + ".xml");
+            Assert.True(File.Exists(file));
+            // the list is read again from the cache, and the saved document joins it as local
+            StartTests.WaitFor(() => list.Grid.DataSource != shown && Links(list.Grid).Contains(local));
+            UltraGridRow row = list.Grid.Rows.Cast<UltraGridRow>().Single(r => r.Cells["LINK"].Text == local);
+            Assert.Equal("Локальный", row.Cells["canalitic"].Text);
+            Assert.Equal("ИП Автономный", row.Cells["CORR_NAME"].Text);
+            Assert.Empty(ServerRows().Select("CORR_NAME = 'ИП Автономный'"));
+
+            NewObjectManager.State = VALSANO.Web.SmartBudget.Service.ManagerState.Online;
+            Assert.True(ObjectManager.IsOnline);
+            shown = list.Grid.DataSource;
+            Assert.Equal(1, list.UploadDocuments(new[] { local }));
+            Assert.False(File.Exists(file));
+            string link = ServerRows().Select("CORR_NAME = 'ИП Автономный'").Single()["LINK"].ToString();
+            StartTests.WaitFor(() => list.Grid.DataSource != shown && Links(list.Grid).Contains(link));
+            Assert.DoesNotContain(local, Links(list.Grid));
+
+            Assert.True(list.DeleteDocuments(new[] { link }));
+            Assert.Empty(ServerRows().Select("LINK = " + link));
+            Assert.Empty(m_boxes.Asked);
         }
     }
 }

@@ -185,8 +185,8 @@ namespace VALSANO.Web.SmartBudget.Classes
             ObjectManagerParams managerParams = new ObjectManagerParams();
             managerParams.connectionString = SmartClientSettings.ConnectionString;
             // The cache file is named per object code, for example code ABC gives schema_ABC.xml
-            // in the SCHEMES directory.
-            managerParams.fileName = String.Format("{0}\\schema_{1}.xml", Mapper.DirPath("SCHEMES"), objectCode);
+            // in the schemes directory (the one the newer schema classes use).
+            managerParams.fileName = String.Format("{0}\\schema_{1}.xml", Mapper.SchemesPath, objectCode);
             managerParams.isDownloadForced = forceDownload;
             // GetFromWebService reads only the first argument, the object code.
             managerParams.operationArguments = new String[] { objectCode, null };
