@@ -59,14 +59,6 @@ namespace SmartBudget.Tests
 
         public string UserConfig { get { return Path.Combine(AppData, "SBD", "smartbudget.config"); } }
 
-        /// <summary>Logs in as the given user (the settings' connection data), as the start does.</summary>
-        public void LogIn(string user, string password)
-        {
-            SmartClientSettings.UserName = user;
-            SmartClientSettings.Password = password;
-            SmartClientSettings.AppServer = Url;
-        }
-
         public void Dispose()
         {
             Server.Stop();
