@@ -5,12 +5,14 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
+using NPOI.HSSF.UserModel;
 using PelneNo.Services;
 using VALSANO.Web.SmartBudget;
 using VALSANO.Web.SmartBudget.Classes;
 using VALSANO.Web.SmartBudget.DocumentClasses;
 using VALSANO.Web.SmartBudget.Forms;
 using VALSANO.Web.SmartBudget.PelneNo;
+using VALSANO.Web.SmartBudget.Service;
 using Xunit;
 using Document = VALSANO.Web.SmartBudget.DocumentClasses.Document;
 using DocumentList = VALSANO.Web.SmartBudget.Classes.DocumentList;
@@ -71,6 +73,16 @@ namespace SmartBudget.Tests
                 doc.OnButtonAction();
                 StartTests.WaitFor(() => evaluated);
                 Assert.Equal(new[] { "10000.00", "5000.00", "4200.50" }, Column(form.StateGrid, "SUMMA"));
+
+                // the sum total, under its column after the rows in the sheet of "В Excel"
+                doc.ExportExcel(form.StateGrid);
+                FileInfo file = new DirectoryInfo(Mapper.ProtocolsPath).GetFiles("*.xls").OrderByDescending(f => f.LastWriteTimeUtc).First();
+                using (FileStream fs = file.OpenRead())
+                {
+                    var sheet = new HSSFWorkbook(fs).GetSheetAt(0);
+                    int col = sheet.GetRow(5).Cells.First(c => c.StringCellValue == form.StateGrid.DisplayLayout.Bands[0].Columns["SUMMA"].Header.Caption).ColumnIndex;
+                    Assert.Equal(19200.50, sheet.GetRow(6 + 3).GetCell(col).NumericCellValue);
+                }
 
                 // the new recount: one row per account
                 evaluated = false;

@@ -23,7 +23,8 @@ namespace Infragistics.Win.UltraWinGrid.ExcelExport
         /// Writes the captions of the top band's visible columns (bold) at the start row and column, then one
         /// sheet row per grid row in display order (child rows below their parent row, values matched by
         /// column key), leaving out hidden and filtered-out rows. Numbers and dates stay numbers and dates;
-        /// value-list columns give their display text.
+        /// value-list columns give their display text. The top band's summaries follow in a bold totals row,
+        /// each under its column.
         /// </summary>
         public Worksheet Export(UltraGrid grid, Worksheet worksheet, int startRow, int startColumn)
         {
@@ -42,6 +43,14 @@ namespace Infragistics.Win.UltraWinGrid.ExcelExport
             }
             int r = startRow + 1;
             ExportRows(grid.Rows, columns, worksheet, ref r, startColumn);
+            if (columns.Count > 0 && grid.Rows.Band.Summaries.List.Count > 0)
+            {
+                WorksheetRow totals = worksheet.Rows[r];
+                totals.CellFormat.Font.Bold = ExcelDefaultableBoolean.True;
+                foreach (SummarySettings s in grid.Rows.Band.Summaries.List)
+                    if (columns.Contains(s.SourceColumn))
+                        totals.Cells[startColumn + columns.IndexOf(s.SourceColumn)].Value = s.Evaluate(grid.Rows);
+            }
             return worksheet;
         }
 

@@ -232,7 +232,7 @@ namespace Infragistics.Win.UltraWinGrid
         private readonly ColumnsCollection columns;
         private readonly UltraGridOverride over;
         private readonly SortedColumnsCollection sortedColumns;
-        private readonly SummarySettingsCollection summaries = new SummarySettingsCollection();
+        private readonly SummarySettingsCollection summaries;
         private bool hidden, colHeadersVisible = true;
         /// <summary>Child bands with the property that gives a row's child list.</summary>
         internal readonly List<KeyValuePair<PropertyDescriptor, UltraGridBand>> ChildRelations = new List<KeyValuePair<PropertyDescriptor, UltraGridBand>>();
@@ -247,6 +247,7 @@ namespace Infragistics.Win.UltraWinGrid
             Key = key;
             columns = new ColumnsCollection(this);
             sortedColumns = new SortedColumnsCollection(this);
+            summaries = new SummarySettingsCollection(this);
             over = new UltraGridOverride(null);
         }
 
@@ -257,6 +258,7 @@ namespace Infragistics.Win.UltraWinGrid
             ParentBand = parent;
             columns = new ColumnsCollection(this);
             sortedColumns = new SortedColumnsCollection(this);
+            summaries = new SummarySettingsCollection(this);
             over = new UltraGridOverride(grid);
         }
 
@@ -437,23 +439,31 @@ namespace Infragistics.Win.UltraWinGrid
         }
     }
 
-    /// <summary>Summaries of a band (kept; the stand-in shows no summary footer).</summary>
+    /// <summary>Summaries of a band; the top band's are shown in a totals line under the grid and exported after its rows.</summary>
     public class SummarySettingsCollection
     {
-        private readonly List<SummarySettings> list = new List<SummarySettings>();
+        private readonly UltraGridBand band;
+        internal readonly List<SummarySettings> List = new List<SummarySettings>();
+
+        internal SummarySettingsCollection(UltraGridBand band) { this.band = band; }
 
         public SummarySettings Add(string key, SummaryType type, UltraGridColumn column)
         {
             SummarySettings s = new SummarySettings(key, type, column);
-            list.Add(s);
+            List.Add(s);
+            band.Changed();
             return s;
         }
 
-        public void Clear() { list.Clear(); }
+        public void Clear()
+        {
+            List.Clear();
+            band.Changed();
+        }
 
         public int IndexOf(string key)
         {
-            return list.FindIndex(s => string.Equals(s.Key, key, StringComparison.OrdinalIgnoreCase));
+            return List.FindIndex(s => string.Equals(s.Key, key, StringComparison.OrdinalIgnoreCase));
         }
     }
 
@@ -469,7 +479,28 @@ namespace Infragistics.Win.UltraWinGrid
         public string Key { get; private set; }
         public SummaryType SummaryType { get; private set; }
         public UltraGridColumn SourceColumn { get; private set; }
+        /// <summary>The shown text, {0} being the value ("Sum = {0}" when not set).</summary>
         public string DisplayFormat { get; set; }
+
+        /// <summary>The Sum of the column over the rows (hidden and filtered-out rows left out, empty cells as nothing).</summary>
+        internal decimal Evaluate(RowsCollection rows)
+        {
+            decimal sum = 0;
+            foreach (UltraGridRow row in rows)
+            {
+                if (row.Hidden || row.IsFilteredOut)
+                    continue;
+                UltraGridCell cell = row.Cells[SourceColumn];
+                if (cell != null && cell.Value != null && cell.Value != DBNull.Value)
+                    sum += Convert.ToDecimal(cell.Value);
+            }
+            return sum;
+        }
+
+        internal string Text(RowsCollection rows)
+        {
+            return string.Format(DisplayFormat ?? "Sum = {0}", Evaluate(rows));
+        }
     }
 
     public abstract class HeaderBase

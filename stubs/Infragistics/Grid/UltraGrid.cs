@@ -1,7 +1,8 @@
 // Stand-in for the Infragistics control library (Infragistics.Win.UltraWinGrid.UltraGrid), written from
 // how this project calls it. The grid keeps its own rows/cells model over the bound list and shows it in
 // an unbound DataGridView: child rows of an expanded row are shown below it (indented in a leading
-// column), the filter row is the grid's first row, the add row its last.
+// column), the filter row is the grid's first row, the add row its last. The top band's summaries are
+// shown in a totals line under it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,6 +22,7 @@ namespace Infragistics.Win.UltraWinGrid
         private const string ExpanderName = "\u0001expander";
 
         private readonly GridView view;
+        private readonly Panel footer;
         private readonly UltraGridLayout layout;
         private object dataSource;
         private RowsCollection rows;
@@ -64,7 +66,15 @@ namespace Infragistics.Win.UltraWinGrid
             view.DoubleClick += (s, e) => OnDoubleClick(e);
             view.Enter += (s, e) => OnEnter(e);
             view.Leave += (s, e) => OnLeave(e);
+            view.Scroll += (s, e) => footer.Invalidate();
+            view.ColumnWidthChanged += (s, e) => footer.Invalidate();
             Controls.Add(view);
+            footer = new Panel();
+            footer.Dock = DockStyle.Bottom;
+            footer.Height = view.RowTemplate.Height + 2;
+            footer.Visible = false;
+            footer.Paint += Footer_Paint;
+            Controls.Add(footer);
         }
 
         #region Public members
@@ -505,6 +515,8 @@ namespace Infragistics.Win.UltraWinGrid
                 shown.Clear();
                 view.Rows.Clear();
                 view.Columns.Clear();
+                footer.Visible = rows != null && rows.Band.Summaries.List.Count > 0;
+                footer.Invalidate();
                 if (rows == null)
                     return;
                 UltraGridBand root = rows.Band;
@@ -718,6 +730,7 @@ namespace Infragistics.Win.UltraWinGrid
 
         private void ShowRowValues(UltraGridRow row)
         {
+            footer.Invalidate();
             DataGridViewRow vr;
             if (building || viewDirty || !shown.TryGetValue(row, out vr) || vr.Index < 0 || vr.DataGridView == null)
                 return;
@@ -726,6 +739,23 @@ namespace Infragistics.Win.UltraWinGrid
             building = true;
             try { ApplyRow(vr, row); }
             finally { building = false; }
+        }
+
+        /// <summary>Draws each summary of the top band under its column, as the column is shown now.</summary>
+        private void Footer_Paint(object sender, PaintEventArgs e)
+        {
+            e.Graphics.DrawLine(SystemPens.ControlDark, 0, 0, footer.Width, 0);
+            if (rows == null || viewDirty)
+                return;
+            foreach (SummarySettings s in rows.Band.Summaries.List)
+            {
+                if (s.SourceColumn == null || !view.Columns.Contains(s.SourceColumn.Key))
+                    continue;
+                Rectangle r = view.GetColumnDisplayRectangle(view.Columns[s.SourceColumn.Key].Index, false);
+                if (r.Width > 0)
+                    TextRenderer.DrawText(e.Graphics, s.Text(rows), view.Font, new Rectangle(r.X, 1, r.Width - 2, footer.Height - 1),
+                        ForeColor, TextFormatFlags.Right | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
+            }
         }
 
         private void ShowCurrent(UltraGridRow row, UltraGridColumn column)
@@ -823,6 +853,7 @@ namespace Infragistics.Win.UltraWinGrid
             band.FilterTexts[col.Key] = text;
             band.Version++;
             RefreshDataRows();
+            footer.Invalidate();
             if (AfterRowFilterChanged != null)
                 AfterRowFilterChanged(this, new AfterRowFilterChangedEventArgs(col));
         }
