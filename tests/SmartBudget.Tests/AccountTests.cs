@@ -46,11 +46,6 @@ namespace SmartBudget.Tests
             return main;
         }
 
-        private static string[] Column(UltraGrid grid, string key)
-        {
-            return grid.Rows.Cast<UltraGridRow>().Select(r => r.Cells[key].Text).ToArray();
-        }
-
         [Fact]
         public void AccountStateIsEvaluatedFromTheServersData()
         {
@@ -72,7 +67,7 @@ namespace SmartBudget.Tests
                 doc.AfterEvaluateState += (s, e) => evaluated = true;
                 doc.OnButtonAction();
                 StartTests.WaitFor(() => evaluated);
-                Assert.Equal(new[] { "10000.00", "5000.00", "4200.50" }, Column(form.StateGrid, "SUMMA"));
+                Assert.Equal(new[] { "10000.00", "5000.00", "4200.50" }, StartTests.Column(form.StateGrid, "SUMMA"));
 
                 // the sum total, under its column after the rows in the sheet of "В Excel"
                 doc.ExportExcel(form.StateGrid);
@@ -89,7 +84,7 @@ namespace SmartBudget.Tests
                 doc.AfterEvaluateNewState += (s, e) => evaluated = true;
                 doc.EvaluateNewState();
                 StartTests.WaitFor(() => evaluated);
-                Assert.Equal(new[] { "19200.50" }, Column(form.StateGrid, "SUMMA"));
+                Assert.Equal(new[] { "19200.50" }, StartTests.Column(form.StateGrid, "SUMMA"));
             }
             finally
             {

@@ -96,16 +96,6 @@ namespace SmartBudget.Tests
             return (T)root.Controls.Find(name, true).Single();
         }
 
-        private static IEnumerable<Control> All(Control root)
-        {
-            foreach (Control c in root.Controls)
-            {
-                yield return c;
-                foreach (Control inner in All(c))
-                    yield return inner;
-            }
-        }
-
         private static string Text(Document doc, string field)
         {
             return doc.GetText(new DataCoordinates("PP", field));
@@ -225,7 +215,7 @@ namespace SmartBudget.Tests
                         Find<UltraTextEditor>(add, "ute_ccorr").Text = "500100732259";
                         Find<UltraButton>(add, "ubOK").PerformClick();
                     });
-                    ToolStripItem[] tools = All(window).OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>()).ToArray();
+                    ToolStripItem[] tools = StartTests.AllControls(window).OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>()).ToArray();
                     tools.First(i => i.Text == "Добавить").PerformClick();
                     UltraGrid grid = Find<UltraGrid>(window, "ultraGrid");
                     grid.ActiveRow = grid.Rows.First(r => r.Cells["CCORR"].Text == "500100732259");

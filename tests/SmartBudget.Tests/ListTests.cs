@@ -69,11 +69,6 @@ namespace SmartBudget.Tests
             }
         }
 
-        private static string[] Links(UltraGrid grid)
-        {
-            return grid.Rows.Cast<UltraGridRow>().Select(r => r.Cells["LINK"].Text).ToArray();
-        }
-
         /// <summary>A new payment order of the list, drawn and filled as its window does, with the required fields set.</summary>
         private static Document NewDocument(FormDocumentList list, string corr)
         {
@@ -97,20 +92,10 @@ namespace SmartBudget.Tests
         /// <summary>Clicks the list toolbar's tool of that caption (the toolbar loads in the background).</summary>
         private void ClickTool(FormDocumentList list, string caption)
         {
-            Func<ToolStripItem> find = () => new Control[] { list, m_main }.SelectMany(AllControls).OfType<ToolStrip>()
+            Func<ToolStripItem> find = () => new Control[] { list, m_main }.SelectMany(StartTests.AllControls).OfType<ToolStrip>()
                                                  .SelectMany(s => s.Items.Cast<ToolStripItem>()).FirstOrDefault(i => i.Text == caption);
             StartTests.WaitFor(() => find() != null);
             find().PerformClick();
-        }
-
-        private static IEnumerable<Control> AllControls(Control parent)
-        {
-            foreach (Control c in parent.Controls)
-            {
-                yield return c;
-                foreach (Control child in AllControls(c))
-                    yield return child;
-            }
         }
 
         [Fact]
@@ -145,7 +130,7 @@ namespace SmartBudget.Tests
             string link = doc.Link;
             Assert.False(link.StartsWith("-"));
             // the list is read again from the server
-            StartTests.WaitFor(() => list.Grid.DataSource != shown && Links(list.Grid).Contains(link) && !Links(list.Grid).Contains(local));
+            StartTests.WaitFor(() => list.Grid.DataSource != shown && StartTests.Column(list.Grid, "LINK").Contains(link) && !StartTests.Column(list.Grid, "LINK").Contains(local));
             DataRow stored = ServerRows().Select("LINK = " + link).Single();
             Assert.Equal("ООО \"Тест сохранения\"", stored["CORR_NAME"]);
             Assert.Equal(321.50m, stored["SUMMA"]);
@@ -159,7 +144,7 @@ namespace SmartBudget.Tests
             list.Grid.ActiveRow = list.Grid.Rows.Cast<UltraGridRow>().Single(r => r.Cells["LINK"].Text == link);
             m_boxes.Answer = DialogResult.Yes;
             ClickTool(list, "Удалить");
-            StartTests.WaitFor(() => !Links(list.Grid).Contains(link));
+            StartTests.WaitFor(() => !StartTests.Column(list.Grid, "LINK").Contains(link));
             Assert.Contains("Удалить документы (1)?", Assert.Single(m_boxes.Asked));
             Assert.Empty(ServerRows().Select("LINK = " + link));
         }
@@ -178,7 +163,7 @@ namespace SmartBudget.Tests
             string file = Path.Combine(Mapper.LocalDocsPath, Code + "#" + local + ".xml");
             Assert.True(File.Exists(file));
             // the list is read again from the cache, and the saved document joins it as local
-            StartTests.WaitFor(() => list.Grid.DataSource != shown && Links(list.Grid).Contains(local));
+            StartTests.WaitFor(() => list.Grid.DataSource != shown && StartTests.Column(list.Grid, "LINK").Contains(local));
             UltraGridRow row = list.Grid.Rows.Cast<UltraGridRow>().Single(r => r.Cells["LINK"].Text == local);
             Assert.Equal("Локальный", row.Cells["canalitic"].Text);
             Assert.Equal("ИП Автономный", row.Cells["CORR_NAME"].Text);
@@ -190,8 +175,8 @@ namespace SmartBudget.Tests
             Assert.Equal(1, list.UploadDocuments(new[] { local }));
             Assert.False(File.Exists(file));
             string link = ServerRows().Select("CORR_NAME = 'ИП Автономный'").Single()["LINK"].ToString();
-            StartTests.WaitFor(() => list.Grid.DataSource != shown && Links(list.Grid).Contains(link));
-            Assert.DoesNotContain(local, Links(list.Grid));
+            StartTests.WaitFor(() => list.Grid.DataSource != shown && StartTests.Column(list.Grid, "LINK").Contains(link));
+            Assert.DoesNotContain(local, StartTests.Column(list.Grid, "LINK"));
 
             Assert.True(list.DeleteDocuments(new[] { link }));
             Assert.Empty(ServerRows().Select("LINK = " + link));

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinTree;
 using VALSANO.Web.SmartBudget;
 using VALSANO.Web.SmartBudget.Classes;
@@ -43,6 +44,22 @@ namespace SmartBudget.Tests
                 foreach (UltraTreeNode child in AllNodes(node.Nodes))
                     yield return child;
             }
+        }
+
+        public static IEnumerable<Control> AllControls(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control child in AllControls(c))
+                    yield return child;
+            }
+        }
+
+        /// <summary>The text of one column in every row of the grid, in display order.</summary>
+        public static string[] Column(UltraGrid grid, string key)
+        {
+            return grid.Rows.Cast<UltraGridRow>().Select(r => r.Cells[key].Text).ToArray();
         }
 
         [Fact]
