@@ -3,15 +3,6 @@ namespace PelneNo.Services {
     using System.ComponentModel;
     using System.Web.Services.Protocols;
     public partial class SyroNix : System.Web.Services.Protocols.SoapHttpClientProtocol {
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://www.allabex.example/GPrVl", RequestElementName="GPrVl", RequestNamespace="http://www.allabex.example/", ResponseElementName="GPrVlResponse", ResponseNamespace="http://www.allabex.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
-        [return: System.Xml.Serialization.XmlElementAttribute("SQR", IsNullable=true)]
-        public ServerQueryResult GetPropertyValue(string cS, string[] ps) {
-            object[] results = this.Invoke("GetPropertyValue", new object[] {
-                        cS,
-                        ps});
-            return ((ServerQueryResult)(results[0]));
-        }
-        
         /// <summary>
         /// Every operation follows one pattern: a blocking method that calls Invoke, two Async
         /// overloads that call InvokeAsync, and a private callback that raises a Completed event.
