@@ -199,20 +199,31 @@ namespace Infragistics.Win.UltraWinToolbars
             foreach (ToolStrip s in strips)
             {
                 if (!s.Visible || s.Parent != this) continue;
-                Size pref = s.GetPreferredSize(Size.Empty);
+                int thickness = Thickness(s);
                 if (Horizontal)
-                {
-                    s.SetBounds(0, offset, ClientSize.Width, pref.Height);
-                    offset += pref.Height;
-                }
+                    s.SetBounds(0, offset, ClientSize.Width, thickness);
                 else
-                {
-                    s.SetBounds(offset, 0, pref.Width, ClientSize.Height);
-                    offset += pref.Width;
-                }
+                    s.SetBounds(offset, 0, thickness, ClientSize.Height);
+                offset += thickness;
             }
             if (Horizontal && Height != offset) Height = offset;
             else if (!Horizontal && Width != offset) Width = offset;
+        }
+
+        /// <summary>
+        /// A strip's height (width when docked left or right), from its items: Mono's ToolStrip.GetPreferredSize
+        /// answers with the strip's own current height (a MenuStrip adds its padding), so the area grew at each layout.
+        /// </summary>
+        private int Thickness(ToolStrip s)
+        {
+            int t = 0;
+            foreach (ToolStripItem item in s.Items)
+            {
+                if (!item.Available) continue;
+                Size pref = item.GetPreferredSize(Size.Empty);
+                t = Math.Max(t, Horizontal ? pref.Height + item.Margin.Vertical : pref.Width + item.Margin.Horizontal);
+            }
+            return t + (Horizontal ? s.Padding.Vertical : s.Padding.Horizontal);
         }
     }
 
