@@ -507,10 +507,12 @@ namespace Infragistics.Win.UltraWinGrid
     {
         private string caption;
         internal Action OnChange;
+        /// <summary>The caption shown while none was set.</summary>
+        internal Func<string> DefaultCaption;
 
         public string Caption
         {
-            get { return caption; }
+            get { return caption ?? (DefaultCaption != null ? DefaultCaption() : null); }
             set { caption = value; if (OnChange != null) OnChange(); }
         }
     }
@@ -545,7 +547,7 @@ namespace Infragistics.Win.UltraWinGrid
             this.band = band;
             Key = key;
             Property = property;
-            header.Caption = key;
+            header.DefaultCaption = () => DataColumn != null ? DataColumn.Caption : Key;
             header.OnChange = Changed;
             cellAppearance.Changed += (s, e) => Changed();
             PromptChar = '_';
@@ -554,6 +556,9 @@ namespace Infragistics.Win.UltraWinGrid
 
         /// <summary>The list item property this column shows; null for an unbound column.</summary>
         internal PropertyDescriptor Property { get; set; }
+
+        /// <summary>The DataColumn the column is bound to, if any: its Caption is the header's until one is set.</summary>
+        internal System.Data.DataColumn DataColumn { get; set; }
 
         public UltraGridBand Band { get { return band; } }
         public string Key { get; private set; }

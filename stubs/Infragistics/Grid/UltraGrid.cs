@@ -272,9 +272,10 @@ namespace Infragistics.Win.UltraWinGrid
                 bound.Add(pd.Name);
                 UltraGridColumn col = band.Columns[pd.Name];
                 if (col == null)
-                    band.Columns.AddBound(new UltraGridColumn(band, pd.Name, pd));
+                    band.Columns.AddBound(col = new UltraGridColumn(band, pd.Name, pd));
                 else
                     col.Property = pd;
+                col.DataColumn = table != null && table.Columns.Contains(pd.Name) ? table.Columns[pd.Name] : null;
             }
             // Bound columns whose property is gone leave; unbound columns stay.
             for (int i = band.Columns.Count - 1; i >= 0; i--)
