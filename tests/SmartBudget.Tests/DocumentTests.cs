@@ -171,6 +171,31 @@ namespace SmartBudget.Tests
         }
 
         [Fact]
+        public void PaymentOrderFieldsStandApartEachBesideItsTitle()
+        {
+            Document doc;
+            FormDocument form = OpenDocument(out doc);
+            try
+            {
+                Control[] fields = StartTests.AllControls(form).Where(c => c.Name.StartsWith("pp_")).ToArray();
+                Assert.True(fields.Length >= 10, fields.Length + " fields");
+                Control page = fields[0].Parent;
+                Assert.All(fields, f => Assert.Same(page, f.Parent));
+                UltraLabel[] labels = page.Controls.OfType<UltraLabel>().ToArray();
+                Control[] all = fields.Concat(labels).ToArray();
+                foreach (Control c in all)
+                    Assert.DoesNotContain(all, o => o != c && o.Bounds.IntersectsWith(c.Bounds));
+                // each field's title stands to its left, on its line
+                foreach (Control f in fields)
+                    Assert.Contains(labels, l => l.Right <= f.Left && l.Top < f.Bottom && l.Bottom > f.Top);
+            }
+            finally
+            {
+                Close(form, doc);
+            }
+        }
+
+        [Fact]
         public void AutoSumFollowsTheKbkRows()
         {
             Document doc;

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinTree;
@@ -89,13 +91,24 @@ namespace SmartBudget.Tests
             return doc;
         }
 
-        /// <summary>Clicks the list toolbar's tool of that caption (the toolbar loads in the background).</summary>
-        private void ClickTool(FormDocumentList list, string caption)
+        /// <summary>The list toolbar's tool of that caption, once shown (the toolbar loads in the background).</summary>
+        private ToolStripItem Tool(FormDocumentList list, string caption)
         {
             Func<ToolStripItem> find = () => new Control[] { list, m_main }.SelectMany(StartTests.AllControls).OfType<ToolStrip>()
                                                  .SelectMany(s => s.Items.Cast<ToolStripItem>()).FirstOrDefault(i => i.Text == caption);
             StartTests.WaitFor(() => find() != null);
-            find().PerformClick();
+            return find();
+        }
+
+        private void ClickTool(FormDocumentList list, string caption)
+        {
+            Tool(list, caption).PerformClick();
+        }
+
+        /// <summary>The DataGridView the list grid shows its rows in.</summary>
+        private static DataGridView View(FormDocumentList list)
+        {
+            return list.Grid.Controls.OfType<DataGridView>().Single();
         }
 
         [Fact]
@@ -113,6 +126,51 @@ namespace SmartBudget.Tests
             }
             // the same leaf again brings the open window forward
             Assert.Same(list, m_main.OpenList(list.ObjectCode, list.NavigatorLink));
+        }
+
+        [Fact]
+        public void OpenListLeavesTheNavigatorAndTheMdiAreaInView()
+        {
+            FormDocumentList list = OpenList();
+            Tool(list, "Удалить");
+            for (int i = 0; i < 20; i++)
+                Application.DoEvents();
+            MdiClient mdi = m_main.Controls.OfType<MdiClient>().Single();
+            UltraTree navigator = m_main.Controls.OfType<UltraTree>().Single();
+            Assert.True(mdi.Height > m_main.ClientSize.Height / 2, "MDI area " + mdi.Bounds + " in " + m_main.ClientSize);
+            Assert.True(navigator.Height > m_main.ClientSize.Height / 2, "navigator " + navigator.Bounds + " in " + m_main.ClientSize);
+        }
+
+        [Fact]
+        public void ListHeadersShowTheTitlesOfTheSchemasViewFields()
+        {
+            FormDocumentList list = OpenList();
+            Func<string[]> headers = () => View(list).Columns.Cast<DataGridViewColumn>().Where(c => c.Visible)
+                                               .OrderBy(c => c.DisplayIndex).Select(c => c.HeaderText).ToArray();
+            StartTests.WaitFor(() => headers().Contains("Номер"));
+            Assert.Equal(new[] { "M", "Номер", "Дата", "Сумма", "Получатель", "Назначение платежа", "Состояние" }, headers());
+        }
+
+        [Fact]
+        public void ClickInTheMarksColumnMarksTheRowForTheListCommands()
+        {
+            FormDocumentList list = OpenList();
+            DataGridView view = View(list);
+            UltraGridRow row = list.Grid.Rows[0];
+            Action click = () =>
+            {
+                StartTests.WaitFor(() => view.Columns.Contains("checked") && view.Columns["checked"].Visible
+                                         && view.Rows.Cast<DataGridViewRow>().Any(r => r.Tag == row));
+                int r = view.Rows.Cast<DataGridViewRow>().Single(x => x.Tag == row).Index;
+                Rectangle cell = view.GetCellDisplayRectangle(view.Columns["checked"].Index, r, false);
+                var e = new MouseEventArgs(MouseButtons.Left, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0);
+                foreach (string name in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+                    typeof(DataGridView).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { e });
+            };
+            click();
+            Assert.Equal(row.Cells["LINK"].Text, GridUtilities.GetSelectedLinks(list.DocumentList, list.Grid));
+            click();
+            Assert.Equal("", GridUtilities.GetSelectedLinks(list.DocumentList, list.Grid));
         }
 
         [Fact]

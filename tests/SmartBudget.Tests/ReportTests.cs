@@ -124,7 +124,9 @@ namespace SmartBudget.Tests
                 {
                     ISheet sheet = new HSSFWorkbook(fs).GetSheetAt(0);
                     Assert.StartsWith(list.Text + " на: ", sheet.GetRow(1).GetCell(1).StringCellValue);
-                    // the header row at 5, then the documents
+                    // the header row at 5, titled as the list's headers (the marks column left out), then the documents
+                    Assert.Equal(new[] { "Номер", "Дата", "Сумма", "Получатель", "Назначение платежа", "Состояние" },
+                                 sheet.GetRow(5).Cells.Select(c => c.StringCellValue));
                     string rows = string.Join("\n", Enumerable.Range(6, count).Select(r => string.Join("|", sheet.GetRow(r).Cells.Select(c => c.ToString()))));
                     Assert.Contains("Ромашка", rows);
                     Assert.Contains("Городская больница", rows);
