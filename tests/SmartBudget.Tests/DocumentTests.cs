@@ -189,6 +189,43 @@ namespace SmartBudget.Tests
             }
         }
 
+        [Fact]
+        public void KbkRowsAreShownAndARowAddedInTheGridDrivesTheSum()
+        {
+            Document doc;
+            FormDocument form = OpenDocument(out doc);
+            try
+            {
+                UltraGrid grid = StartTests.AllControls(Find<Control>(form, "pp_grid")).OfType<UltraGrid>().Single();
+                Assert.Equal(new[] { "90507020000000000244", "90507090000000000244" }, StartTests.Column(grid, "KBK"));
+                // Enter in the last cell of the last row adds a row, whose sum goes into the total
+                grid.ActiveCell = grid.Rows[1].Cells["SUMMA"];
+                typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new KeyPressEventArgs('\r') });
+                Assert.Equal(3, grid.Rows.Count);
+                grid.Rows[2].Cells["SUMMA"].Value = 2500m;
+                Assert.Equal(17500m, Convert.ToDecimal(doc.GetValue(new DataCoordinates("PP", "SUMMA"))));
+            }
+            finally
+            {
+                Close(form, doc);
+            }
+        }
+
+        [Fact]
+        public void InnBoxShowsTheStoredCorrespondentKey()
+        {
+            Document doc;
+            FormDocument form = OpenDocument(out doc);
+            try
+            {
+                Assert.Equal("7701234567", Find<UltraTextEditor>(form, "pp_inn").Text);
+            }
+            finally
+            {
+                Close(form, doc);
+            }
+        }
+
         private static DocDictionary Accounts()
         {
             DocDictionary dict = DocDictionary.PrepareDictionary(DataCoordinates.Empty, new DictionaryCallParametres

@@ -298,16 +298,22 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
             }
 
             IControl control = m_controls.GetAnyControl(coord.Alias, coord.Field);
+            // A whole table comes with an empty field (the fill of the document); the grid of its
+            // alias, whose own field is empty, takes it.
+            if (control == null && Misc.IsStringEmpty(coord.Field))
+                control = m_controls.Grids.FirstOrDefault(g => g.Definition.Alias.Equals(coord.Alias, System.StringComparison.InvariantCultureIgnoreCase));
             // A coordinate with no control is treated as handled, so a value with nothing to show
             // it is not an error.
             if (control == null) return true;
             // The coordinate names a field that is not the control's data field, such as a key
-            // column; only a combo box can take such a value, and other controls ignore it and
-            // report success.
+            // column; only a combo box can take such a value. The same field may still be the
+            // data field of another control, which then shows it.
             if (!coord.Field.Equals(control.Definition.FieldData, System.StringComparison.InvariantCultureIgnoreCase))
             {
                 ControlComboBox controlKeyCombobox = control as ControlComboBox;
-                return controlKeyCombobox == null || controlKeyCombobox.SetKeyValue(coord, value);
+                if (controlKeyCombobox != null && !controlKeyCombobox.SetKeyValue(coord, value)) return false;
+                control = m_controls.GetControl(coord.Alias, coord.Field).FirstOrDefault();
+                if (control == null) return true;
             }
             return control.SetValue(coord, value);
         }
