@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -7,6 +8,7 @@ using System.Windows.Forms;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinGrid;
+using Infragistics.Win.UltraWinStatusBar;
 using VALSANO.Web.SmartBudget.Classes;
 using VALSANO.Web.SmartBudget.Forms;
 using Xunit;
@@ -24,9 +26,11 @@ namespace SmartBudget.Tests
         private const string CODE = "DOCUMENTS_T0401002";
         private readonly List<Timer> m_timers = new List<Timer>();
         private readonly List<string> m_errors = new List<string>();
+        private readonly Session m_session;
 
         public DocumentTests(Session session)
         {
+            m_session = session;
             session.WriteUserConfig();
             ObjectManager.State = VALSANO.Web.SmartBudget.Service.ManagerState.Online;
             // a window nobody answers within a minute is closed, so a failure cannot block the run
@@ -223,6 +227,48 @@ namespace SmartBudget.Tests
             finally
             {
                 Close(form, doc);
+            }
+        }
+
+        [Fact]
+        public void NewDocumentSavedFromItsWindowShowsTheServerLink()
+        {
+            var schema = VALSANO.Web.SmartBudget.DocumentClasses.SchemaBuilder.CreateSchema(CODE);
+            Assert.NotNull(ObjectManager.PrepareManager(schema).Load());
+            var doc = new Document(schema, "0", null);
+            var form = new FormDocument(doc);
+            form.Show();
+            string link = null;
+            try
+            {
+                Func<ToolStripItem> save = () => StartTests.AllControls(form).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).FirstOrDefault(i => i.Text == "Сохранить");
+                StartTests.WaitFor(() => save() != null);
+                foreach (var field in new[] { new[] { "NUM", "78" }, new[] { "CORR_NAME", "ООО \"Ромашка\"" }, new[] { "CCORR", "7701234567" },
+                                              new[] { "CACCOUNT", "40702810000000000001" }, new[] { "CBANK", "044525225" }, new[] { "BANK_NAME", "ПАО Сбербанк" },
+                                              new[] { "PURPOSE", "Оплата по счету 2" }, new[] { "SUMMA", "100" } })
+                    doc.SetValue(new DataCoordinates("PP", field[0]), field[1]);
+                string said = null;
+                Timer box = AnswerMessage(DialogResult.OK, text => said = text);
+                save().PerformClick();
+                box.Stop();
+                Assert.True(said == null, said);
+                link = doc.Link;
+                Assert.Empty(m_errors);
+                Assert.False(link.StartsWith("-"));
+                Assert.Equal("ID: " + link, StartTests.AllControls(form).OfType<UltraStatusBar>().Single().Panels["status"].Text);
+            }
+            finally
+            {
+                Close(form, doc);
+                SyroNixServer.Store store = m_session.Server.Store;
+                lock (store.Lock)
+                {
+                    DataSet obj = store.Object(CODE);
+                    foreach (DataTable table in store.Docs(obj).Tables)
+                        foreach (DataRow row in table.Rows.Cast<DataRow>().Where(r => r[table.Columns.Contains("LINK") ? "LINK" : "LINK_UP"].ToString() == link).ToList())
+                            table.Rows.Remove(row);
+                    store.SaveDocs(obj);
+                }
             }
         }
 

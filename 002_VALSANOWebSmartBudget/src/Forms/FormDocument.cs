@@ -606,6 +606,15 @@ namespace VALSANO.Web.SmartBudget.Forms
             toolbarsManager.Tools[BUTTON_SAVE].Tag = newProps;
         }
 
+        /// <summary>
+        /// Линк документа в строке состояния; после сохранения на сервер он серверный, а не локальный.
+        /// </summary>
+        public void ShowLink()
+        {
+            statusBar.Panels["status"].Text = string.Format("ID: {0}", m_doc.Link);
+            SetStatusIcon();
+        }
+
         private void SetStatusIcon()
         {
             if (m_doc == null) return;

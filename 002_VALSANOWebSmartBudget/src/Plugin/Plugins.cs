@@ -50,6 +50,11 @@ namespace VALSANO.Web.SmartBudget.Plugins
                 }
                 doc.Link = result.LN;
                 doc.AddToList();
+                FormDocument form = p[0] as FormDocument;
+                if (form != null)
+                {
+                    form.ShowLink();
+                }
                 return true;
             }
 
