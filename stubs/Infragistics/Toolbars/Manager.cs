@@ -590,7 +590,14 @@ namespace Infragistics.Win.UltraWinToolbars
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing) DockWithinContainer = null;
+            if (disposing)
+            {
+                // Mono disposes a closing MDI child, and this manager with it, before FormClosed, and
+                // raises no MdiChildActivate for the child it activates next: the parent merges that one.
+                UltraToolbarsManager parent = MdiParentManager;
+                DockWithinContainer = null;
+                if (parent != null && parent.mergedChild == this) parent.FormMdiChildActivate(parent.dockWithin, EventArgs.Empty);
+            }
             base.Dispose(disposing);
         }
     }
