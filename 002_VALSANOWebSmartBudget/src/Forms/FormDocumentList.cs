@@ -212,6 +212,11 @@ namespace VALSANO.Web.SmartBudget.Forms
             {
                 m_docList.DocumentListChanged -= OnDocumentListChanged;
             }
+            // Column widths and order, where SetColumnSettings reads them when the list is bound.
+            if (grid.DisplayLayout.Bands.Count > 0)
+            {
+                GridSettings.SaveGridSettings(grid, m_objCode);
+            }
             SaveBounds(m_objCode);
         }
 
