@@ -1,6 +1,8 @@
 #region using
 
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Drawing;
@@ -525,7 +527,9 @@ namespace VALSANO.Web.SmartBudget.Forms
 
         /// <summary>
         /// Sends the documents saved locally among links (negative links: not yet on the server)
-        /// to the server and takes them out of the cache; the list is read again.
+        /// to the server and takes them out of the cache. The cached list takes them under their
+        /// server links (DocumentList.UpdateCachedList) and is read again; the server's list when
+        /// that fails.
         /// </summary>
         /// <returns>the number of documents sent</returns>
         public int UploadDocuments(string[] links)
@@ -534,12 +538,14 @@ namespace VALSANO.Web.SmartBudget.Forms
             {
                 return 0;
             }
-            int sent = 0;
+            List<string[]> sentLinks = new List<string[]>();
+            SortedList documents = new SortedList();
             string errors = "";
             foreach (string link in links)
             {
                 Document doc = new Document(m_docSchema, link, m_docList);
-                if (!doc.IsCached || NewObjectManager.LoadCached(doc) == null)
+                DataSet values = doc.IsCached ? NewObjectManager.LoadCached(doc) as DataSet : null;
+                if (values == null)
                 {
                     continue;
                 }
@@ -551,14 +557,19 @@ namespace VALSANO.Web.SmartBudget.Forms
                     continue;
                 }
                 NewObjectManager.DeleteFromCache(doc);
-                sent++;
+                sentLinks.Add(new[] { link, result.LN });
+                // The list row of the sent document, as the older list builds it from its values.
+                Classes.Document listDoc = new Classes.Document(m_listSchema, result.LN, m_docList);
+                listDoc.Data.Values = values;
+                documents.Add(link, listDoc);
             }
             if (errors.Length > 0)
             {
                 MessageBox.Show("Не удалось сохранить документы на сервере.\r\n" + errors, "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
-            RefreshList();
-            return sent;
+            bool cached = sentLinks.Count > 0 && DocumentList.UpdateCachedList(m_docList, sentLinks.ToArray(), documents);
+            LoadList(!cached && !ObjectManager.IsOffline, true);
+            return sentLinks.Count;
         }
 
         private void grid_DoubleClickRow(object sender, DoubleClickRowEventArgs e)

@@ -22,7 +22,8 @@ namespace VALSANO.Web.SmartBudget.Plugins
 
     /// <summary>
     /// Saves the document to the server; a local copy is then dropped and the list row takes the
-    /// server link. Returns false when nothing was saved (the window then stays open).
+    /// server link. Offline it is saved to the local cache, as SaveDocumentLocal does. Returns
+    /// false when nothing was saved (the window then stays open).
     /// </summary>
     [CallParameters("FORM, DOCUMENT")]
     public class SaveDocument : IPluginInterface
@@ -30,6 +31,10 @@ namespace VALSANO.Web.SmartBudget.Plugins
         public object Execute(object[] p)
         {
             Doc doc = p[1] as Doc;
+            if (doc != null && NewObjectManager.IsOffline)
+            {
+                return new SaveDocumentLocal().Execute(p);
+            }
             if (doc != null)
             {
                 string oldLink = doc.Link;
