@@ -78,18 +78,25 @@ namespace SyroNixServer
             return Packed(new DataView(main).ToTable(main.TableName, false, columns.ToArray()));
         }
 
-        /// <summary>One table per alias with the rows of the document (isInitial: of the given documents).</summary>
+        /// <summary>One table per alias with the rows of the document (isInitial: of the given documents).
+        /// An object with the property SOURCE_OBJECT (the initial document) shows that object's documents:
+        /// their rows fill its tables of the same names, column by column.</summary>
         public ServerQueryResult GetDocumentValues(string cS, string objCode, string link, bool isInitial, string[] links)
         {
             Store.Login(cS);
             DataSet obj = Store.Object(objCode);
-            DataSet docs = Store.Docs(obj), result = Store.Template(obj);
+            string source = Store.Property(obj, "SOURCE_OBJECT");
+            DataSet src = source.Length == 0 ? obj : Store.Object(source);
+            DataSet docs = Store.Docs(src), result = Store.Template(obj);
             foreach (string l in isInitial ? links ?? new string[0] : new[] { link })
             {
-                if (DocumentRows(obj, docs, l).Count == 0)
-                    throw new Refusal(string.Format("Документ {0} объекта {1} не найден.", l, objCode));
-                foreach (DataRow row in DocumentRows(obj, docs, l))
-                    result.Tables[row.Table.TableName].Rows.Add(row.ItemArray);
+                if (DocumentRows(src, docs, l).Count == 0)
+                    throw new Refusal(string.Format("Документ {0} объекта {1} не найден.", l, Store.Code(src)));
+                foreach (DataRow row in DocumentRows(src, docs, l).Where(r => result.Tables.Contains(r.Table.TableName)))
+                {
+                    DataTable t = result.Tables[row.Table.TableName];
+                    t.Rows.Add(t.Columns.Cast<DataColumn>().Select(c => row.Table.Columns.Contains(c.ColumnName) ? row[c.ColumnName] : null).ToArray());
+                }
             }
             return Packed(result);
         }

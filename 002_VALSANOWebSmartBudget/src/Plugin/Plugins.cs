@@ -157,36 +157,6 @@ namespace VALSANO.Web.SmartBudget.Plugins
     }
 
     /// <summary>
-    /// A copy of the document in the drafts (the object code with "T" before its second part).
-    /// </summary>
-    [CallParameters("DOCUMENT")]
-    public class CopyToDraft : IPluginInterface
-    {
-        public object Execute(object[] p)
-        {
-            Doc doc = p[0] as Doc;
-            return doc != null && doc.CopyToDraftAsync(LinkCopyMode.None);
-        }
-    }
-
-    /// <summary>
-    /// Clears the execution date of the document.
-    /// </summary>
-    [CallParameters("DOCUMENT")]
-    public class ClearDateExec : IPluginInterface
-    {
-        public object Execute(object[] p)
-        {
-            Doc doc = p[0] as Doc;
-            if (doc != null)
-            {
-                doc.ClearDateExec();
-            }
-            return doc != null;
-        }
-    }
-
-    /// <summary>
     /// Deletes the marked (or active) documents of a list, or the document of a document window,
     /// from the local cache and the server.
     /// </summary>
