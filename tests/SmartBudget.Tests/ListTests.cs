@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinTree;
@@ -12,6 +13,7 @@ using VALSANO.Web.SmartBudget.Forms;
 using VALSANO.Web.SmartBudget.PelneNo;
 using Xunit;
 using Document = VALSANO.Web.SmartBudget.DocumentClasses.Document;
+using InitialDocument = VALSANO.Web.SmartBudget.DocumentClasses.InitialDocument;
 using DocumentSchema = VALSANO.Web.SmartBudget.DocumentClasses.DocumentSchema;
 using Mapper = VALSANO.Web.SmartBudget.Service.Mapper;
 using NewObjectManager = VALSANO.Web.SmartBudget.Service.ObjectManager;
@@ -89,13 +91,47 @@ namespace SmartBudget.Tests
             return doc;
         }
 
-        /// <summary>Clicks the list toolbar's tool of that caption (the toolbar loads in the background).</summary>
+        /// <summary>Clicks the list toolbar's tool (or a tool of its drop-downs) of that caption (the toolbar loads in the background).</summary>
         private void ClickTool(FormDocumentList list, string caption)
         {
             Func<ToolStripItem> find = () => new Control[] { list, m_main }.SelectMany(StartTests.AllControls).OfType<ToolStrip>()
-                                                 .SelectMany(s => s.Items.Cast<ToolStripItem>()).FirstOrDefault(i => i.Text == caption);
+                                                 .SelectMany(s => s.Items.Cast<ToolStripItem>())
+                                                 .SelectMany(i => new[] { i }.Concat(i is ToolStripDropDownItem ? ((ToolStripDropDownItem)i).DropDownItems.Cast<ToolStripItem>() : new ToolStripItem[0]))
+                                                 .FirstOrDefault(i => i.Text == caption);
             StartTests.WaitFor(() => find() != null);
             find().PerformClick();
+        }
+
+        private static void Activate(FormDocumentList list, string link)
+        {
+            list.Grid.ActiveRow = list.Grid.Rows.Cast<UltraGridRow>().Single(r => r.Cells["LINK"].Text == link);
+        }
+
+        /// <summary>The document window that opens next, and its document, once the document is filled.</summary>
+        private static FormDocument OpenedDocument(Func<Document, bool> filled, out Document doc)
+        {
+            Func<FormDocument> find = () => Application.OpenForms.OfType<FormDocument>().FirstOrDefault(f => f.Visible && filled(DocumentOf(f)));
+            StartTests.WaitFor(() => find() != null);
+            FormDocument form = find();
+            doc = DocumentOf(form);
+            return form;
+        }
+
+        private static Document DocumentOf(FormDocument form)
+        {
+            return (Document)typeof(FormDocument).GetField("m_doc", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
+        /// <summary>The captions of the tools the main window's toolbar shows (a merged MDI child's among them).</summary>
+        private string[] MainTools()
+        {
+            return m_main.Controls.OfType<Infragistics.Win.UltraWinToolbars.UltraToolbarsDockArea>().SelectMany(a => a.Controls.OfType<ToolStrip>())
+                         .SelectMany(s => s.Items.Cast<ToolStripItem>()).Select(i => i.Text).ToArray();
+        }
+
+        private static string Mark(FormDocumentList list, string link)
+        {
+            return list.Grid.Rows.Cast<UltraGridRow>().Single(r => r.Cells["LINK"].Text == link).Cells["checked"].Text;
         }
 
         [Fact]
@@ -150,6 +186,74 @@ namespace SmartBudget.Tests
         }
 
         [Fact]
+        public void CopyFromTheListToolbarIsSavedAsANewOrder()
+        {
+            FormDocumentList list = OpenList();
+            Activate(list, "1001");
+            ClickTool(list, "Копировать");
+            Document copy;
+            FormDocument form = OpenedDocument(d => d.IsNewDocument && d.GetText(new DataCoordinates("PP", "CORR_NAME")) == "ООО \"Ромашка\"", out copy);
+            StartTests.WaitFor(() => MainTools().Contains("Сохранить"));
+            Assert.True(form.ExecuteSave());
+            Assert.Empty(m_boxes.Asked);
+            string link = copy.Link;
+            Assert.NotEqual("1001", link);
+            DataRow stored = ServerRows().Select("LINK = " + link).Single();
+            Assert.Equal("Оплата по договору 12 от 09.01.2025 за канцтовары", stored["PURPOSE"]);
+            Assert.Equal(15000m, stored["SUMMA"]);
+
+            // the closed window (its question on closing answered No) gives the main window's toolbar back to the list
+            m_boxes.Answer = DialogResult.No;
+            form.Close();
+            StartTests.WaitFor(() => MainTools().Contains("Создать") && !MainTools().Contains("Сохранить"));
+            Assert.True(list.DeleteDocuments(new[] { link }));
+        }
+
+        [Fact]
+        public void MarksAreSetAndClearedFromTheListToolbar()
+        {
+            FormDocumentList list = OpenList();
+            ClickTool(list, "Отметить все");
+            Assert.All(StartTests.Column(list.Grid, "checked"), m => Assert.Equal("True", m));
+            ClickTool(list, "Снять все отметки");
+            Assert.All(StartTests.Column(list.Grid, "checked"), m => Assert.Equal("False", m));
+            Activate(list, "1002");
+            ClickTool(list, "Отметить от текущей до конца");
+            Assert.Equal(new[] { "False", "True" }, new[] { Mark(list, "1001"), Mark(list, "1002") });
+            ClickTool(list, "Инвертировать отметки");
+            Assert.Equal(new[] { "True", "False" }, new[] { Mark(list, "1001"), Mark(list, "1002") });
+        }
+
+        [Fact]
+        public void InitialDocumentOpensOverTheMarkedOrders()
+        {
+            FormDocumentList list = OpenList();
+            ClickTool(list, "Снять все отметки");
+            foreach (string link in new[] { "1001", "1002" })
+                list.Grid.Rows.Cast<UltraGridRow>().Single(r => r.Cells["LINK"].Text == link).Cells["checked"].Value = true;
+            ClickTool(list, "Первоначальный документ");
+            Document doc;
+            FormDocument form = OpenedDocument(d => d is InitialDocument && d.GetRowCount("PP") == 2, out doc);
+            DataTable rows = doc.GetDataTableCopy("PP");
+            Assert.Equal(new[] { "1001", "1002" }, rows.Rows.Cast<DataRow>().Select(r => r["LINK"].ToString()).OrderBy(l => l));
+            Assert.Equal(4200.50m, rows.Select("LINK = 1002").Single()["SUMMA"]);
+            Assert.Empty(m_boxes.Asked);
+            form.Close();
+        }
+
+        [Fact]
+        public void ColumnWidthOfTheListIsKeptWhenItIsOpenedAgain()
+        {
+            FormDocumentList list = OpenList();
+            int width = list.Grid.DisplayLayout.Bands[0].Columns["corr_name"].Width == 333 ? 277 : 333;
+            list.Grid.DisplayLayout.Bands[0].Columns["corr_name"].Width = width;
+            list.Close();
+            FormDocumentList reopened = OpenList();
+            Assert.NotSame(list, reopened);
+            Assert.Equal(width, reopened.Grid.DisplayLayout.Bands[0].Columns["corr_name"].Width);
+        }
+
+        [Fact]
         public void OfflineDocumentIsListedAsLocalAndUploadedOnceOnline()
         {
             FormDocumentList list = OpenList();
@@ -159,7 +263,8 @@ namespace SmartBudget.Tests
             string local = doc.Link;
 
             object shown = list.Grid.DataSource;
-            Assert.Equal(true, new VALSANO.Web.SmartBudget.Plugins.SaveDocumentLocal().Execute(new object[] { null, doc }));
+            // Сохранить, offline, saves to the local cache
+            Assert.Equal(true, new VALSANO.Web.SmartBudget.Plugins.SaveDocument().Execute(new object[] { null, doc }));
             string file = Path.Combine(Mapper.LocalDocsPath, Code + "#" + local + ".xml");
             Assert.True(File.Exists(file));
             // the list is read again from the cache, and the saved document joins it as local
@@ -172,9 +277,12 @@ namespace SmartBudget.Tests
             NewObjectManager.State = VALSANO.Web.SmartBudget.Service.ManagerState.Online;
             Assert.True(ObjectManager.IsOnline);
             shown = list.Grid.DataSource;
-            Assert.Equal(1, list.UploadDocuments(new[] { local }));
+            Activate(list, local);
+            ClickTool(list, "Выгрузить на сервер");
             Assert.False(File.Exists(file));
             string link = ServerRows().Select("CORR_NAME = 'ИП Автономный'").Single()["LINK"].ToString();
+            // the cached list takes the document under its server link, and the list is read from it
+            Assert.Contains(">" + link + "<", File.ReadAllText(DocumentList.GetCachedPath(Code)));
             StartTests.WaitFor(() => list.Grid.DataSource != shown && StartTests.Column(list.Grid, "LINK").Contains(link));
             Assert.DoesNotContain(local, StartTests.Column(list.Grid, "LINK"));
 
