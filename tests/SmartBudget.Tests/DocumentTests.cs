@@ -281,10 +281,16 @@ namespace SmartBudget.Tests
                 Assert.Empty(m_errors);
                 Assert.False(link.StartsWith("-"));
                 Assert.Equal("ID: " + link, StartTests.AllControls(form).OfType<UltraStatusBar>().Single().Panels["status"].Text);
+                // the link the save brought is no change of the user's: closing asks nothing
+                string asked = null;
+                Timer question = AnswerMessage(DialogResult.No, text => asked = text);
+                form.Close();
+                question.Stop();
+                Assert.True(asked == null, asked);
             }
             finally
             {
-                Close(form, doc);
+                if (!form.IsDisposed) Close(form, doc);
                 SyroNixServer.Store store = m_session.Server.Store;
                 lock (store.Lock)
                 {

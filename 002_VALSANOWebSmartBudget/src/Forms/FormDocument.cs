@@ -608,9 +608,11 @@ namespace VALSANO.Web.SmartBudget.Forms
 
         /// <summary>
         /// Линк документа в строке состояния; после сохранения на сервер он серверный, а не локальный.
+        /// Линк, полученный при сохранении, не является изменением пользователя.
         /// </summary>
         public void ShowLink()
         {
+            m_askForSave = false;
             statusBar.Panels["status"].Text = string.Format("ID: {0}", m_doc.Link);
             SetStatusIcon();
         }
