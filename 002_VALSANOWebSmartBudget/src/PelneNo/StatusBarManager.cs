@@ -101,6 +101,8 @@ namespace VALSANO.Web.SmartBudget.PelneNo
         {
             if (m_statusBar == null || m_statusBar.IsDisposed)
             {
+                // The window closed while the progress ran: nothing else stops the timer now.
+                m_timer.Stop();
                 return;
             }
             // Progress keeps running while either the flag is set or the delegate reports true;
