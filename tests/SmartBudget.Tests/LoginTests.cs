@@ -46,6 +46,8 @@ namespace SmartBudget.Tests
             finally
             {
                 m_session.WriteUserConfig();
+                // the unreachable server left the session disconnected; a later load would ask to go online
+                VALSANO.Web.SmartBudget.Service.ObjectManager.State = VALSANO.Web.SmartBudget.Service.ManagerState.Online;
             }
         }
     }

@@ -177,7 +177,7 @@ namespace SmartBudget.Tests
             answer.Tick += (s, e) =>
             {
                 FormPrint result = Application.OpenForms.OfType<FormPrint>().FirstOrDefault(f => f.Text == "Результат");
-                if (result == null || ((string)HtmlCode.GetValue(result)).Length == 0)
+                if (result == null)
                     return;
                 answer.Stop();
                 html = (string)HtmlCode.GetValue(result);

@@ -21,8 +21,11 @@ namespace SmartBudget.Tests
             start.EnvironmentVariables["APPDATA"] = m_session.AppData;
             using (Process process = Process.Start(start))
             {
+                bool ended = process.WaitForExit(60000);
+                if (!ended)
+                    process.Kill();
+                Assert.True(ended, "SettingsProbe did not end");
                 string output = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
                 Assert.Equal(0, process.ExitCode);
                 return output.Trim();
             }

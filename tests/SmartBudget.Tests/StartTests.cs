@@ -24,9 +24,12 @@ namespace SmartBudget.Tests
             Session.UseWindowsFormsContext();
         }
 
-        /// <summary>Pumps the window messages until the condition holds (loads finish in the background).</summary>
+        /// <summary>Pumps the window messages until the condition holds (loads finish in the background).
+        /// Work started while pumping reports to the window context: under xunit's own context of the test
+        /// method, xunit would wait after the method for completions that only this thread can run.</summary>
         public static void WaitFor(Func<bool> condition, int seconds = 30)
         {
+            Session.UseWindowsFormsContext();
             DateTime until = DateTime.Now.AddSeconds(seconds);
             while (!condition())
             {
