@@ -804,6 +804,16 @@ namespace Infragistics.Win.UltraWinGrid
             UltraGridColumn col = vc.OwningColumn.Tag as UltraGridColumn;
             if (m == null || col == null)
                 return null;
+            // The grid was bound to another list (say in AfterRowActivate) and the view not yet
+            // rebuilt: the cell is that of the new list's row in the same place, as the grid's rows
+            // already are.
+            if (rows != null && m.ParentRow == null && m.ParentCollection != rows)
+            {
+                m = rows.ListRows.Find(r => r.ListIndex == m.ListIndex);
+                col = rows.Band.Columns[col.Key];
+                if (m == null || col == null)
+                    return null;
+            }
             return m.Cells[col];
         }
 
