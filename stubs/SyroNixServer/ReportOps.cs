@@ -2,8 +2,11 @@
 // A report (reports/<CODE>.xml: report, c_nastr, rekv, variant) answers its settings, variants and
 // data (the stored documents of its object); the register and a service mode answer packed HTML
 // made from the stored documents; a service mode (objects/<CODE>.xml,
-// table modes: MODE_CODE, NAME, FIELD, VALUE) sets FIELD to VALUE in each document it is run on.
+// table modes: MODE_CODE, NAME, FIELD, VALUE) sets FIELD to VALUE in each document it is run on;
+// the executable (initial) document (SaveExecDoc) writes its rows into the documents of its
+// SOURCE_OBJECT and answers the protocol the same way.
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.IO;
@@ -63,6 +66,45 @@ namespace SyroNixServer
             Store.Login(cS);
             int done;
             return Packed(RunMode(d, m, l, out done));
+        }
+
+        /// <summary>Saves an executable (initial) document: the rows of its main alias, read from the save
+        /// script as SaveDocument reads it, go into the documents of its SOURCE_OBJECT that they name by
+        /// key, in the columns both have (a row without a key names none); answers the packed protocol.</summary>
+        public ServerQueryResult SaveExecDoc(string cS, string oC, string q)
+        {
+            Store.Login(cS);
+            DataSet obj = Store.Object(oC);
+            string source = Store.Property(obj, "SOURCE_OBJECT");
+            if (source.Length == 0)
+                throw new Refusal(string.Format("Объект {0} не исполняемый документ: не задан SOURCE_OBJECT.", oC));
+            DataSet src = Store.Object(source), docs = Store.Docs(src);
+            DataTable rows = SaveScript.Parse(q ?? "", Store.Template(obj), Store.Property(obj, "SAVE_OBJECT_METHOD_SQL")).Tables[DocumentOps.MainAlias(obj)];
+            DataTable main = docs.Tables[DocumentOps.MainAlias(src)];
+            string key = Store.Property(obj, "CLOSE_CODE"), srcKey = Store.Property(src, "CLOSE_CODE");
+            var html = new StringBuilder();
+            html.AppendFormat("<html><head><meta charset=\"utf-8\"/></head><body><h3>{0}</h3><table border=\"1\" cellspacing=\"0\"><tr><th>Документ</th><th>Результат</th></tr>",
+                              Enc(obj.Tables["object"].Rows[0]["NAME"]));
+            foreach (DataRow row in rows.Rows)
+            {
+                string link = row[key].ToString();
+                if (link.Length == 0)
+                    continue;
+                DataRow doc = main.Rows.Cast<DataRow>().FirstOrDefault(r => r[srcKey].ToString() == link);
+                var changes = new List<string>();
+                if (doc != null)
+                    foreach (DataColumn c in rows.Columns)
+                        if (c.ColumnName != key && main.Columns.Contains(c.ColumnName) && !Equals(doc[c.ColumnName], row[c]))
+                        {
+                            doc[c.ColumnName] = row[c];
+                            changes.Add(string.Format("{0} = {1}", Enc(c.ColumnName), Text(row[c])));
+                        }
+                html.AppendFormat("<tr><td>{0}</td><td>{1}</td></tr>", Enc(link),
+                                  doc == null ? "не найден" : changes.Count == 0 ? "без изменений" : string.Join("; ", changes));
+            }
+            docs.AcceptChanges();
+            Store.SaveDocs(src);
+            return Packed(html.Append("</table></body></html>").ToString());
         }
 
         /// <summary>The older service-mode call (Utils.ExecServiceModule) as SQL: the links in a temp

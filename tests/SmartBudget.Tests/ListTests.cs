@@ -282,7 +282,7 @@ namespace SmartBudget.Tests
         }
 
         [Fact]
-        public void InitialDocumentOpensOverTheMarkedOrders()
+        public void InitialDocumentShowsTheMarkedOrdersAndSavesItsNoteIntoThem()
         {
             FormDocumentList list = OpenList();
             ClickTool(list, "Снять все отметки");
@@ -294,8 +294,43 @@ namespace SmartBudget.Tests
             DataTable rows = doc.GetDataTableCopy("PP");
             Assert.Equal(new[] { "1001", "1002" }, rows.Rows.Cast<DataRow>().Select(r => r["LINK"].ToString()).OrderBy(l => l));
             Assert.Equal(4200.50m, rows.Select("LINK = 1002").Single()["SUMMA"]);
+            UltraGrid grid = StartTests.AllControls(form).OfType<UltraGrid>().Single();
+            Assert.Equal(new[] { "1", "2" }, StartTests.Column(grid, "NUM").OrderBy(n => n));
+
+            // a note typed as the user types it: the click makes the cell current (the document is
+            // filled again for the row) and edits it
+            DataGridView view = grid.Controls.OfType<DataGridView>().Single();
+            StartTests.WaitFor(() => view.Columns.Contains("NOTE1") && view.Rows.Count == 2);
+            view.CurrentCell = view.Rows.Cast<DataGridViewRow>().Single(r => ((UltraGridRow)r.Tag).Cells["LINK"].Text == "1002").Cells["NOTE1"];
+            Assert.True(view.BeginEdit(true));
+            view.EditingControl.Text = "Проверено";
+            view.EndEdit();
+
+            // Сохранить: the server writes the note into the order and answers the protocol, shown modal
+            string html = null;
+            var answer = new Timer { Interval = 20 };
+            answer.Tick += (s, e) =>
+            {
+                FormPrint protocol = Application.OpenForms.OfType<FormPrint>().FirstOrDefault(f => f.Visible);
+                if (protocol == null)
+                    return;
+                answer.Stop();
+                html = (string)ReportTests.HtmlCode.GetValue(protocol) ?? "";
+                protocol.Close();
+            };
+            try
+            {
+                answer.Start();
+                ClickTool(list, "Сохранить");
+                StartTests.WaitFor(() => html != null && form.IsDisposed);
+            }
+            finally
+            {
+                answer.Dispose();
+            }
+            Assert.Contains("<td>1002</td><td>NOTE1 = Проверено</td>", html);
+            Assert.Equal("Проверено", ServerRows().Select("LINK = 1002").Single()["NOTE1"]);
             Assert.Empty(m_boxes.Asked);
-            form.Close();
         }
 
         [Fact]

@@ -43,7 +43,7 @@ namespace SmartBudget.Tests
             Assert.Empty(m_boxes.Asked);
         }
 
-        private static readonly FieldInfo HtmlCode = typeof(FormPrint).GetField("m_htmlCode", BindingFlags.NonPublic | BindingFlags.Instance);
+        internal static readonly FieldInfo HtmlCode = typeof(FormPrint).GetField("m_htmlCode", BindingFlags.NonPublic | BindingFlags.Instance);
 
         private static DataSet LoadReport(string code, params string[] args)
         {

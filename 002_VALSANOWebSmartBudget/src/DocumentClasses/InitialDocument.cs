@@ -202,9 +202,9 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
                 }
                 //Очистка результата
                 get = null;
-                // On success the packed bytes in D are replaced by the unpacked DataSet, so
-                // callers read D as a DataSet.
-                serverResult.D = Misc.UnPackData<DataSet>(serverResult.D as byte[]);
+                // On success the packed bytes in D are replaced by the unpacked protocol (HTML),
+                // which the caller shows.
+                serverResult.D = Misc.UnPackData<string>(serverResult.D as byte[]);
                 return serverResult;
             }
             catch (Exception ex)
