@@ -27,15 +27,18 @@ namespace SyroNixServer
             return Ok(Store.Object(oC).Tables["object"].Rows[0]["INIT_METHOD"].ToString());
         }
 
-        /// <summary>The toolbar of an object: kind "1" list (view), "2" edit. Tables[0] the buttons,
-        /// Tables[1] the sub-buttons (parent_button = a button of Tables[0]).</summary>
+        /// <summary>The toolbar of an object: kind "1" list (view), "2" edit; or of a grid control (its
+        /// menu, by the control's code). Tables[0] the buttons, Tables[1] the sub-buttons
+        /// (parent_button = a button of Tables[0]).</summary>
         public ServerQueryResult GetToolBar(string cS, string code, string kind, string mask, string navLink)
         {
             Store.Login(cS);
-            Store.Object(code);
             DataRow[] rows = Store.Table("toolbar").Select(string.Format("OBJ_CODE = '{0}' AND KIND = '{1}'", code.Replace("'", "''"), kind.Replace("'", "''")));
             if (rows.Length == 0)
+            {
+                Store.Object(code);
                 throw new Refusal(string.Format("Для объекта {0} нет панели инструментов вида {1}.", code, kind));
+            }
             var ds = new DataSet("toolbar");
             DataTable buttons = ds.Tables.Add("buttons"), subButtons = ds.Tables.Add("subbuttons");
             foreach (string c in ToolColumns)

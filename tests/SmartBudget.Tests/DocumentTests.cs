@@ -241,6 +241,35 @@ namespace SmartBudget.Tests
         }
 
         [Fact]
+        public void NewOrdersFirstKbkRowIsAddedFromTheGridMenuAndDrivesTheSum()
+        {
+            var schema = VALSANO.Web.SmartBudget.DocumentClasses.SchemaBuilder.CreateSchema(CODE);
+            Assert.NotNull(ObjectManager.PrepareManager(schema).Load());
+            var doc = new Document(schema, "0", null);
+            var form = new FormDocument(doc);
+            form.Show();
+            try
+            {
+                Control kbk = Find<Control>(form, "pp_grid");
+                UltraGrid grid = StartTests.AllControls(kbk).OfType<UltraGrid>().Single();
+                Func<ToolStripItem> add = () => StartTests.AllControls(kbk).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>())
+                                                          .FirstOrDefault(i => i.ToolTipText == "Добавить строку" && i.Enabled && i.Owner.Enabled);
+                StartTests.WaitFor(() => add() != null);
+                Assert.Equal(0, grid.Rows.Count);
+                // a click on the tool, as the menu's strip reports it
+                typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(add().Owner, new object[] { new ToolStripItemClickedEventArgs(add()) });
+                Assert.Equal(1, grid.Rows.Count);
+                grid.Rows[0].Cells["SUMMA"].Value = 250m;
+                Assert.Equal(250m, Convert.ToDecimal(doc.GetValue(new DataCoordinates("PP", "SUMMA"))));
+                Assert.Empty(m_errors);
+            }
+            finally
+            {
+                Close(form, doc);
+            }
+        }
+
+        [Fact]
         public void InnBoxShowsTheStoredCorrespondentKey()
         {
             Document doc;

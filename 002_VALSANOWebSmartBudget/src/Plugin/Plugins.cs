@@ -218,6 +218,21 @@ namespace VALSANO.Web.SmartBudget.Plugins
         }
     }
 
+    /// <summary>
+    /// A new row at the end of the document's table ARGS[0] (a grid's menu names its grid's alias):
+    /// the document adds it, and the grid of that alias shows it.
+    /// </summary>
+    [CallParameters("DOCUMENT, ARGS")]
+    public class AddRow : IPluginInterface
+    {
+        public object Execute(object[] p)
+        {
+            Doc doc = p[0] as Doc;
+            string[] args = p[1] as string[];
+            return doc != null && args != null && args.Length > 0 && doc.AddRow(new DataCoordinates(args[0], ""));
+        }
+    }
+
     #endregion
 
     #region List
