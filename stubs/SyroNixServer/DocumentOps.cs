@@ -83,21 +83,35 @@ namespace SyroNixServer
         {
             Store.Login(cS);
             DataSet obj = Store.Object(objCode);
-            DataSet docs = Store.Docs(obj), result = Store.Template(obj);
-            foreach (string l in isInitial ? links ?? new string[0] : new[] { link })
+            return Packed(Values(obj, isInitial ? links ?? new string[0] : new[] { link }, Store.Template(obj)));
+        }
+
+        /// <summary>The older call: the document's values after their "alias" table (the older classes
+        /// read the relations from it and the header at Tables[1]).</summary>
+        public ServerQueryResult GetDocumentValues(string cS, string objCode, string link)
+        {
+            Store.Login(cS);
+            DataSet obj = Store.Object(objCode);
+            var result = new DataSet("DocumentValues");
+            DataTable alias = obj.Tables["relations"].Copy();
+            alias.TableName = "alias";
+            result.Tables.Add(alias);
+            foreach (DataTable t in Store.Template(obj).Tables)
+                result.Tables.Add(t.Clone());
+            return Packed(Values(obj, new[] { link }, result));
+        }
+
+        private DataSet Values(DataSet obj, string[] links, DataSet result)
+        {
+            DataSet docs = Store.Docs(obj);
+            foreach (string l in links)
             {
                 if (DocumentRows(obj, docs, l).Count == 0)
-                    throw new Refusal(string.Format("Документ {0} объекта {1} не найден.", l, objCode));
+                    throw new Refusal(string.Format("Документ {0} объекта {1} не найден.", l, Store.Code(obj)));
                 foreach (DataRow row in DocumentRows(obj, docs, l))
                     result.Tables[row.Table.TableName].Rows.Add(row.ItemArray);
             }
-            return Packed(result);
-        }
-
-        /// <summary>The older call: the document's values.</summary>
-        public ServerQueryResult GetDocumentValues(string cS, string objCode, string link)
-        {
-            return GetDocumentValues(cS, objCode, link, false, null);
+            return result;
         }
 
         /// <summary>New save: packed {script, secondScript}; the sys_values algorithm is not part of this data.</summary>
@@ -220,7 +234,8 @@ namespace SyroNixServer
             return new[] { parts[0].Trim(), right[0].Trim(), right[1].Trim() };
         }
 
-        /// <summary>The rows of one document in every alias: the main row by key, then children by relation.</summary>
+        /// <summary>The rows of one document in every alias: the main row by key, then children by relation
+        /// (in a table related to itself, a tree: the node keyed by the link and the nodes below it).</summary>
         public static List<DataRow> DocumentRows(DataSet obj, DataSet docs, string link)
         {
             string main = MainAlias(obj), key = Store.Property(obj, "CLOSE_CODE");
@@ -231,6 +246,16 @@ namespace SyroNixServer
                 string[] r = Relation(rel);
                 if (r == null)
                     continue;
+                if (r[1] == rel["calias"].ToString())
+                {
+                    var tree = docs.Tables[r[1]].Rows.Cast<DataRow>()
+                        .Where(c => c.RowState != DataRowState.Deleted && c[r[2]].ToString() == link).ToList();
+                    for (int i = 0; i < tree.Count; i++)
+                        tree.AddRange(docs.Tables[r[1]].Rows.Cast<DataRow>()
+                            .Where(c => c.RowState != DataRowState.Deleted && c[r[0]].ToString() == tree[i][r[2]].ToString()));
+                    rows.AddRange(tree);
+                    continue;
+                }
                 var parentValues = new HashSet<string>(rows.Where(p => p.Table.TableName == r[1]).Select(p => p[r[2]].ToString()));
                 rows.AddRange(docs.Tables[rel["calias"].ToString()].Rows.Cast<DataRow>()
                     .Where(c => c.RowState != DataRowState.Deleted && parentValues.Contains(c[r[0]].ToString())));
