@@ -600,8 +600,11 @@ namespace VALSANO.Web.SmartBudget.Classes
                 }
             }
 
-            // A newly added or refilled row always starts unchecked.
-            gridRow[CHECKED_COLUMN] = false;
+            // A newly added or refilled row always starts unchecked (dictionary lists have no such column).
+            if (m_documentListTable.Columns.Contains(CHECKED_COLUMN))
+            {
+                gridRow[CHECKED_COLUMN] = false;
+            }
             if (currentRow == null)
             {
                 m_documentListTable.Rows.Add(gridRow);

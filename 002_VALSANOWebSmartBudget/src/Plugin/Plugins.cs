@@ -412,15 +412,14 @@ namespace VALSANO.Web.SmartBudget.Plugins
     }
 
     /// <summary>
-    /// The dictionary window (choice and local records) of a dictionary list.
+    /// The active record of a dictionary list in its window (FormEdit, as the list opens dictionaries).
     /// </summary>
-    [CallParameters("FORM")]
+    [CallParameters("FORM, ACTIVE_LINK")]
     public class OpenDictionary : IPluginInterface
     {
         public object Execute(object[] p)
         {
-            FormDocumentList form = p[0] as FormDocumentList;
-            return form != null && new Classes.Dictionary(form.ObjectCode).Show();
+            return new OpenDocument().Execute(p);
         }
     }
 
