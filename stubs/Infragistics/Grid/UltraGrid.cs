@@ -1,8 +1,8 @@
 // Stand-in for the Infragistics control library (Infragistics.Win.UltraWinGrid.UltraGrid), written from
 // how this project calls it. The grid keeps its own rows/cells model over the bound list and shows it in
 // an unbound DataGridView: child rows of an expanded row are shown below it (indented in a leading
-// column), the filter row is the grid's first row, the add row its last. The top band's summaries are
-// shown in a totals line under it.
+// column; a child band's columns the top band lacks follow its own), the filter row is the grid's first
+// row, the add row its last. The top band's summaries are shown in a totals line under it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,6 +10,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinGrid
@@ -537,6 +538,11 @@ namespace Infragistics.Win.UltraWinGrid
                 }
                 foreach (UltraGridColumn col in root.Columns)
                     view.Columns.Add(MakeColumn(col, fill));
+                // the columns of the child bands shown under expanded rows that the top band lacks follow its own
+                foreach (UltraGridBand band in ShownChildBands(rows))
+                    foreach (UltraGridColumn col in band.Columns)
+                        if (!view.Columns.Cast<DataGridViewColumn>().Any(c => string.Equals(c.Name, col.Key, StringComparison.OrdinalIgnoreCase)))
+                            view.Columns.Add(MakeColumn(col, fill));
 
                 List<DataGridViewRow> list = new List<DataGridViewRow>();
                 List<UltraGridRow> models = new List<UltraGridRow>();
@@ -602,6 +608,19 @@ namespace Infragistics.Win.UltraWinGrid
             r.CreateCells(view);
             r.Tag = tag;
             return r;
+        }
+
+        private static IEnumerable<UltraGridBand> ShownChildBands(RowsCollection coll)
+        {
+            foreach (UltraGridRow r in coll)
+                if (!r.Hidden && !r.IsFilteredOut && r.Expanded && r.ExpansionIndicator != ShowExpansionIndicator.Never)
+                    foreach (UltraGridChildBand cb in r.ChildBands)
+                        if (!cb.Band.Hidden && cb.Rows.Count > 0)
+                        {
+                            yield return cb.Band;
+                            foreach (UltraGridBand b in ShownChildBands(cb.Rows))
+                                yield return b;
+                        }
         }
 
         private void Flatten(RowsCollection coll, List<DataGridViewRow> list, List<UltraGridRow> models)
