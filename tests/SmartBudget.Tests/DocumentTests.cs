@@ -101,6 +101,23 @@ namespace SmartBudget.Tests
             return doc.GetText(new DataCoordinates("PP", field));
         }
 
+        private static ToolStripItem Tool(Form window, string caption)
+        {
+            return StartTests.AllControls(window).OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>()).First(i => i.Text == caption);
+        }
+
+        /// <summary>Calls the dictionary of the order's field; in its window act runs, then OK takes the active row.</summary>
+        private bool PickInDictionary(Document doc, string field, Action<FormDictionaryContent, UltraGrid> act)
+        {
+            WhenOpen<FormDictionaryContent>(window =>
+            {
+                UltraGrid grid = Find<UltraGrid>(window, "ultraGrid");
+                act(window, grid);
+                Find<UltraButton>(window, "ubOK").PerformClick();
+            });
+            return doc.OnCallDictionary(new DataCoordinates("PP", field), null);
+        }
+
         /// <summary>Payment order 1001 in its window, loaded from the server for editing.</summary>
         private FormDocument OpenDocument(out Document doc)
         {
@@ -215,8 +232,7 @@ namespace SmartBudget.Tests
                         Find<UltraTextEditor>(add, "ute_ccorr").Text = "500100732259";
                         Find<UltraButton>(add, "ubOK").PerformClick();
                     });
-                    ToolStripItem[] tools = StartTests.AllControls(window).OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>()).ToArray();
-                    tools.First(i => i.Text == "Добавить").PerformClick();
+                    Tool(window, "Добавить").PerformClick();
                     UltraGrid grid = Find<UltraGrid>(window, "ultraGrid");
                     grid.ActiveRow = grid.Rows.First(r => r.Cells["CCORR"].Text == "500100732259");
                     Find<UltraButton>(window, "ubOK").PerformClick();
@@ -235,6 +251,57 @@ namespace SmartBudget.Tests
             finally
             {
                 File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void LocalBankAndNoteAreAddedFromThePaymentOrderFoundAgainAndUsed()
+        {
+            string folder = Path.Combine(Environment.GetEnvironmentVariable("APPDATA"), "SBD", "local", "DICTIONARIES");
+            Document doc;
+            FormDocument form = OpenDocument(out doc);
+            try
+            {
+                // a bank entered in FormAddBank from the bank field's dictionary is taken into the order
+                Assert.True(PickInDictionary(doc, "BANK_NAME", (window, grid) =>
+                {
+                    WhenOpen<FormAddBank>(add =>
+                    {
+                        Find<UltraTextEditor>(add, "bicText").Text = "044525999";
+                        Find<UltraTextEditor>(add, "bankText").Text = "АО Тестбанк";
+                        Find<UltraButton>(add, "ubOK").PerformClick();
+                    });
+                    Tool(window, "Добавить").PerformClick();
+                    grid.ActiveRow = grid.Rows.First(r => r.Cells["CBANK"].Text == "044525999");
+                }));
+                // a note entered in FormAddNote from the note field's dictionary
+                Assert.True(PickInDictionary(doc, "NOTE", (window, grid) =>
+                {
+                    WhenOpen<FormAddNote>(add =>
+                    {
+                        List<Control> fields = Find<TableLayoutPanel>(add, "tableFields").Controls.Cast<Control>().ToList();
+                        fields[fields.FindIndex(c => c.Text == "NOTE") + 1].Text = "Без НДС";
+                        Find<Button>(add, "ubOK").PerformClick();
+                    });
+                    Tool(window, "Добавить").PerformClick();
+                    grid.ActiveRow = grid.Rows.First(r => r.Cells["NOTE"].Text == "Без НДС");
+                }));
+                Assert.Equal(new[] { "АО Тестбанк", "044525999", "Без НДС" }, new[] { Text(doc, "BANK_NAME"), Text(doc, "CBANK"), Text(doc, "NOTE") });
+
+                // the next calls of both dictionaries find them again among their records, as local ones, and use them
+                foreach (string field in new[] { "BANK_NAME", "CBANK", "NOTE" })
+                    doc.SetValue(new DataCoordinates("PP", field), "");
+                foreach (string field in new[] { "BANK_NAME", "NOTE" })
+                    Assert.True(PickInDictionary(doc, field, (window, grid) =>
+                        grid.ActiveRow = grid.Rows.Single(r => r.Cells[DocDictionary.LOCAL_COLUMN].Text == "1")));
+                Assert.Equal(new[] { "АО Тестбанк", "044525999", "Без НДС" }, new[] { Text(doc, "BANK_NAME"), Text(doc, "CBANK"), Text(doc, "NOTE") });
+                Assert.Empty(m_errors);
+            }
+            finally
+            {
+                Close(form, doc);
+                foreach (string code in new[] { "DICTIONARY_BANK", "DICTIONARY_NOTE" })
+                    File.Delete(Path.Combine(folder, code + "_local.xml"));
             }
         }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinTree;
@@ -49,23 +50,24 @@ namespace SmartBudget.Tests
                 File.Delete(file);
         }
 
-        /// <summary>The list of the navigator's payment orders leaf, opened as a double click opens it.</summary>
-        private FormDocumentList OpenList()
+        /// <summary>The list of a navigator leaf (the payment orders), opened as a double click opens it.</summary>
+        private FormDocumentList OpenList(string code = Code)
         {
             UltraTree navigator = m_main.Controls.OfType<UltraTree>().Single();
-            StartTests.WaitFor(() => StartTests.AllNodes(navigator.Nodes).Any(n => n.Tag is TreeLeaf && n.Tag.ToString() == Code));
-            TreeLeaf leaf = (TreeLeaf)StartTests.AllNodes(navigator.Nodes).First(n => n.Tag is TreeLeaf && n.Tag.ToString() == Code).Tag;
+            StartTests.WaitFor(() => StartTests.AllNodes(navigator.Nodes).Any(n => n.Tag is TreeLeaf && n.Tag.ToString() == code));
+            TreeLeaf leaf = (TreeLeaf)StartTests.AllNodes(navigator.Nodes).First(n => n.Tag is TreeLeaf && n.Tag.ToString() == code).Tag;
             FormDocumentList list = m_main.OpenList(leaf.ToString(), leaf.Key);
             StartTests.WaitFor(() => list.DocumentList != null && list.DocumentList.ServerDocList != null && list.Grid.Rows.Count > 0);
             return list;
         }
 
-        private DataTable ServerRows()
+        private DataTable ServerRows(string code = Code)
         {
             SyroNixServer.Store store = m_session.Server.Store;
             lock (store.Lock)
             {
-                return store.Docs(store.Object(Code)).Tables["PP"].Copy();
+                DataSet obj = store.Object(code);
+                return store.Docs(obj).Tables[SyroNixServer.DocumentOps.MainAlias(obj)].Copy();
             }
         }
 
@@ -181,6 +183,102 @@ namespace SmartBudget.Tests
             Assert.True(list.DeleteDocuments(new[] { link }));
             Assert.Empty(ServerRows().Select("LINK = " + link));
             Assert.Empty(m_boxes.Asked);
+        }
+
+        /// <summary>The active row of a dictionary list opened with the list's Открыть, in FormEdit, once loaded
+        /// from the server (the user agrees); its fields show the record's values.</summary>
+        private FormEdit OpenRecord(FormDocumentList list, DataRow record)
+        {
+            string link = record["LINK"].ToString();
+            list.Grid.ActiveRow = list.Grid.Rows.Cast<UltraGridRow>().Single(r => r.Cells["LINK"].Text == link);
+            m_boxes.Answer = DialogResult.Yes;
+            object shown = list.Grid.DataSource;
+            ClickTool(list, "Открыть");
+            FormEdit edit = null;
+            StartTests.WaitFor(() => (edit = Application.OpenForms.OfType<FormEdit>().FirstOrDefault(f => f.Document.Link == link)) != null
+                                     && edit.Document.Data.Values.Tables.Contains("alias"));
+            // the record, kept in the cache once loaded, joins the list, which is read again
+            StartTests.WaitFor(() => list.Grid.DataSource != shown);
+            Assert.Contains("загрузить документ с сервера", Assert.Single(m_boxes.Asked));
+            m_boxes.Asked.Clear();
+            m_boxes.Answer = DialogResult.No;
+            return edit;
+        }
+
+        [Fact]
+        public void DictionaryLeavesListTheirRecordsAndOpenOneInFormEdit()
+        {
+            foreach (string code in new[] { "DICTIONARY_BANK", "DICTIONARY_CORR", "DICTIONARY_BK_WEB", "DICTIONARY_PERSONAL_ACCOUNT" })
+            {
+                FormDocumentList list = OpenList(code);
+                DataTable server = ServerRows(code);
+                Assert.Equal(server.Rows.Count, list.Grid.Rows.Count);
+                FormEdit edit = OpenRecord(list, server.Rows[0]);
+                DataRow[] fields = edit.Document.Schema.EditFields.Select("ASPTYPE = 'textbox'");
+                Assert.NotEmpty(fields);
+                foreach (DataRow field in fields)
+                    Assert.Equal(server.Rows[0][field["FIELD_DATA"].ToString()].ToString(),
+                                 edit.Controls.Find(field["OBJ_CODE"].ToString(), true).Single().Text);
+                // nothing was changed, so closing does not ask to save
+                edit.Close();
+                Assert.Empty(m_boxes.Asked);
+                edit.Document.DeleteFromCache();
+                list.Close();
+            }
+        }
+
+        /// <summary>Opens the first budget classification record in FormEdit; closes it (and its cache copy) after act.</summary>
+        private void WithBudgetClassification(Action<FormEdit> act)
+        {
+            FormDocumentList list = OpenList("DICTIONARY_BK_WEB");
+            FormEdit edit = OpenRecord(list, ServerRows("DICTIONARY_BK_WEB").Rows[0]);
+            try
+            {
+                act(edit);
+            }
+            finally
+            {
+                edit.Close();
+                edit.Document.DeleteFromCache();
+                list.Close();
+            }
+        }
+
+        [Fact]
+        public void CtrlDInFormEditShowsTheRecordsDataInFormDebug()
+        {
+            WithBudgetClassification(edit =>
+            {
+                typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance)
+                               .Invoke(edit, new object[] { new KeyPressEventArgs((char)4) });
+                FormDebug debug = Application.OpenForms.OfType<FormDebug>().Single();
+                try
+                {
+                    UltraGridRow bk = debug.dataGrid.Rows.Cast<UltraGridRow>().Single(r => r.Cells["Name"].Text == "BK");
+                    Assert.Equal("1", bk.Cells["RowCount"].Text);
+                    UltraGridRow record = bk.ChildBands.Cast<UltraGridChildBand>().SelectMany(b => b.Rows.Cast<UltraGridRow>()).Single();
+                    Assert.Equal("90507020000000000244", record.Cells["CODE"].Text);
+                    Assert.Equal("Общее образование: прочая закупка товаров, работ и услуг", record.Cells["NAME"].Text);
+                }
+                finally
+                {
+                    debug.Close();
+                }
+            });
+        }
+
+        [Fact]
+        public void TreeControlOfTheRecordShowsItsNodes()
+        {
+            WithBudgetClassification(edit =>
+            {
+                UltraTree tree = StartTests.AllControls(edit).OfType<UltraTree>().Single();
+                UltraTreeNode root = tree.Nodes.Cast<UltraTreeNode>().Single();
+                Assert.Equal("КБК 90507020000000000244", root.Text);
+                Assert.Equal(new[] { "Раздел 0700 Образование", "Вид расходов 244 Прочая закупка товаров, работ и услуг" },
+                             root.Nodes.Cast<UltraTreeNode>().Select(n => n.Text));
+                Assert.Equal("Подраздел 0702 Общее образование", root.Nodes[0].Nodes.Cast<UltraTreeNode>().Single().Text);
+            });
         }
     }
 }
