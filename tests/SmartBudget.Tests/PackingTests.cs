@@ -24,6 +24,19 @@ namespace SmartBudget.Tests
         }
 
         [Fact]
+        public void CacheFileWrittenWhileAnotherLoadReadsItIsReadWholeAfterwards()
+        {
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"), "DOCUMENTS_T0401002_list.xml");
+            ObjectSerializer.Serialize(path, Sample());
+            DataSet more = Sample();
+            more.Tables["PP"].Rows.Add(3, "третий", 1m, DateTime.Today);
+            using (new System.IO.FileStream(path, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+                ObjectSerializer.Serialize(path, more);
+            Assert.Equal(3, ((DataSet)ObjectSerializer.Deserialize(path, typeof(DataSet))).Tables["PP"].Rows.Count);
+            System.IO.Directory.Delete(System.IO.Path.GetDirectoryName(path), true);
+        }
+
+        [Fact]
         public void PackedDataSetAndSchemaUnpackAsTheyWere()
         {
             DataSet back = Sample().SerializeAndCompress().UnPackData<DataSet>();

@@ -12,15 +12,22 @@ namespace VALSANO.Web.SmartBudget.KSPrimary
     public static class ObjectSerializer
     {
         /// <summary>
-        /// Writes the object as XML into the file, creating its folder.
+        /// Writes the object as XML into the file, creating its folder. The file is written beside it
+        /// and then put in its place, so a reader of the same cache file (a list opened again while its
+        /// last load still writes) reads the old or the new file whole.
         /// </summary>
         public static void Serialize(string path, object obj)
         {
             string dir = Path.GetDirectoryName(path);
             if (!string.IsNullOrEmpty(dir) && !Directory.Exists(dir))
                 Directory.CreateDirectory(dir);
-            using (FileStream stream = new FileStream(path, FileMode.Create, FileAccess.Write))
+            string temp = path + "." + Guid.NewGuid().ToString("N");
+            using (FileStream stream = new FileStream(temp, FileMode.Create, FileAccess.Write))
                 Serialize(stream, obj);
+            if (File.Exists(path))
+                File.Replace(temp, path, null);
+            else
+                File.Move(temp, path);
         }
 
         /// <summary>
