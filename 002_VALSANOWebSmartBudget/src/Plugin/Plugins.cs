@@ -407,18 +407,6 @@ namespace VALSANO.Web.SmartBudget.Plugins
     }
 
     /// <summary>
-    /// The active record of a dictionary list in its window (FormEdit, as the list opens dictionaries).
-    /// </summary>
-    [CallParameters("FORM, ACTIVE_LINK")]
-    public class OpenDictionary : IPluginInterface
-    {
-        public object Execute(object[] p)
-        {
-            return new OpenDocument().Execute(p);
-        }
-    }
-
-    /// <summary>
     /// The list's grid to an Excel file.
     /// </summary>
     [CallParameters("FORM")]
