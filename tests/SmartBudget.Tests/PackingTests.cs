@@ -46,6 +46,8 @@ namespace SmartBudget.Tests
             Assert.Equal(12.50m, t.Rows[0]["SUMMA"]);
             Assert.Equal(new DateTime(2026, 12, 1), t.Rows[0]["DATE"]);
             Assert.Equal(DBNull.Value, t.Rows[1]["NAME"]);
+            // served rows are no records added here (a dictionary tints and lets edit only its local ones)
+            Assert.Equal(DataRowState.Unchanged, t.Rows[0].RowState);
 
             var schema = new ObjectSchema { DocumentValues = Sample(), ObjectFields = Sample() };
             ObjectSchema s = Misc.SerializeAndCompress(schema).UnPackData<ObjectSchema>();

@@ -76,6 +76,8 @@ namespace VALSANO.Web.SmartBudget.KSPrimary
             {
                 DataSet ds = (DataSet)Activator.CreateInstance(type);
                 ds.ReadXml(stream);
+                // Rows read back are loaded rows, as the server filled them; Added marks a local record.
+                ds.AcceptChanges();
                 return ds;
             }
             if (typeof(DataTable).IsAssignableFrom(type))
