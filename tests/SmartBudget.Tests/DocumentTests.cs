@@ -125,15 +125,22 @@ namespace SmartBudget.Tests
         /// <summary>Payment order 1001 in its window, loaded from the server for editing.</summary>
         private FormDocument OpenDocument(out Document doc)
         {
-            var schema = VALSANO.Web.SmartBudget.DocumentClasses.SchemaBuilder.CreateSchema(CODE);
-            Assert.NotNull(ObjectManager.PrepareManager(schema).Load());
-            doc = new Document(schema, "1001", null);
-            var form = new FormDocument(doc);
             Timer question = AnswerMessage(DialogResult.Yes);
-            form.Show();
+            FormDocument form = ShowDocument("1001", out doc);
             Document loaded = doc;
             StartTests.WaitFor(() => Text(loaded, "CORR_NAME") == "ООО \"Ромашка\"");
             question.Stop();
+            return form;
+        }
+
+        /// <summary>The payment order of that link ("0": a new one) in its window.</summary>
+        private static FormDocument ShowDocument(string link, out Document doc)
+        {
+            var schema = VALSANO.Web.SmartBudget.DocumentClasses.SchemaBuilder.CreateSchema(CODE);
+            Assert.NotNull(ObjectManager.PrepareManager(schema).Load());
+            doc = new Document(schema, link, null);
+            var form = new FormDocument(doc);
+            form.Show();
             return form;
         }
 
@@ -260,11 +267,8 @@ namespace SmartBudget.Tests
         [Fact]
         public void NewOrdersFirstKbkRowIsAddedFromTheGridMenuAndDrivesTheSum()
         {
-            var schema = VALSANO.Web.SmartBudget.DocumentClasses.SchemaBuilder.CreateSchema(CODE);
-            Assert.NotNull(ObjectManager.PrepareManager(schema).Load());
-            var doc = new Document(schema, "0", null);
-            var form = new FormDocument(doc);
-            form.Show();
+            Document doc;
+            FormDocument form = ShowDocument("0", out doc);
             try
             {
                 Control kbk = Find<Control>(form, "pp_grid");
@@ -304,11 +308,8 @@ namespace SmartBudget.Tests
         [Fact]
         public void NewDocumentSavedFromItsWindowShowsTheServerLink()
         {
-            var schema = VALSANO.Web.SmartBudget.DocumentClasses.SchemaBuilder.CreateSchema(CODE);
-            Assert.NotNull(ObjectManager.PrepareManager(schema).Load());
-            var doc = new Document(schema, "0", null);
-            var form = new FormDocument(doc);
-            form.Show();
+            Document doc;
+            FormDocument form = ShowDocument("0", out doc);
             string link = null;
             try
             {
