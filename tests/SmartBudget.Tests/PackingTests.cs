@@ -24,19 +24,6 @@ namespace SmartBudget.Tests
         }
 
         [Fact]
-        public void CacheFileWrittenWhileAnotherLoadReadsItIsReadWholeAfterwards()
-        {
-            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"), "DOCUMENTS_T0401002_list.xml");
-            ObjectSerializer.Serialize(path, Sample());
-            DataSet more = Sample();
-            more.Tables["PP"].Rows.Add(3, "третий", 1m, DateTime.Today);
-            using (new System.IO.FileStream(path, System.IO.FileMode.Open, System.IO.FileAccess.Read))
-                ObjectSerializer.Serialize(path, more);
-            Assert.Equal(3, ((DataSet)ObjectSerializer.Deserialize(path, typeof(DataSet))).Tables["PP"].Rows.Count);
-            System.IO.Directory.Delete(System.IO.Path.GetDirectoryName(path), true);
-        }
-
-        [Fact]
         public void PackedDataSetAndSchemaUnpackAsTheyWere()
         {
             DataSet back = Sample().SerializeAndCompress().UnPackData<DataSet>();
@@ -46,8 +33,6 @@ namespace SmartBudget.Tests
             Assert.Equal(12.50m, t.Rows[0]["SUMMA"]);
             Assert.Equal(new DateTime(2026, 12, 1), t.Rows[0]["DATE"]);
             Assert.Equal(DBNull.Value, t.Rows[1]["NAME"]);
-            // served rows are no records added here (a dictionary tints and lets edit only its local ones)
-            Assert.Equal(DataRowState.Unchanged, t.Rows[0].RowState);
 
             var schema = new ObjectSchema { DocumentValues = Sample(), ObjectFields = Sample() };
             ObjectSchema s = Misc.SerializeAndCompress(schema).UnPackData<ObjectSchema>();

@@ -21,13 +21,14 @@ namespace SmartBudget.Tests
             start.EnvironmentVariables["APPDATA"] = m_session.AppData;
             using (Process process = Process.Start(start))
             {
+                // read while it runs, so a full pipe cannot hold the probe up
+                var output = process.StandardOutput.ReadToEndAsync();
                 bool ended = process.WaitForExit(60000);
                 if (!ended)
                     process.Kill();
                 Assert.True(ended, "SettingsProbe did not end");
-                string output = process.StandardOutput.ReadToEnd();
                 Assert.Equal(0, process.ExitCode);
-                return output.Trim();
+                return output.Result.Trim();
             }
         }
 

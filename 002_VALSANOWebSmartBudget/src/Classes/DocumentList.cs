@@ -1073,8 +1073,6 @@ namespace VALSANO.Web.SmartBudget.Classes
                 // touching the displayed table.
                 DocumentList updateDocList = PrepareDocumentList(docList.Schema, docList.NavigatorLink, null, false);
                 updateDocList.m_documentListTable = updateDocList.LoadDocumentList(true);
-                // AddDocument writes the mark column, which the cached table lacks until it is added.
-                updateDocList.AddAnaliticAndCheckedColumns();
 
                 //Первый столбец - старый линк, второй - изменившийся
                 foreach (string[] rowOfLinks in replaceLinks)

@@ -12,22 +12,15 @@ namespace VALSANO.Web.SmartBudget.KSPrimary
     public static class ObjectSerializer
     {
         /// <summary>
-        /// Writes the object as XML into the file, creating its folder. The file is written beside it
-        /// and then put in its place, so a reader of the same cache file (a list opened again while its
-        /// last load still writes) reads the old or the new file whole.
+        /// Writes the object as XML into the file, creating its folder.
         /// </summary>
         public static void Serialize(string path, object obj)
         {
             string dir = Path.GetDirectoryName(path);
             if (!string.IsNullOrEmpty(dir) && !Directory.Exists(dir))
                 Directory.CreateDirectory(dir);
-            string temp = path + "." + Guid.NewGuid().ToString("N");
-            using (FileStream stream = new FileStream(temp, FileMode.Create, FileAccess.Write))
+            using (FileStream stream = new FileStream(path, FileMode.Create, FileAccess.Write))
                 Serialize(stream, obj);
-            if (File.Exists(path))
-                File.Replace(temp, path, null);
-            else
-                File.Move(temp, path);
         }
 
         /// <summary>
