@@ -180,6 +180,9 @@ namespace Infragistics.Win.UltraWinEditors
             Host(picker);
             picker.ValueChanged += PickerChanged;
             picker.Leave += PickerChanged;
+            // Mono's picker raises no ValueChanged when its box is ticked or unticked (a click, or Space)
+            picker.MouseUp += PickerChanged;
+            picker.KeyUp += PickerChanged;
         }
 
         public event EventHandler ValueChanged;
