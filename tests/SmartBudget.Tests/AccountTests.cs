@@ -61,6 +61,12 @@ namespace SmartBudget.Tests
                 doc.SetValue(new DataCoordinates(alias, "CACCOUNT"), "03123000101");
                 doc.SetValue(new DataCoordinates(alias, "ACCOUNT"), 101);
                 doc.SetValue(new DataCoordinates(alias, "DATE"), new DateTime(2025, 1, 31));
+                // the date's box clicked off, the field left, and the box clicked on again: the ticked date is the document's
+                DateTimePicker date = StartTests.AllControls(form).OfType<DateTimePicker>().Single();
+                ClickBox(date);
+                Raise(date, "OnLeave", EventArgs.Empty);
+                ClickBox(date);
+                Assert.Equal(new DateTime(2025, 1, 31), doc.GetValue(new DataCoordinates(alias, "DATE")));
 
                 // the document's button: the payment orders of the account up to the date, per KBK
                 bool evaluated = false;
@@ -96,6 +102,19 @@ namespace SmartBudget.Tests
                 }
                 main.Close();
             }
+        }
+
+        /// <summary>A click on the check box of a date picker, as the window gets it.</summary>
+        private static void ClickBox(DateTimePicker picker)
+        {
+            var at = new MouseEventArgs(MouseButtons.Left, 1, 8, picker.Height / 2, 0);
+            Raise(picker, "OnMouseDown", at);
+            Raise(picker, "OnMouseUp", at);
+        }
+
+        private static void Raise(Control control, string method, EventArgs e)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
         }
 
         [Fact]
@@ -152,18 +171,22 @@ namespace SmartBudget.Tests
         public void PaymentOrderIsReadThroughTheReaderLibrary()
         {
             string saved = SmartClientSettings.ReaderDllPath;
-            SmartClientSettings.ReaderDllPath = Path.Combine(Session.Bin, "BPKnlApi.dll");
-            try
+            // the shipped setting (none: the bare name, found in the program's folder) and a full path
+            foreach (string dll in new[] { "", Path.Combine(Session.Bin, "BPKnlApi.dll") })
             {
-                Assert.Equal(0, PaymentScanner.LoadLibrary());
-                string xml;
-                Assert.Equal(0, PaymentScanner.GetPaymentXMLData(out xml));
-                Assert.Equal(File.ReadAllText(Path.Combine(Session.Bin, "payment.xml")), xml);
-            }
-            finally
-            {
-                Assert.True(PaymentScanner.CloseLibrary());
-                SmartClientSettings.ReaderDllPath = saved;
+                SmartClientSettings.ReaderDllPath = dll;
+                try
+                {
+                    Assert.Equal(0, PaymentScanner.LoadLibrary());
+                    string xml;
+                    Assert.Equal(0, PaymentScanner.GetPaymentXMLData(out xml));
+                    Assert.Equal(File.ReadAllText(Path.Combine(Session.Bin, "payment.xml")), xml);
+                }
+                finally
+                {
+                    Assert.True(PaymentScanner.CloseLibrary());
+                    SmartClientSettings.ReaderDllPath = saved;
+                }
             }
         }
 
