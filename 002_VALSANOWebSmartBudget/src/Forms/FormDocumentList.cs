@@ -215,7 +215,7 @@ namespace VALSANO.Web.SmartBudget.Forms
                 m_docList.DocumentListChanged -= OnDocumentListChanged;
             }
             // Column widths and order, where SetColumnSettings reads them when the list is bound.
-            if (grid.DisplayLayout.Bands.Count > 0)
+            if (grid.DataSource != null)
             {
                 GridSettings.SaveGridSettings(grid, m_objCode);
             }

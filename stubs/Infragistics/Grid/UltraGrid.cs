@@ -38,6 +38,8 @@ namespace Infragistics.Win.UltraWinGrid
         protected UltraGridBase()
         {
             layout = new UltraGridLayout(this);
+            // As the grid's own layout, an unbound grid has its first band (without columns).
+            layout.Bands.Add(new UltraGridBand(this, string.Empty, null));
             view = new GridView(this);
             view.Dock = DockStyle.Fill;
             view.AllowUserToAddRows = false;
@@ -99,11 +101,7 @@ namespace Infragistics.Win.UltraWinGrid
             get
             {
                 if (rows == null)
-                {
-                    UltraGridBand band = new UltraGridBand(this, string.Empty, null);
-                    layout.Bands.Add(band);
-                    rows = new RowsCollection(this, band, null, new ArrayList());
-                }
+                    rows = new RowsCollection(this, layout.Bands[0], null, new ArrayList());
                 return rows;
             }
         }
@@ -219,6 +217,7 @@ namespace Infragistics.Win.UltraWinGrid
             layout.Bands.Clear();
             if (list == null)
             {
+                layout.Bands.Add(new UltraGridBand(this, string.Empty, null));
                 rows = null;
                 LayoutChanged();
                 return;
