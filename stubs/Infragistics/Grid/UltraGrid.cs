@@ -865,10 +865,14 @@ namespace Infragistics.Win.UltraWinGrid
                     value = col.ParseText(Convert.ToString(vc.Value), cell.Style);
                 cell.Value = value;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // The typed text does not fit the column: the cell shows its value again.
-                ShowRowValues(cell.Row);
+                // The typed text does not fit the column: as the grid's data error, a message says so and
+                // the cell shows its value again (the editor is still open here, so ShowRowValues would not).
+                building = true;
+                try { ApplyRow(vr, cell.Row); }
+                finally { building = false; }
+                MessageBox.Show("Не удалось изменить значение ячейки.\n" + ex.Message, "Ошибка данных", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
