@@ -421,6 +421,13 @@ namespace SmartBudget.Tests
                 // nothing was changed, so closing does not ask to save
                 edit.Close();
                 Assert.Empty(m_boxes.Asked);
+                // after the cache is cleared, the list's first opening adds the record kept locally, shown as local
+                m_main.ClearCache();
+                list.Close();
+                list = OpenList(code);
+                Assert.Empty(m_boxes.Asked);
+                Assert.Equal(Color.FromArgb(200, 200, 255), list.Grid.Rows.Cast<UltraGridRow>()
+                    .Single(r => r.Cells["LINK"].Text == server.Rows[0]["LINK"].ToString()).Appearance.BackColor);
                 edit.Document.DeleteFromCache();
                 list.Close();
             }
