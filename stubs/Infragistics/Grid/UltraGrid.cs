@@ -38,6 +38,8 @@ namespace Infragistics.Win.UltraWinGrid
         protected UltraGridBase()
         {
             layout = new UltraGridLayout(this);
+            // As the grid's own layout, an unbound grid has its first band (without columns).
+            layout.Bands.Add(new UltraGridBand(this, string.Empty, null));
             view = new GridView(this);
             view.Dock = DockStyle.Fill;
             view.AllowUserToAddRows = false;
@@ -99,11 +101,7 @@ namespace Infragistics.Win.UltraWinGrid
             get
             {
                 if (rows == null)
-                {
-                    UltraGridBand band = new UltraGridBand(this, string.Empty, null);
-                    layout.Bands.Add(band);
-                    rows = new RowsCollection(this, band, null, new ArrayList());
-                }
+                    rows = new RowsCollection(this, layout.Bands[0], null, new ArrayList());
                 return rows;
             }
         }
@@ -219,6 +217,7 @@ namespace Infragistics.Win.UltraWinGrid
             layout.Bands.Clear();
             if (list == null)
             {
+                layout.Bands.Add(new UltraGridBand(this, string.Empty, null));
                 rows = null;
                 LayoutChanged();
                 return;
@@ -866,10 +865,14 @@ namespace Infragistics.Win.UltraWinGrid
                     value = col.ParseText(Convert.ToString(vc.Value), cell.Style);
                 cell.Value = value;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // The typed text does not fit the column: the cell shows its value again.
-                ShowRowValues(cell.Row);
+                // The typed text does not fit the column: as the grid's data error, a message says so and
+                // the cell shows its value again (the editor is still open here, so ShowRowValues would not).
+                building = true;
+                try { ApplyRow(vr, cell.Row); }
+                finally { building = false; }
+                MessageBox.Show("Не удалось изменить значение ячейки.\n" + ex.Message, "Ошибка данных", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
