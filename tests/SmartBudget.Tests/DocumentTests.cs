@@ -315,7 +315,7 @@ namespace SmartBudget.Tests
             {
                 Func<ToolStripItem> save = () => StartTests.AllControls(form).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).FirstOrDefault(i => i.Text == "Сохранить");
                 StartTests.WaitFor(() => save() != null);
-                foreach (var field in new[] { new[] { "NUM", "78" }, new[] { "CORR_NAME", "ООО \"Ромашка\"" }, new[] { "CCORR", "7701234567" },
+                foreach (var field in new[] { new[] { "NUMBER", "78" }, new[] { "CORR_NAME", "ООО \"Ромашка\"" }, new[] { "CCORR", "7701234567" },
                                               new[] { "CACCOUNT", "40702810000000000001" }, new[] { "CBANK", "044525225" }, new[] { "BANK_NAME", "ПАО Сбербанк" },
                                               new[] { "PURPOSE", "Оплата по счету 2" }, new[] { "SUMMA", "100" } })
                     doc.SetValue(new DataCoordinates("PP", field[0]), field[1]);
@@ -480,7 +480,7 @@ namespace SmartBudget.Tests
                     WhenOpen<FormDictionaryContent>(list =>
                     {
                         UltraGrid rows = Find<UltraGrid>(list, "ultraGrid");
-                        found.AddRange(rows.Rows.Select(r => r.Cells["NUM"].Text));
+                        found.AddRange(rows.Rows.Select(r => r.Cells["NUMBER"].Text));
                         rows.ActiveRow = rows.Rows[0];
                         Find<UltraButton>(list, "ubOK").PerformClick();
                     });

@@ -82,7 +82,7 @@ namespace SmartBudget.Tests
             doc.Draw(new Panel(), false);
             doc.FillDocument();
             string pp = schema.ResolveAlias("1");
-            doc.SetValue(new DataCoordinates(pp, "NUM"), "77");
+            doc.SetValue(new DataCoordinates(pp, "NUMBER"), "77");
             doc.SetValue(new DataCoordinates(pp, "PURPOSE"), "Оплата по счету 1");
             doc.SetValue(new DataCoordinates(pp, "CORR_NAME"), corr);
             doc.SetValue(new DataCoordinates(pp, "CCORR"), "7700000002");
@@ -158,7 +158,7 @@ namespace SmartBudget.Tests
             {
                 UltraGridRow shown = list.Grid.Rows.Cast<UltraGridRow>().Single(r => r.Cells["LINK"].Text == row["LINK"].ToString());
                 Assert.Equal(row["CORR_NAME"].ToString(), shown.Cells["CORR_NAME"].Text);
-                Assert.Equal(row["NUM"].ToString(), shown.Cells["NUM"].Text);
+                Assert.Equal(row["NUMBER"].ToString(), shown.Cells["NUMBER"].Text);
             }
             // the same leaf again brings the open window forward
             Assert.Same(list, m_main.OpenList(list.ObjectCode, list.NavigatorLink));
@@ -252,6 +252,9 @@ namespace SmartBudget.Tests
             Document copy;
             FormDocument form = OpenedDocument(d => d.IsNewDocument && d.GetText(new DataCoordinates("PP", "CORR_NAME")) == "ООО \"Ромашка\"", out copy);
             StartTests.WaitFor(() => MainTools().Contains("Сохранить"));
+            // the copy's number is cleared for a new one
+            Assert.Equal("", copy.GetText(new DataCoordinates("PP", "NUMBER")));
+            copy.SetValue(new DataCoordinates("PP", "NUMBER"), "5");
             Assert.True(form.ExecuteSave());
             Assert.Empty(m_boxes.Asked);
             string link = copy.Link;
@@ -296,7 +299,7 @@ namespace SmartBudget.Tests
             Assert.Equal(new[] { "1001", "1002" }, rows.Rows.Cast<DataRow>().Select(r => r["LINK"].ToString()).OrderBy(l => l));
             Assert.Equal(4200.50m, rows.Select("LINK = 1002").Single()["SUMMA"]);
             UltraGrid grid = StartTests.AllControls(form).OfType<UltraGrid>().Single();
-            Assert.Equal(new[] { "1", "2" }, StartTests.Column(grid, "NUM").OrderBy(n => n));
+            Assert.Equal(new[] { "1", "2" }, StartTests.Column(grid, "NUMBER").OrderBy(n => n));
 
             // a note typed as the user types it: the click makes the cell current (the document is
             // filled again for the row) and edits it
