@@ -162,17 +162,20 @@ namespace SmartBudget.Tests
             {
                 // getdict: the correspondent picked in the dictionary window fills the linked fields
                 int shown = 0;
+                string display = null;
                 WhenOpen<FormDictionaryContent>(dict =>
                 {
                     UltraGrid grid = Find<UltraGrid>(dict, "ultraGrid");
                     shown = grid.Rows.Count;
                     grid.ActiveRow = grid.Rows.First(r => r.Cells["CCORR"].Text == "7812345678");
                     Find<UltraButton>(dict, "ubOK").PerformClick();
+                    display = dict.DisplayString;
                 });
                 bool picked = doc.OnCallDictionary(new DataCoordinates("PP", "CORR_NAME"), null);
                 Assert.Empty(m_errors);
                 Assert.True(picked);
                 Assert.Equal(3, shown);
+                Assert.Equal("Получатель АО \"Северный поставщик\"", display);
                 Assert.Equal("АО \"Северный поставщик\"", Text(doc, "CORR_NAME"));
                 Assert.Equal("7812345678", Text(doc, "CCORR"));
                 Assert.Equal("40702810900000000077", Text(doc, "CACCOUNT"));
