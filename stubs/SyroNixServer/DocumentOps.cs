@@ -16,22 +16,31 @@ namespace SyroNixServer
 
         public ServerQueryResult GetSchema(string cS, string objCode)
         {
-            Store.Login(cS);
+            DataRow user = Store.Login(cS);
             DataSet obj = Store.Object(objCode);
             ObjectSchema s = Schema(obj, new ObjectSchema());
-            // a new document starts from one blank header row, into which its fields are entered
-            s.DocumentValues.Tables[MainAlias(obj)].Rows.Add();
+            // a new document starts from one header row, into which its fields are entered
+            NewDocument(obj, s.DocumentValues.Tables[MainAlias(obj)].Rows.Add(), user);
             return Packed(s);
         }
 
         /// <summary>The older schema call: the same DataSets as SchemaTransferObject (both generations cache it in one file).</summary>
         public ServerQueryResult GetDocumentSchema(string cS, string objCode)
         {
-            Store.Login(cS);
+            DataRow user = Store.Login(cS);
             DataSet obj = Store.Object(objCode);
             ObjectSchema s = Schema(obj, new SchemaTransferObject());
-            s.DocumentValues.Tables[MainAlias(obj)].Rows.Add();
+            NewDocument(obj, s.DocumentValues.Tables[MainAlias(obj)].Rows.Add(), user);
             return Packed(s);
+        }
+
+        /// <summary>A new document (of class DOCUMENT) is under the user's default personal account, in the
+        /// initial state; a value the row holds stays.</summary>
+        private static void NewDocument(DataSet obj, DataRow header, DataRow user)
+        {
+            foreach (var field in new Dictionary<string, object> { { "ACCOUNT", user["ACCOUNT"] }, { "STATE", 0 } })
+                if (Store.Property(obj, "CLASS") == "DOCUMENT" && header.Table.Columns.Contains(field.Key) && header.IsNull(field.Key))
+                    header[field.Key] = field.Value;
         }
 
         private static ObjectSchema Schema(DataSet obj, ObjectSchema s)
@@ -124,21 +133,20 @@ namespace SyroNixServer
         /// <summary>New save: packed {script, secondScript}; the sys_values algorithm is not part of this data.</summary>
         public SaveDocumentResult SaveDocument(string cS, string link, string objCode, byte[] data, bool skipControl, bool newSaveAlg, string guid)
         {
-            Store.Login(cS);
+            DataRow user = Store.Login(cS);
             string[] scripts = Misc.UnPackData<string[]>(data);
             if (newSaveAlg || (scripts.Length > 1 && !string.IsNullOrWhiteSpace(scripts[1])))
                 throw new Refusal("Сохранение через sys_values заменителем сервера не выполняется.");
-            return Save(Store.Object(objCode), link, scripts[0], skipControl);
+            return Save(Store.Object(objCode), link, scripts[0], skipControl, user);
         }
 
         /// <summary>Older save: the plain script; the link is the key value the script carries.</summary>
         public SaveDocumentResult SaveDocument(string cS, string objCode, string sqlScript, bool check)
         {
-            Store.Login(cS);
-            return Save(Store.Object(objCode), "", sqlScript, false);
+            return Save(Store.Object(objCode), "", sqlScript, false, Store.Login(cS));
         }
 
-        private SaveDocumentResult Save(DataSet obj, string link, string script, bool skipControl)
+        private SaveDocumentResult Save(DataSet obj, string link, string script, bool skipControl, DataRow user)
         {
             DataSet incoming = SaveScript.Parse(script, Store.Template(obj), Store.Property(obj, "SAVE_OBJECT_METHOD_SQL"));
             string mainAlias = MainAlias(obj), key = Store.Property(obj, "CLOSE_CODE");
@@ -159,7 +167,10 @@ namespace SyroNixServer
             string old = string.IsNullOrEmpty(link) ? main.Rows[0][key].ToString() : link;
             int newLink;
             if (!(int.TryParse(old, out newLink) && newLink > 0 && DocumentRows(obj, docs, old).Count > 0))
+            {
                 newLink = Store.NextLink();
+                NewDocument(obj, main.Rows[0], user);
+            }
             foreach (DataRow row in DocumentRows(obj, docs, newLink.ToString()))
                 row.Delete();
             main.Rows[0][key] = newLink;

@@ -330,6 +330,11 @@ namespace SmartBudget.Tests
                 link = doc.Link;
                 Assert.Empty(m_errors);
                 Assert.False(link.StartsWith("-"));
+                // stored under the user's default personal account, in the initial state
+                DataRow stored;
+                lock (m_session.Server.Store.Lock)
+                    stored = m_session.Server.Store.Docs(m_session.Server.Store.Object(CODE)).Tables["PP"].Select("LINK = " + link).Single();
+                Assert.Equal(new object[] { 101, 0 }, new[] { stored["ACCOUNT"], stored["STATE"] });
                 Assert.Equal("ID: " + link, StartTests.AllControls(form).OfType<UltraStatusBar>().Single().Panels["status"].Text);
                 // the link the save brought is no change of the user's: closing asks nothing
                 string asked = null;
