@@ -25,7 +25,7 @@ namespace SyroNixServer
         public ServerQueryResult CreateReestrReport(string cS, string[] docLinks)
         {
             Store.Login(cS);
-            var html = new StringBuilder("<html><head><meta charset=\"utf-8\"/></head><body>");
+            var html = new StringBuilder("<html><head><meta charset=\"windows-1251\"/></head><body>");
             foreach (string file in Directory.GetFiles(Path.Combine(Store.Folder, "objects"), "*.xml").OrderBy(f => f))
             {
                 DataSet obj = Store.Object(Path.GetFileNameWithoutExtension(file));
@@ -83,7 +83,7 @@ namespace SyroNixServer
             DataTable main = docs.Tables[DocumentOps.MainAlias(src)];
             string key = Store.Property(obj, "CLOSE_CODE"), srcKey = Store.Property(src, "CLOSE_CODE");
             var html = new StringBuilder();
-            html.AppendFormat("<html><head><meta charset=\"utf-8\"/></head><body><h3>{0}</h3><table border=\"1\" cellspacing=\"0\"><tr><th>Документ</th><th>Результат</th></tr>",
+            html.AppendFormat("<html><head><meta charset=\"windows-1251\"/></head><body><h3>{0}</h3><table border=\"1\" cellspacing=\"0\"><tr><th>Документ</th><th>Результат</th></tr>",
                               Enc(obj.Tables["object"].Rows[0]["NAME"]));
             foreach (DataRow row in rows.Rows)
             {
@@ -154,7 +154,7 @@ namespace SyroNixServer
             DataTable main = docs.Tables[DocumentOps.MainAlias(obj)];
             string key = Store.Property(obj, "CLOSE_CODE"), field = mode["FIELD"].ToString();
             var html = new StringBuilder();
-            html.AppendFormat("<html><head><meta charset=\"utf-8\"/></head><body><h3>{0}</h3><table border=\"1\" cellspacing=\"0\"><tr><th>Документ</th><th>Результат</th></tr>", Enc(mode["NAME"]));
+            html.AppendFormat("<html><head><meta charset=\"windows-1251\"/></head><body><h3>{0}</h3><table border=\"1\" cellspacing=\"0\"><tr><th>Документ</th><th>Результат</th></tr>", Enc(mode["NAME"]));
             done = 0;
             foreach (string link in l ?? new string[0])
             {
@@ -242,7 +242,12 @@ namespace SyroNixServer
 
         private static DateTime Day(string text, DateTime empty)
         {
-            return string.IsNullOrEmpty(text) ? empty : DateTime.ParseExact(text, "dd.MM.yyyy", CultureInfo.InvariantCulture);
+            DateTime day;
+            if (string.IsNullOrEmpty(text))
+                return empty;
+            if (!DateTime.TryParseExact(text, "dd.MM.yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out day))
+                throw new Refusal(string.Format("Неверная дата отчета: {0}", text));
+            return day;
         }
 
         private static string Text(object value)
