@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinGrid;
 using NPOI.HSSF.UserModel;
 using PelneNo.Services;
@@ -46,6 +47,15 @@ namespace SmartBudget.Tests
             return main;
         }
 
+        /// <summary>The form's fields of that prefix and the titles beside them overlap none of each other.</summary>
+        private static void Apart(Form form, string prefix)
+        {
+            Control[] fields = StartTests.AllControls(form).Where(c => c.Name.StartsWith(prefix)).ToArray();
+            Control[] all = fields.Concat(fields.SelectMany(f => f.Parent.Controls.OfType<UltraLabel>())).Distinct().ToArray();
+            Assert.True(fields.Length > 1, fields.Length + " fields");
+            Assert.All(all, c => Assert.DoesNotContain(all, o => o != c && o.Bounds.IntersectsWith(c.Bounds)));
+        }
+
         [Fact]
         public void AccountStateIsEvaluatedFromTheServersData()
         {
@@ -58,6 +68,7 @@ namespace SmartBudget.Tests
                 LsDocument doc = form.Document;
                 string alias = doc.Schema.ResolveAlias("0");
                 StartTests.WaitFor(() => doc.GetRowCount(alias) > 0);
+                Apart(form, "ls_");
                 doc.SetValue(new DataCoordinates(alias, "CACCOUNT"), "03123000101");
                 doc.SetValue(new DataCoordinates(alias, "ACCOUNT"), 101);
                 doc.SetValue(new DataCoordinates(alias, "DATE"), new DateTime(2025, 1, 31));
@@ -126,6 +137,7 @@ namespace SmartBudget.Tests
                 bool filled = false;
                 doc.AfterFillDocument += (s, e) => filled = true;
                 StartTests.WaitFor(() => filled);
+                Apart(form, "pi_");
                 string alias = doc.Schema.ResolveAlias("1");
                 doc.SetValue(new DataCoordinates(alias, "filename"), source);
                 SaveDocumentResult saved = doc.SaveToServer();
