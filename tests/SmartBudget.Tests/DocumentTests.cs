@@ -164,6 +164,7 @@ namespace SmartBudget.Tests
                 // the window reads the dictionary from its cache and still shows its records as no local (tinted) ones
                 int shown = 0;
                 bool picked = false;
+                string display = null;
                 for (int call = 0; call < 2; call++)
                 {
                     WhenOpen<FormDictionaryContent>(dict =>
@@ -172,12 +173,14 @@ namespace SmartBudget.Tests
                         shown = grid.Rows.Count(r => r.Appearance.BackColor.IsEmpty);
                         grid.ActiveRow = grid.Rows.First(r => r.Cells["CCORR"].Text == "7812345678");
                         Find<UltraButton>(dict, "ubOK").PerformClick();
+                        display = dict.DisplayString;
                     });
                     picked = doc.OnCallDictionary(new DataCoordinates("PP", "CORR_NAME"), null);
                     Assert.Equal(3, shown);
                 }
                 Assert.Empty(m_errors);
                 Assert.True(picked);
+                Assert.Equal("Получатель АО \"Северный поставщик\"", display);
                 Assert.Equal("АО \"Северный поставщик\"", Text(doc, "CORR_NAME"));
                 Assert.Equal("7812345678", Text(doc, "CCORR"));
                 Assert.Equal("40702810900000000077", Text(doc, "CACCOUNT"));
@@ -302,7 +305,7 @@ namespace SmartBudget.Tests
             {
                 Func<ToolStripItem> save = () => StartTests.AllControls(form).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).FirstOrDefault(i => i.Text == "Сохранить");
                 StartTests.WaitFor(() => save() != null);
-                foreach (var field in new[] { new[] { "NUM", "78" }, new[] { "CORR_NAME", "ООО \"Ромашка\"" }, new[] { "CCORR", "7701234567" },
+                foreach (var field in new[] { new[] { "NUMBER", "78" }, new[] { "CORR_NAME", "ООО \"Ромашка\"" }, new[] { "CCORR", "7701234567" },
                                               new[] { "CACCOUNT", "40702810000000000001" }, new[] { "CBANK", "044525225" }, new[] { "BANK_NAME", "ПАО Сбербанк" },
                                               new[] { "PURPOSE", "Оплата по счету 2" }, new[] { "SUMMA", "100" } })
                     doc.SetValue(new DataCoordinates("PP", field[0]), field[1]);
@@ -314,6 +317,11 @@ namespace SmartBudget.Tests
                 link = doc.Link;
                 Assert.Empty(m_errors);
                 Assert.False(link.StartsWith("-"));
+                // stored under the user's default personal account, in the initial state
+                DataRow stored;
+                lock (m_session.Server.Store.Lock)
+                    stored = m_session.Server.Store.Docs(m_session.Server.Store.Object(CODE)).Tables["PP"].Select("LINK = " + link).Single();
+                Assert.Equal(new object[] { 101, 0 }, new[] { stored["ACCOUNT"], stored["STATE"] });
                 Assert.Equal("ID: " + link, StartTests.AllControls(form).OfType<UltraStatusBar>().Single().Panels["status"].Text);
                 // the link the save brought is no change of the user's: closing asks nothing
                 string asked = null;
@@ -467,7 +475,7 @@ namespace SmartBudget.Tests
                     WhenOpen<FormDictionaryContent>(list =>
                     {
                         UltraGrid rows = Find<UltraGrid>(list, "ultraGrid");
-                        found.AddRange(rows.Rows.Select(r => r.Cells["NUM"].Text));
+                        found.AddRange(rows.Rows.Select(r => r.Cells["NUMBER"].Text));
                         rows.ActiveRow = rows.Rows[0];
                         Find<UltraButton>(list, "ubOK").PerformClick();
                     });
