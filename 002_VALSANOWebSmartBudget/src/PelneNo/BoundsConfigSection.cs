@@ -59,8 +59,13 @@ namespace VALSANO.Web.SmartBudget.PelneNo
             }
         }
 
+        /// <summary>
+        /// Default bounds start empty, so a section that holds only per-document bounds is written
+        /// with a readable value: Mono writes unset ones as "", which can't be read back.
+        /// </summary>
         public BoundsConfigSection()
         {
+            DefaultBounds = Rectangle.Empty;
         }
 
         /// <summary>
@@ -95,8 +100,9 @@ namespace VALSANO.Web.SmartBudget.PelneNo
                 }
                 else
                 {
-                    // The add does not throw on a duplicate key, so saving again for the same
-                    // document code replaces the stored entry.
+                    // An equal entry added again would leave the collection unmodified, and Mono
+                    // then writes the section without it; so the stored entry is removed first.
+                    boundsConfigSection.Bounds.Remove(documentCode);
                     boundsConfigSection.Bounds.Add(documentCode, formBounds, form.WindowState);
                 }
 
