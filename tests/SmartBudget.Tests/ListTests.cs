@@ -271,6 +271,10 @@ namespace SmartBudget.Tests
         public void MarksAreSetAndClearedFromTheListToolbar()
         {
             FormDocumentList list = OpenList();
+            // rows freshly read from the server hold no mark (DBNull) until one is set
+            list.Grid.Rows.Cast<UltraGridRow>().Single(r => r.Cells["LINK"].Text == "1001").Cells["checked"].Value = true;
+            ClickTool(list, "Инвертировать отметки");
+            Assert.Equal(new[] { "False", "True" }, new[] { Mark(list, "1001"), Mark(list, "1002") });
             ClickTool(list, "Отметить все");
             Assert.All(StartTests.Column(list.Grid, "checked"), m => Assert.Equal("True", m));
             ClickTool(list, "Снять все отметки");

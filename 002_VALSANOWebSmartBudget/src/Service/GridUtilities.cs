@@ -175,9 +175,9 @@ namespace VALSANO.Web.SmartBudget.Service
             ultraGrid.UpdateData();
             foreach (UltraGridRow row in ultraGrid.Rows.GetRowEnumerator(GridRowType.DataRow, null, null))
             {
-                // Null, "0" and "false" in any case count as unchecked and become true; any other
-                // value counts as checked and becomes false.
-                if (row.Cells[columnCheck].Value == null
+                // Null, DBNull, "0" and "false" in any case count as unchecked and become true; any
+                // other value counts as checked and becomes false.
+                if (row.Cells[columnCheck].Value == null || row.Cells[columnCheck].Value == DBNull.Value
                     || row.Cells[columnCheck].Value.ToString().Equals("0", StringComparison.InvariantCultureIgnoreCase)
                     || row.Cells[columnCheck].Value.ToString().Equals("false", StringComparison.InvariantCultureIgnoreCase)
                     )
