@@ -342,12 +342,17 @@ namespace SmartBudget.Tests
         public void ColumnWidthOfTheListIsKeptWhenItIsOpenedAgain()
         {
             FormDocumentList list = OpenList();
-            int width = list.Grid.DisplayLayout.Bands[0].Columns["corr_name"].Width == 333 ? 277 : 333;
-            list.Grid.DisplayLayout.Bands[0].Columns["corr_name"].Width = width;
+            int width = list.Grid.DisplayLayout.Bands[0].Columns["summa"].Width == 333 ? 277 : 333;
+            list.Grid.DisplayLayout.Bands[0].Columns["summa"].Width = width;
+            // Обновить reads the list again, and the widened column stays wide
+            object shown = list.Grid.DataSource;
+            ClickTool(list, "Обновить");
+            StartTests.WaitFor(() => list.Grid.DataSource != shown);
+            Assert.Equal(width, list.Grid.DisplayLayout.Bands[0].Columns["summa"].Width);
             list.Close();
             FormDocumentList reopened = OpenList();
             Assert.NotSame(list, reopened);
-            Assert.Equal(width, reopened.Grid.DisplayLayout.Bands[0].Columns["corr_name"].Width);
+            Assert.Equal(width, reopened.Grid.DisplayLayout.Bands[0].Columns["summa"].Width);
         }
 
         [Fact]

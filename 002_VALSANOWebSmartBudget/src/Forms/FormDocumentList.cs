@@ -335,6 +335,11 @@ namespace VALSANO.Web.SmartBudget.Forms
                     }
                     return false;
                 }
+                // The binding reloads the saved layout, so the widths set since are saved first.
+                if (grid.DataSource != null)
+                {
+                    GridSettings.SaveGridSettings(grid, m_objCode);
+                }
                 m_docList.BindGrid();
                 AddLocalDocuments();
                 statusBar.Panels[StatusBarManager.STATUS_KEY].Text = string.Format("Документов: {0}", grid.Rows.Count);
