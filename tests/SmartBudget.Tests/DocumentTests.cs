@@ -423,8 +423,10 @@ namespace SmartBudget.Tests
                 {
                     WhenOpen<FormAddNote>(add =>
                     {
+                        // only the dictionary's shown field, under its title
                         List<Control> fields = Find<TableLayoutPanel>(add, "tableFields").Controls.Cast<Control>().ToList();
-                        fields[fields.FindIndex(c => c.Text == "NOTE") + 1].Text = "Без НДС";
+                        Assert.Equal(new[] { "Примечание" }, fields.OfType<Label>().Select(c => c.Text));
+                        fields[fields.FindIndex(c => c.Text == "Примечание") + 1].Text = "Без НДС";
                         Find<Button>(add, "ubOK").PerformClick();
                     });
                     Tool(window, "Добавить").PerformClick();

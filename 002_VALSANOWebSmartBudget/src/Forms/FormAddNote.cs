@@ -9,10 +9,13 @@ namespace VALSANO.Web.SmartBudget.Forms
 {
     /// <summary>
     /// Добавление и редактирование записи локального справочника примечаний распоряжения.
-    /// Каждое поле строки редактируется своим полем ввода; OK возвращает значения в Result.
+    /// Как в FormAddBank, показываются только известные поля справочника, под их заголовками, и
+    /// лишь те, что есть в строке; OK возвращает их значения в Result.
     /// </summary>
     public class FormAddNote : BoundsStorableForm
     {
+        private static readonly string[,] m_fields = { { "NOTE", "Примечание" } };
+
         private readonly Dictionary<string, object> m_rowData;
         private readonly Interfaces.IDictionary m_info;
         private readonly Dictionary<string, TextBox> m_editors = new Dictionary<string, TextBox>();
@@ -38,15 +41,21 @@ namespace VALSANO.Web.SmartBudget.Forms
         private void FormAddNote_Load(object sender, EventArgs e)
         {
             ClientLogger.Debug("Открываем форму добавления локальной записи примечания");
-            foreach (KeyValuePair<string, object> pair in m_rowData)
+            for (int i = 0; i < m_fields.GetLength(0); i++)
             {
-                var label = new Label { Text = pair.Key, AutoSize = true, Anchor = AnchorStyles.Left };
-                var editor = new TextBox { Text = Convert.ToString(pair.Value), Dock = DockStyle.Fill };
-                if (m_info != null && m_info.GetMaxLength(pair.Key) > 0)
-                    editor.MaxLength = m_info.GetMaxLength(pair.Key);
+                string field = m_fields[i, 0];
+                if (!m_rowData.ContainsKey(field))
+                {
+                    ClientLogger.Error(String.Format("Не найден столбец {0}.", field));
+                    continue;
+                }
+                var label = new Label { Text = m_fields[i, 1], AutoSize = true, Anchor = AnchorStyles.Left | AnchorStyles.Top, Margin = new Padding(3, 6, 3, 3) };
+                var editor = new TextBox { Text = Convert.ToString(m_rowData[field]), Dock = DockStyle.Fill };
+                if (m_info != null && m_info.GetMaxLength(field) > 0)
+                    editor.MaxLength = m_info.GetMaxLength(field);
                 tableFields.Controls.Add(label);
                 tableFields.Controls.Add(editor);
-                m_editors[pair.Key] = editor;
+                m_editors[field] = editor;
             }
         }
 
