@@ -59,7 +59,7 @@ namespace VALSANO.Web.SmartBudget.Forms
             AcceptButton = btOk;
             CancelButton = btCancel;
 
-            ClientSize = new Size(344, top + 37);
+            ClientSize = new Size(390, top + 37);
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = false;
             MinimizeBox = false;

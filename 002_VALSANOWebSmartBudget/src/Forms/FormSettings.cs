@@ -75,7 +75,7 @@ namespace VALSANO.Web.SmartBudget.Forms
                         Text = captions[i],
                         Checked = m_flagGetters[i](),
                         AutoSize = true,
-                        Location = new Point(12 + (i % 2) * 260, top + (i / 2) * 24)
+                        Location = new Point(12 + (i % 2) * 300, top + (i / 2) * 24)
                     };
                 Controls.Add(m_flags[i]);
             }
@@ -89,7 +89,7 @@ namespace VALSANO.Web.SmartBudget.Forms
             AcceptButton = btOk;
             CancelButton = btCancel;
 
-            ClientSize = new Size(532, top + 37);
+            ClientSize = new Size(610, top + 37);
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = false;
             MinimizeBox = false;
