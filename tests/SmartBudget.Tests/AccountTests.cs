@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
+using Infragistics.Win.UltraWinStatusBar;
 using NPOI.HSSF.UserModel;
 using PelneNo.Services;
 using VALSANO.Web.SmartBudget;
@@ -94,6 +95,40 @@ namespace SmartBudget.Tests
                     form.Hide();
                     form.Dispose();
                 }
+                main.Close();
+            }
+        }
+
+        [Fact]
+        public void RefusedDefaultAccountIsShownAndTheServersOneKept()
+        {
+            FormMain main = StartMain();
+            try
+            {
+                UltraStatusBar bar = main.Controls.OfType<UltraStatusBar>().Single();
+                StartTests.WaitFor(() => bar.Panels["status"].Text.Contains("Лицевой счет: "));
+                string shown = bar.Panels["status"].Text;
+                // Файл → Лицевой счет по умолчанию…: the field emptied and OK, which the server refuses
+                using (var timer = new Timer { Interval = 100 })
+                {
+                    timer.Tick += (s, e) =>
+                    {
+                        FormAccount form = Application.OpenForms.OfType<FormAccount>().FirstOrDefault(f => f.Visible);
+                        if (form == null)
+                            return;
+                        timer.Stop();
+                        form.Controls.Find("tbAccount", true).Single().Text = "";
+                        ((Button)form.Controls.Find("btOk", true).Single()).PerformClick();
+                    };
+                    timer.Start();
+                    main.EditAccount();
+                }
+                Assert.Contains("Лицевой счет  не доступен пользователю.", Assert.Single(m_boxes.Asked));
+                m_boxes.Asked.Clear();
+                StartTests.WaitFor(() => bar.Panels["status"].Text == shown);
+            }
+            finally
+            {
                 main.Close();
             }
         }

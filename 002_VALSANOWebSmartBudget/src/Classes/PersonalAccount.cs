@@ -268,6 +268,7 @@ namespace VALSANO.Web.SmartBudget.Classes
                 if (!result.S)
                 {
                     ClientLogger.Error(String.Format("Ошибка на сервисе при сохранении лицевого счета по умолчанию. {0}", result.L));
+                    LoadResult = result;
                     e.Result = false;
                     return;
                 }

@@ -399,8 +399,16 @@ namespace VALSANO.Web.SmartBudget.Forms
             ShowState();
         }
 
+        /// <summary>
+        /// Отказ сервера показывается, как и другие, и лицевой счет, оставшийся на сервере, читается заново.
+        /// </summary>
         private void Account_Saved(object sender, OperationResult result)
         {
+            if (result != OperationResult.SuccessfulyDone)
+            {
+                CommonUtils.ShowErrMsg(m_account, "Ошибка сохранения лицевого счета по умолчанию. ");
+                LoadAccount();
+            }
             ShowState();
         }
 
