@@ -175,12 +175,16 @@ namespace VALSANO.Web.SmartBudget.Forms
         }
 
         /// <summary>
-        /// Лицевой счет по умолчанию (показывается в строке состояния).
+        /// Лицевой счет по умолчанию (показывается в строке состояния). Повторный вызов читает
+        /// заново тот же объект.
         /// </summary>
         private void LoadAccount()
         {
-            m_account = new PersonalAccount();
-            m_account.Saved += Account_Saved;
+            if (m_account == null)
+            {
+                m_account = new PersonalAccount();
+                m_account.Saved += Account_Saved;
+            }
             ObjectManager manager = ObjectManager.PrepareManager(m_account);
             if (manager == null)
                 return;
