@@ -274,6 +274,10 @@ namespace SmartBudget.Tests
         public void MarksAreSetAndClearedFromTheListToolbar()
         {
             FormDocumentList list = OpenList();
+            // rows freshly read from the server hold no mark (DBNull) until one is set
+            list.Grid.Rows.Cast<UltraGridRow>().Single(r => r.Cells["LINK"].Text == "1001").Cells["checked"].Value = true;
+            ClickTool(list, "Инвертировать отметки");
+            Assert.Equal(new[] { "False", "True" }, new[] { Mark(list, "1001"), Mark(list, "1002") });
             ClickTool(list, "Отметить все");
             Assert.All(StartTests.Column(list.Grid, "checked"), m => Assert.Equal("True", m));
             ClickTool(list, "Снять все отметки");
@@ -341,12 +345,17 @@ namespace SmartBudget.Tests
         public void ColumnWidthOfTheListIsKeptWhenItIsOpenedAgain()
         {
             FormDocumentList list = OpenList();
-            int width = list.Grid.DisplayLayout.Bands[0].Columns["corr_name"].Width == 333 ? 277 : 333;
-            list.Grid.DisplayLayout.Bands[0].Columns["corr_name"].Width = width;
+            int width = list.Grid.DisplayLayout.Bands[0].Columns["summa"].Width == 333 ? 277 : 333;
+            list.Grid.DisplayLayout.Bands[0].Columns["summa"].Width = width;
+            // Обновить reads the list again, and the widened column stays wide
+            object shown = list.Grid.DataSource;
+            ClickTool(list, "Обновить");
+            StartTests.WaitFor(() => list.Grid.DataSource != shown);
+            Assert.Equal(width, list.Grid.DisplayLayout.Bands[0].Columns["summa"].Width);
             list.Close();
             FormDocumentList reopened = OpenList();
             Assert.NotSame(list, reopened);
-            Assert.Equal(width, reopened.Grid.DisplayLayout.Bands[0].Columns["corr_name"].Width);
+            Assert.Equal(width, reopened.Grid.DisplayLayout.Bands[0].Columns["summa"].Width);
         }
 
         [Fact]
