@@ -214,12 +214,20 @@ namespace VALSANO.Web.SmartBudget.Forms
             {
                 m_docList.DocumentListChanged -= OnDocumentListChanged;
             }
-            // Column widths and order, where SetColumnSettings reads them when the list is bound.
+            SaveGridLayout();
+            SaveBounds(m_objCode);
+        }
+
+        /// <summary>
+        /// Column widths and order, where SetColumnSettings reads them when the list is bound;
+        /// a grid never bound has none to save.
+        /// </summary>
+        private void SaveGridLayout()
+        {
             if (grid.DataSource != null)
             {
                 GridSettings.SaveGridSettings(grid, m_objCode);
             }
-            SaveBounds(m_objCode);
         }
 
         #region Загрузка
@@ -336,10 +344,7 @@ namespace VALSANO.Web.SmartBudget.Forms
                     return false;
                 }
                 // The binding reloads the saved layout, so the widths set since are saved first.
-                if (grid.DataSource != null)
-                {
-                    GridSettings.SaveGridSettings(grid, m_objCode);
-                }
+                SaveGridLayout();
                 m_docList.BindGrid();
                 AddLocalDocuments();
                 statusBar.Panels[StatusBarManager.STATUS_KEY].Text = string.Format("Документов: {0}", grid.Rows.Count);
