@@ -38,8 +38,10 @@ namespace SyroNixServer
         /// initial state; a value the row holds stays.</summary>
         private static void NewDocument(DataSet obj, DataRow header, DataRow user)
         {
+            if (Store.Property(obj, "CLASS") != "DOCUMENT")
+                return;
             foreach (var field in new Dictionary<string, object> { { "ACCOUNT", user["ACCOUNT"] }, { "STATE", 0 } })
-                if (Store.Property(obj, "CLASS") == "DOCUMENT" && header.Table.Columns.Contains(field.Key) && header.IsNull(field.Key))
+                if (header.Table.Columns.Contains(field.Key) && header.IsNull(field.Key))
                     header[field.Key] = field.Value;
         }
 

@@ -25,7 +25,7 @@ namespace SyroNixServer
         public ServerQueryResult CreateReestrReport(string cS, string[] docLinks)
         {
             Store.Login(cS);
-            var html = new StringBuilder("<html><head><meta charset=\"windows-1251\"/></head><body>");
+            var html = new StringBuilder(Head);
             foreach (string file in Directory.GetFiles(Path.Combine(Store.Folder, "objects"), "*.xml").OrderBy(f => f))
             {
                 DataSet obj = Store.Object(Path.GetFileNameWithoutExtension(file));
@@ -82,9 +82,7 @@ namespace SyroNixServer
             DataTable rows = SaveScript.Parse(q ?? "", Store.Template(obj), Store.Property(obj, "SAVE_OBJECT_METHOD_SQL")).Tables[DocumentOps.MainAlias(obj)];
             DataTable main = docs.Tables[DocumentOps.MainAlias(src)];
             string key = Store.Property(obj, "CLOSE_CODE"), srcKey = Store.Property(src, "CLOSE_CODE");
-            var html = new StringBuilder();
-            html.AppendFormat("<html><head><meta charset=\"windows-1251\"/></head><body><h3>{0}</h3><table border=\"1\" cellspacing=\"0\"><tr><th>Документ</th><th>Результат</th></tr>",
-                              Enc(obj.Tables["object"].Rows[0]["NAME"]));
+            StringBuilder html = Protocol(obj.Tables["object"].Rows[0]["NAME"]);
             foreach (DataRow row in rows.Rows)
             {
                 string link = row[key].ToString();
@@ -153,8 +151,7 @@ namespace SyroNixServer
             DataSet docs = Store.Docs(obj);
             DataTable main = docs.Tables[DocumentOps.MainAlias(obj)];
             string key = Store.Property(obj, "CLOSE_CODE"), field = mode["FIELD"].ToString();
-            var html = new StringBuilder();
-            html.AppendFormat("<html><head><meta charset=\"windows-1251\"/></head><body><h3>{0}</h3><table border=\"1\" cellspacing=\"0\"><tr><th>Документ</th><th>Результат</th></tr>", Enc(mode["NAME"]));
+            StringBuilder html = Protocol(mode["NAME"]);
             done = 0;
             foreach (string link in l ?? new string[0])
             {
@@ -238,6 +235,15 @@ namespace SyroNixServer
             var ds = new DataSet();
             ds.ReadXml(path, XmlReadMode.ReadSchema);
             return ds;
+        }
+
+        /// <summary>The page's start: windows-1251, the encoding FormPrint saves it in.</summary>
+        private const string Head = "<html><head><meta charset=\"windows-1251\"/></head><body>";
+
+        /// <summary>A protocol page under its title, up to its table's header row (Документ, Результат).</summary>
+        private static StringBuilder Protocol(object title)
+        {
+            return new StringBuilder(Head).AppendFormat("<h3>{0}</h3><table border=\"1\" cellspacing=\"0\"><tr><th>Документ</th><th>Результат</th></tr>", Enc(title));
         }
 
         private static DateTime Day(string text, DateTime empty)
