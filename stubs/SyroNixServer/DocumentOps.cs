@@ -34,14 +34,14 @@ namespace SyroNixServer
             return Packed(s);
         }
 
-        /// <summary>A new document (of class DOCUMENT) is under the user's default personal account, in the
-        /// initial state; a value the row holds stays.</summary>
+        /// <summary>A new document (of class DOCUMENT) is under the user's current default personal account, in the
+        /// initial state, whatever the row holds.</summary>
         private static void NewDocument(DataSet obj, DataRow header, DataRow user)
         {
             if (Store.Property(obj, "CLASS") != "DOCUMENT")
                 return;
             foreach (var field in new Dictionary<string, object> { { "ACCOUNT", user["ACCOUNT"] }, { "STATE", 0 } })
-                if (header.Table.Columns.Contains(field.Key) && header.IsNull(field.Key))
+                if (header.Table.Columns.Contains(field.Key))
                     header[field.Key] = field.Value;
         }
 
@@ -151,7 +151,7 @@ namespace SyroNixServer
         private SaveDocumentResult Save(DataSet obj, string link, string script, bool skipControl, DataRow user)
         {
             DataSet incoming = SaveScript.Parse(script, Store.Template(obj), Store.Property(obj, "SAVE_OBJECT_METHOD_SQL"));
-            string mainAlias = MainAlias(obj), key = Store.Property(obj, "CLOSE_CODE");
+            string mainAlias = MainAlias(obj), key = Store.Property(obj, "CLOSE_CODE"), flags = Store.Property(obj, "FLAGS_FIELD");
             DataTable main = incoming.Tables[mainAlias];
             if (main.Rows.Count != 1)
                 throw new Refusal(string.Format("Сценарий сохранения должен содержать одну строку таблицы {0}.", mainAlias));
@@ -173,6 +173,9 @@ namespace SyroNixServer
                 newLink = Store.NextLink();
                 NewDocument(obj, main.Rows[0], user);
             }
+            else if (flags.Length > 0)
+                // the document's state is the server's (a mode sets it): a save keeps the stored one
+                main.Rows[0][flags] = DocumentRows(obj, docs, old).First(r => r.Table.TableName == mainAlias)[flags];
             foreach (DataRow row in DocumentRows(obj, docs, newLink.ToString()))
                 row.Delete();
             main.Rows[0][key] = newLink;

@@ -82,7 +82,7 @@ namespace SyroNixServer
             state.Columns.Add("DOC_COUNT", typeof(int));
             state.Columns.Add("SUMMA", typeof(decimal));
             DataTable bk = store.Docs(store.Object("DICTIONARY_BK_WEB")).Tables[0];
-            foreach (var g in Payments(store, account["ACCOUNT"], end).SelectMany(p => p.Value).GroupBy(r => r["KBK"].ToString()).OrderBy(g => g.Key))
+            foreach (var g in Payments(store, account["ACCOUNT"], end).SelectMany(p => p.Value).Where(r => !r.IsNull("SUMMA")).GroupBy(r => r["KBK"].ToString()).OrderBy(g => g.Key))
             {
                 DataRow name = bk.Rows.Cast<DataRow>().FirstOrDefault(r => r["CODE"].ToString() == g.Key);
                 state.Rows.Add(g.Key, name == null ? "" : name["NAME"], g.Select(r => r["LINK_UP"].ToString()).Distinct().Count(), g.Sum(r => Convert.ToDecimal(r["SUMMA"], CultureInfo.InvariantCulture)));

@@ -62,8 +62,12 @@ namespace SmartBudget.Tests
         {
             FormMain main = StartMain();
             FormLsDocument form = null;
+            FormDocumentList orders = main.OpenList("DOCUMENTS_T0401002", "2");
+            string order = null;
             try
             {
+                // an order of the account with a КБК row left empty, as the grid's Добавить строку adds it, adds to no sum
+                order = SaveOrderWithAnEmptyKbkRow(orders);
                 FormDocumentList list = main.OpenList("LOCAL_STATE_OBJECT", "8");
                 form = (FormLsDocument)list.OpenDocument("");
                 LsDocument doc = form.Document;
@@ -97,12 +101,12 @@ namespace SmartBudget.Tests
                     Assert.Equal(19200.50, sheet.GetRow(6 + 3).GetCell(col).NumericCellValue);
                 }
 
-                // the new recount: one row per account
+                // the new recount: one row per account, the new order in it
                 evaluated = false;
                 doc.AfterEvaluateNewState += (s, e) => evaluated = true;
                 doc.EvaluateNewState();
                 StartTests.WaitFor(() => evaluated);
-                Assert.Equal(new[] { "19200.50" }, StartTests.Column(form.StateGrid, "SUMMA"));
+                Assert.Equal(new[] { "19201.50" }, StartTests.Column(form.StateGrid, "SUMMA"));
             }
             finally
             {
@@ -112,7 +116,35 @@ namespace SmartBudget.Tests
                     form.Hide();
                     form.Dispose();
                 }
+                if (order != null)
+                    orders.DeleteDocuments(new[] { order });
                 main.Close();
+            }
+        }
+
+        /// <summary>A new payment order dated within the state's range, saved from its window with one empty КБК row; its link.</summary>
+        private static string SaveOrderWithAnEmptyKbkRow(FormDocumentList orders)
+        {
+            var window = (FormDocument)orders.OpenDocument("");
+            try
+            {
+                var doc = (Document)typeof(FormDocument).GetField("m_doc", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
+                Control kbk = window.Controls.Find("pp_grid", true).Single();
+                Func<ToolStripItem> add = () => StartTests.AllControls(kbk).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>())
+                                                          .FirstOrDefault(i => i.ToolTipText == "Добавить строку" && i.Enabled && i.Owner.Enabled);
+                StartTests.WaitFor(() => add() != null);
+                typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(add().Owner, new object[] { new ToolStripItemClickedEventArgs(add()) });
+                foreach (var field in new[] { new[] { "NUMBER", "79" }, new[] { "CORR_NAME", "ООО \"Ромашка\"" }, new[] { "PURPOSE", "Оплата по счету 3" }, new[] { "SUMMA", "1" } })
+                    doc.SetValue(new DataCoordinates("PP", field[0]), field[1]);
+                doc.SetValue(new DataCoordinates("PP", "DATE"), new DateTime(2025, 1, 20));
+                SaveDocumentResult saved = doc.SaveToServer();
+                Assert.True(string.IsNullOrEmpty(saved.ER), saved.ER);
+                return saved.LN;
+            }
+            finally
+            {
+                // closing would ask to save
+                window.Dispose();
             }
         }
 
@@ -129,6 +161,25 @@ namespace SmartBudget.Tests
             typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
         }
 
+        /// <summary>Файл → Лицевой счет по умолчанию…: that account entered and OK.</summary>
+        internal static void EnterDefaultAccount(FormMain main, string account)
+        {
+            using (var timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    FormAccount form = Application.OpenForms.OfType<FormAccount>().FirstOrDefault(f => f.Visible);
+                    if (form == null)
+                        return;
+                    timer.Stop();
+                    form.Controls.Find("tbAccount", true).Single().Text = account;
+                    ((Button)form.Controls.Find("btOk", true).Single()).PerformClick();
+                };
+                timer.Start();
+                main.EditAccount();
+            }
+        }
+
         [Fact]
         public void RefusedDefaultAccountIsShownAndTheServersOneKept()
         {
@@ -138,21 +189,8 @@ namespace SmartBudget.Tests
                 UltraStatusBar bar = main.Controls.OfType<UltraStatusBar>().Single();
                 StartTests.WaitFor(() => bar.Panels["status"].Text.Contains("Лицевой счет: "));
                 string shown = bar.Panels["status"].Text;
-                // Файл → Лицевой счет по умолчанию…: the field emptied and OK, which the server refuses
-                using (var timer = new Timer { Interval = 100 })
-                {
-                    timer.Tick += (s, e) =>
-                    {
-                        FormAccount form = Application.OpenForms.OfType<FormAccount>().FirstOrDefault(f => f.Visible);
-                        if (form == null)
-                            return;
-                        timer.Stop();
-                        form.Controls.Find("tbAccount", true).Single().Text = "";
-                        ((Button)form.Controls.Find("btOk", true).Single()).PerformClick();
-                    };
-                    timer.Start();
-                    main.EditAccount();
-                }
+                // the field emptied and OK, which the server refuses
+                EnterDefaultAccount(main, "");
                 Assert.Contains("Лицевой счет  не доступен пользователю.", Assert.Single(m_boxes.Asked));
                 m_boxes.Asked.Clear();
                 StartTests.WaitFor(() => bar.Panels["status"].Text == shown);
@@ -192,6 +230,8 @@ namespace SmartBudget.Tests
                 doc.AfterFillDocument += (s, e) => filled = true;
                 StartTests.WaitFor(() => filled);
                 Apart(form, "pi_");
+                // the file chooser's button is tall enough for Mono to draw its text (it draws none below about 22 px)
+                Assert.True(StartTests.AllControls(form.Controls.Find("pi_file", true).Single()).OfType<UltraButton>().Single().Height >= 22);
                 string alias = doc.Schema.ResolveAlias("1");
                 doc.SetValue(new DataCoordinates(alias, "filename"), source);
                 SaveDocumentResult saved = doc.SaveToServer();

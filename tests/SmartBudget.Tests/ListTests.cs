@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinTree;
+using Infragistics.Win.UltraWinStatusBar;
 using VALSANO.Web.SmartBudget;
 using VALSANO.Web.SmartBudget.Classes;
 using VALSANO.Web.SmartBudget.Forms;
@@ -247,27 +248,43 @@ namespace SmartBudget.Tests
         public void CopyFromTheListToolbarIsSavedAsANewOrder()
         {
             FormDocumentList list = OpenList();
-            Activate(list, "1001");
-            ClickTool(list, "Копировать");
-            Document copy;
-            FormDocument form = OpenedDocument(d => d.IsNewDocument && d.GetText(new DataCoordinates("PP", "CORR_NAME")) == "ООО \"Ромашка\"", out copy);
-            StartTests.WaitFor(() => MainTools().Contains("Сохранить"));
-            // the copy's number is cleared for a new one
-            Assert.Equal("", copy.GetText(new DataCoordinates("PP", "NUMBER")));
-            copy.SetValue(new DataCoordinates("PP", "NUMBER"), "5");
-            Assert.True(form.ExecuteSave());
-            Assert.Empty(m_boxes.Asked);
-            string link = copy.Link;
-            Assert.NotEqual("1001", link);
-            DataRow stored = ServerRows().Select("LINK = " + link).Single();
-            Assert.Equal("Оплата по договору 12 от 09.01.2025 за канцтовары", stored["PURPOSE"]);
-            Assert.Equal(15000m, stored["SUMMA"]);
+            UltraStatusBar bar = m_main.Controls.OfType<UltraStatusBar>().Single();
+            AccountTests.EnterDefaultAccount(m_main, "03123000102");
+            StartTests.WaitFor(() => bar.Panels["status"].Text.Contains("03123000102"));
+            try
+            {
+                // order 1002 is sent (STATE 1), under account 101
+                Activate(list, "1002");
+                ClickTool(list, "Копировать");
+                Document copy;
+                FormDocument form = OpenedDocument(d => d.IsNewDocument && d.GetText(new DataCoordinates("PP", "CORR_NAME")) == "ГБУ \"Городская больница №1\"", out copy);
+                StartTests.WaitFor(() => MainTools().Contains("Сохранить"));
+                // the copy's number is cleared for a new one
+                Assert.Equal("", copy.GetText(new DataCoordinates("PP", "NUMBER")));
+                copy.SetValue(new DataCoordinates("PP", "NUMBER"), "5");
+                Assert.True(form.ExecuteSave());
+                Assert.Empty(m_boxes.Asked);
+                string link = copy.Link;
+                Assert.NotEqual("1002", link);
+                DataRow stored = ServerRows().Select("LINK = " + link).Single();
+                Assert.Equal("Возмещение расходов по счету 7", stored["PURPOSE"]);
+                Assert.Equal(4200.50m, stored["SUMMA"]);
+                // a new order is under the user's current account and not sent, and a save of it again keeps it unsent
+                Assert.Equal(new object[] { 102, 0 }, new[] { stored["ACCOUNT"], stored["STATE"] });
+                Assert.True(form.ExecuteSave());
+                Assert.Equal(0, ServerRows().Select("LINK = " + link).Single()["STATE"]);
 
-            // the closed window (its question on closing answered No) gives the main window's toolbar back to the list
-            m_boxes.Answer = DialogResult.No;
-            form.Close();
-            StartTests.WaitFor(() => MainTools().Contains("Создать") && !MainTools().Contains("Сохранить"));
-            Assert.True(list.DeleteDocuments(new[] { link }));
+                // the closed window (its question on closing answered No) gives the main window's toolbar back to the list
+                m_boxes.Answer = DialogResult.No;
+                form.Close();
+                StartTests.WaitFor(() => MainTools().Contains("Создать") && !MainTools().Contains("Сохранить"));
+                Assert.True(list.DeleteDocuments(new[] { link }));
+            }
+            finally
+            {
+                AccountTests.EnterDefaultAccount(m_main, "03123000101");
+                StartTests.WaitFor(() => bar.Panels["status"].Text.Contains("03123000101"));
+            }
         }
 
         [Fact]

@@ -120,6 +120,9 @@ namespace SmartBudget.Tests
             VALSANO.Web.SmartBudget.Service.ObjectManager.State = VALSANO.Web.SmartBudget.Service.ManagerState.Online;
             DateManager dates = DateManager.GetDateManager();
             Assert.True(dates.GetData(true));
+            // Расчетный период… shows the kind of the stored period
+            using (var form = new FormPeriod(dates))
+                Assert.Equal("за месяц", form.Controls.Find("cbShowFor", true).Single().Text);
             DateTime current = dates.Current.Date == new DateTime(2026, 3, 15) ? new DateTime(2026, 4, 20) : new DateTime(2026, 3, 15);
             dates.Current = current;
             OperationResult saved = OperationResult.None;
