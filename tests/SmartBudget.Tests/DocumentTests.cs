@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -386,6 +387,29 @@ namespace SmartBudget.Tests
                 Assert.Contains(again.CurrentView.Cast<System.Data.DataRowView>(),
                                 r => r["CCORR"].ToString() == "500100732259" && r[DocDictionary.LOCAL_COLUMN].ToString() == "1");
                 Assert.Equal(4, again.Count);
+
+                // the tinted local record is picked by a double click on it
+                WhenOpen<FormDictionaryContent>(window =>
+                {
+                    DataGridView view = Find<UltraGrid>(window, "ultraGrid").Controls.OfType<DataGridView>().Single();
+                    StartTests.WaitFor(() => view.Rows.Cast<DataGridViewRow>().Any(x => x.Cells.Cast<DataGridViewCell>().Any(c => "500100732259".Equals(c.Value))));
+                    DataGridViewCell cell = view.Rows.Cast<DataGridViewRow>().SelectMany(x => x.Cells.Cast<DataGridViewCell>()).First(c => "500100732259".Equals(c.Value));
+                    Rectangle at = view.GetCellDisplayRectangle(cell.ColumnIndex, cell.RowIndex, false);
+                    // the view finds the double-clicked cell where the pointer is
+                    Cursor.Position = view.PointToScreen(new Point(at.X + at.Width / 2, at.Y + at.Height / 2));
+                    foreach (int clicks in new[] { 1, 2 })
+                    {
+                        var e = new MouseEventArgs(MouseButtons.Left, clicks, at.X + at.Width / 2, at.Y + at.Height / 2, 0);
+                        foreach (string name in clicks == 1 ? new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" } : new[] { "OnMouseDown", "OnMouseDoubleClick", "OnDoubleClick", "OnMouseUp" })
+                            typeof(DataGridView).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { name == "OnDoubleClick" ? typeof(EventArgs) : typeof(MouseEventArgs) }, null)
+                                                .Invoke(view, new object[] { e });
+                    }
+                    if (window.DialogResult != DialogResult.OK)
+                        window.Close();
+                });
+                Assert.True(again.Show());
+                Assert.Empty(m_errors);
+                Assert.Equal("ИП Петров", again.Values.First());
             }
             finally
             {

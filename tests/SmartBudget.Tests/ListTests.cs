@@ -193,9 +193,11 @@ namespace SmartBudget.Tests
         {
             FormDocumentList list = OpenList();
             DataGridView view = View(list);
-            UltraGridRow row = list.Grid.Rows[0];
+            UltraGridRow row = null;
+            // the first row's mark clicked: the view's cell is left in edit
             Action click = () =>
             {
+                row = list.Grid.Rows[0];
                 StartTests.WaitFor(() => view.Columns.Contains("checked") && view.Columns["checked"].Visible
                                          && view.Rows.Cast<DataGridViewRow>().Any(r => r.Tag == row));
                 int r = view.Rows.Cast<DataGridViewRow>().Single(x => x.Tag == row).Index;
@@ -208,6 +210,19 @@ namespace SmartBudget.Tests
             Assert.Equal(row.Cells["LINK"].Text, GridUtilities.GetSelectedLinks(list.DocumentList, list.Grid));
             click();
             Assert.Equal("", GridUtilities.GetSelectedLinks(list.DocumentList, list.Grid));
+
+            // Обновить after a click binds the new rows, and Отметить все shows on all of them at once
+            click();
+            object shown = list.Grid.DataSource;
+            ClickTool(list, "Обновить");
+            StartTests.WaitFor(() => list.Grid.DataSource != shown);
+            ClickTool(list, "Отметить все");
+            StartTests.WaitFor(() => view.Rows.Cast<DataGridViewRow>().Where(r => r.Tag is UltraGridRow).All(r => true.Equals(r.Cells["checked"].Value)));
+            // Отметить между отмеченными takes the mark just clicked, the only one: every later row is marked
+            ClickTool(list, "Снять все отметки");
+            click();
+            ClickTool(list, "Отметить между отмеченными");
+            Assert.All(StartTests.Column(list.Grid, "checked"), m => Assert.Equal("True", m));
         }
 
         [Fact]

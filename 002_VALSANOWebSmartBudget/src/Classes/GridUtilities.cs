@@ -325,6 +325,7 @@ namespace VALSANO.Web.SmartBudget.Classes
             {
                 return;
             }
+            ultraGrid.UpdateData();
             bool bStart = false;
             foreach (UltraGridRow row in ultraGrid.Rows.GetRowEnumerator(GridRowType.DataRow, null, null))
             {

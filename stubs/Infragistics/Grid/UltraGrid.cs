@@ -212,7 +212,7 @@ namespace Infragistics.Win.UltraWinGrid
             {
                 pendingRows.Clear();
                 activeRow = null;
-                activeCell = null;
+                ActiveCell = null;
             }
             layout.Bands.Clear();
             if (list == null)
@@ -742,9 +742,18 @@ namespace Infragistics.Win.UltraWinGrid
                 vc.ReadOnly = !cell.CanEnterEditMode;
                 vc.Style.ForeColor = cell.EffectiveActivation == Activation.Disabled ? SystemColors.GrayText : Color.Empty;
             }
-            vr.DefaultCellStyle.BackColor = m.Appearance.BackColor;
+            vr.DefaultCellStyle.BackColor = Opaque(m.Appearance.BackColor);
             vr.DefaultCellStyle.ForeColor = m.Appearance.ForeColor;
             vr.HeaderCell.Style.ForeColor = m.RowSelectorAppearance.ForeColor;
+        }
+
+        /// <summary>The grid draws a half-transparent colour over its background; the view takes only opaque ones.</summary>
+        private Color Opaque(Color c)
+        {
+            if (c.IsEmpty || c.A == 255)
+                return c;
+            Color b = view.DefaultCellStyle.BackColor;
+            return Color.FromArgb((c.R * c.A + b.R * (255 - c.A)) / 255, (c.G * c.A + b.G * (255 - c.A)) / 255, (c.B * c.A + b.B * (255 - c.A)) / 255);
         }
 
         private void ShowRowValues(UltraGridRow row)
