@@ -397,8 +397,10 @@ namespace SmartBudget.Tests
                     Rectangle at = view.GetCellDisplayRectangle(cell.ColumnIndex, cell.RowIndex, false);
                     // the view finds the double-clicked cell where the pointer is
                     Cursor.Position = view.PointToScreen(new Point(at.X + at.Width / 2, at.Y + at.Height / 2));
-                    foreach (int clicks in new[] { 1, 2 })
+                    // a click on the record made current by the first selects it and opens no editor, so the double click reaches the grid
+                    foreach (int clicks in new[] { 1, 1, 2 })
                     {
+                        Assert.False(view.IsCurrentCellInEditMode);
                         var e = new MouseEventArgs(MouseButtons.Left, clicks, at.X + at.Width / 2, at.Y + at.Height / 2, 0);
                         foreach (string name in clicks == 1 ? new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" } : new[] { "OnMouseDown", "OnMouseDoubleClick", "OnDoubleClick", "OnMouseUp" })
                             typeof(DataGridView).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { name == "OnDoubleClick" ? typeof(EventArgs) : typeof(MouseEventArgs) }, null)

@@ -941,6 +941,13 @@ namespace Infragistics.Win.UltraWinGrid
             DataGridViewRow vr = view.Rows[e.RowIndex];
             if (vr.Tag == FilterRowTag)
                 return;
+            // a click on a cell of a row-select column selects the row: the grid opens no editor there
+            UltraGridColumn col = view.Columns[e.ColumnIndex].Tag as UltraGridColumn;
+            if (view.Pressed && col != null && col.Band.EffectiveCellClickAction(col) == CellClickAction.RowSelect)
+            {
+                e.Cancel = true;
+                return;
+            }
             if (vr.Tag == AddRowTag)
             {
                 // Typing into the add row adds a row to the list; the add row moves below it.
@@ -1178,7 +1185,7 @@ namespace Infragistics.Win.UltraWinGrid
 
         #endregion
 
-        /// <summary>The DataGridView inside; Enter goes to the grid's KeyPress handlers instead of moving down.</summary>
+        /// <summary>The DataGridView inside; Enter goes to the grid's KeyPress handlers instead of moving down, and a mouse press is marked.</summary>
         private class GridView : DataGridView
         {
             private readonly UltraGridBase owner;
@@ -1186,6 +1193,16 @@ namespace Infragistics.Win.UltraWinGrid
             public GridView(UltraGridBase owner)
             {
                 this.owner = owner;
+            }
+
+            /// <summary>True while a mouse press is handled, where the view begins an edit of the current cell.</summary>
+            internal bool Pressed { get; private set; }
+
+            protected override void OnMouseDown(MouseEventArgs e)
+            {
+                Pressed = true;
+                try { base.OnMouseDown(e); }
+                finally { Pressed = false; }
             }
 
             protected override bool ProcessDialogKey(Keys keyData)
