@@ -20,7 +20,7 @@ namespace SyroNixServer
             DataSet obj = Store.Object(objCode);
             ObjectSchema s = Schema(obj, new ObjectSchema());
             // a new document starts from one header row, into which its fields are entered
-            NewDocument(obj, s.DocumentValues.Tables[MainAlias(obj)].Rows.Add(), user);
+            ServerFields(obj, s.DocumentValues.Tables[MainAlias(obj)].Rows.Add(), user, null);
             return Packed(s);
         }
 
@@ -30,19 +30,20 @@ namespace SyroNixServer
             DataRow user = Store.Login(cS);
             DataSet obj = Store.Object(objCode);
             ObjectSchema s = Schema(obj, new SchemaTransferObject());
-            NewDocument(obj, s.DocumentValues.Tables[MainAlias(obj)].Rows.Add(), user);
+            ServerFields(obj, s.DocumentValues.Tables[MainAlias(obj)].Rows.Add(), user, null);
             return Packed(s);
         }
 
-        /// <summary>A new document (of class DOCUMENT) is under the user's current default personal account, in the
-        /// initial state, whatever the row holds.</summary>
-        private static void NewDocument(DataSet obj, DataRow header, DataRow user)
+        /// <summary>The server's fields of a document (of class DOCUMENT), whatever the row holds: a new one (stored null) is
+        /// under the user's current default personal account, in the initial state; a saved one keeps the stored ones (a
+        /// mode sets the state).</summary>
+        private static void ServerFields(DataSet obj, DataRow header, DataRow user, DataRow stored)
         {
             if (Store.Property(obj, "CLASS") != "DOCUMENT")
                 return;
             foreach (var field in new Dictionary<string, object> { { "ACCOUNT", user["ACCOUNT"] }, { "STATE", 0 } })
                 if (header.Table.Columns.Contains(field.Key))
-                    header[field.Key] = field.Value;
+                    header[field.Key] = stored == null ? field.Value : stored[field.Key];
         }
 
         private static ObjectSchema Schema(DataSet obj, ObjectSchema s)
@@ -151,7 +152,7 @@ namespace SyroNixServer
         private SaveDocumentResult Save(DataSet obj, string link, string script, bool skipControl, DataRow user)
         {
             DataSet incoming = SaveScript.Parse(script, Store.Template(obj), Store.Property(obj, "SAVE_OBJECT_METHOD_SQL"));
-            string mainAlias = MainAlias(obj), key = Store.Property(obj, "CLOSE_CODE"), flags = Store.Property(obj, "FLAGS_FIELD");
+            string mainAlias = MainAlias(obj), key = Store.Property(obj, "CLOSE_CODE");
             DataTable main = incoming.Tables[mainAlias];
             if (main.Rows.Count != 1)
                 throw new Refusal(string.Format("Сценарий сохранения должен содержать одну строку таблицы {0}.", mainAlias));
@@ -171,11 +172,10 @@ namespace SyroNixServer
             if (!(int.TryParse(old, out newLink) && newLink > 0 && DocumentRows(obj, docs, old).Count > 0))
             {
                 newLink = Store.NextLink();
-                NewDocument(obj, main.Rows[0], user);
+                ServerFields(obj, main.Rows[0], user, null);
             }
-            else if (flags.Length > 0)
-                // the document's state is the server's (a mode sets it): a save keeps the stored one
-                main.Rows[0][flags] = DocumentRows(obj, docs, old).First(r => r.Table.TableName == mainAlias)[flags];
+            else
+                ServerFields(obj, main.Rows[0], user, DocumentRows(obj, docs, old).First(r => r.Table.TableName == mainAlias));
             foreach (DataRow row in DocumentRows(obj, docs, newLink.ToString()))
                 row.Delete();
             main.Rows[0][key] = newLink;

@@ -284,10 +284,11 @@ namespace SmartBudget.Tests
                 DataRow stored = ServerRows().Select("LINK = " + link).Single();
                 Assert.Equal("Возмещение расходов по счету 7", stored["PURPOSE"]);
                 Assert.Equal(4200.50m, stored["SUMMA"]);
-                // a new order is under the user's current account and not sent, and a save of it again keeps it unsent
+                // a new order is under the user's current account and not sent, and a save of it again keeps both
                 Assert.Equal(new object[] { 102, 0 }, new[] { stored["ACCOUNT"], stored["STATE"] });
                 Assert.True(form.ExecuteSave());
-                Assert.Equal(0, ServerRows().Select("LINK = " + link).Single()["STATE"]);
+                stored = ServerRows().Select("LINK = " + link).Single();
+                Assert.Equal(new object[] { 102, 0 }, new[] { stored["ACCOUNT"], stored["STATE"] });
 
                 // the closed window (its question on closing answered No) gives the main window's toolbar back to the list
                 m_boxes.Answer = DialogResult.No;
