@@ -168,14 +168,15 @@ namespace SyroNixServer
 
             DataSet docs = Store.Docs(obj);
             string old = string.IsNullOrEmpty(link) ? main.Rows[0][key].ToString() : link;
+            List<DataRow> stored = DocumentRows(obj, docs, old);
             int newLink;
-            if (!(int.TryParse(old, out newLink) && newLink > 0 && DocumentRows(obj, docs, old).Count > 0))
+            if (!(int.TryParse(old, out newLink) && newLink > 0 && stored.Count > 0))
             {
                 newLink = Store.NextLink();
                 ServerFields(obj, main.Rows[0], user, null);
             }
             else
-                ServerFields(obj, main.Rows[0], user, DocumentRows(obj, docs, old).First(r => r.Table.TableName == mainAlias));
+                ServerFields(obj, main.Rows[0], user, stored.First(r => r.Table.TableName == mainAlias));
             foreach (DataRow row in DocumentRows(obj, docs, newLink.ToString()))
                 row.Delete();
             main.Rows[0][key] = newLink;
