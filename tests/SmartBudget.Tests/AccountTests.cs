@@ -129,11 +129,7 @@ namespace SmartBudget.Tests
             try
             {
                 var doc = (Document)typeof(FormDocument).GetField("m_doc", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
-                Control kbk = window.Controls.Find("pp_grid", true).Single();
-                Func<ToolStripItem> add = () => StartTests.AllControls(kbk).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>())
-                                                          .FirstOrDefault(i => i.ToolTipText == "Добавить строку" && i.Enabled && i.Owner.Enabled);
-                StartTests.WaitFor(() => add() != null);
-                typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(add().Owner, new object[] { new ToolStripItemClickedEventArgs(add()) });
+                DocumentTests.ClickOnStrip(DocumentTests.AddRowTool(window.Controls.Find("pp_grid", true).Single()));
                 foreach (var field in new[] { new[] { "NUMBER", "79" }, new[] { "CORR_NAME", "ООО \"Ромашка\"" }, new[] { "PURPOSE", "Оплата по счету 3" }, new[] { "SUMMA", "1" } })
                     doc.SetValue(new DataCoordinates("PP", field[0]), field[1]);
                 doc.SetValue(new DataCoordinates("PP", "DATE"), new DateTime(2025, 1, 20));

@@ -272,6 +272,21 @@ namespace SmartBudget.Tests
             }
         }
 
+        /// <summary>The grid menu's Добавить строку of that grid control, once it is enabled.</summary>
+        internal static ToolStripItem AddRowTool(Control grid)
+        {
+            Func<ToolStripItem> add = () => StartTests.AllControls(grid).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>())
+                                                      .FirstOrDefault(i => i.ToolTipText == "Добавить строку" && i.Enabled && i.Owner.Enabled);
+            StartTests.WaitFor(() => add() != null);
+            return add();
+        }
+
+        /// <summary>A click on the tool, as the menu's strip reports it.</summary>
+        internal static void ClickOnStrip(ToolStripItem tool)
+        {
+            typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tool.Owner, new object[] { new ToolStripItemClickedEventArgs(tool) });
+        }
+
         [Fact]
         public void NewOrdersFirstKbkRowIsAddedFromTheGridMenu()
         {
@@ -281,12 +296,9 @@ namespace SmartBudget.Tests
             {
                 Control kbk = Find<Control>(form, "pp_grid");
                 UltraGrid grid = StartTests.AllControls(kbk).OfType<UltraGrid>().Single();
-                Func<ToolStripItem> add = () => StartTests.AllControls(kbk).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>())
-                                                          .FirstOrDefault(i => i.ToolTipText == "Добавить строку" && i.Enabled && i.Owner.Enabled);
-                StartTests.WaitFor(() => add() != null);
+                ToolStripItem add = AddRowTool(kbk);
                 Assert.Equal(0, grid.Rows.Count);
-                // a click on the tool, as the menu's strip reports it
-                typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(add().Owner, new object[] { new ToolStripItemClickedEventArgs(add()) });
+                ClickOnStrip(add);
                 Assert.Equal(1, grid.Rows.Count);
                 Assert.Empty(m_errors);
             }

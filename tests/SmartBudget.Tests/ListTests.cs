@@ -110,6 +110,14 @@ namespace SmartBudget.Tests
             Tool(list, caption).PerformClick();
         }
 
+        /// <summary>Обновить, until the list read again is bound.</summary>
+        private void Reload(FormDocumentList list)
+        {
+            object shown = list.Grid.DataSource;
+            ClickTool(list, "Обновить");
+            StartTests.WaitFor(() => list.Grid.DataSource != shown);
+        }
+
         /// <summary>The DataGridView the list grid shows its rows in.</summary>
         private static DataGridView View(FormDocumentList list)
         {
@@ -213,9 +221,7 @@ namespace SmartBudget.Tests
 
             // Обновить after a click binds the new rows, and Отметить все shows on all of them at once
             click();
-            object shown = list.Grid.DataSource;
-            ClickTool(list, "Обновить");
-            StartTests.WaitFor(() => list.Grid.DataSource != shown);
+            Reload(list);
             ClickTool(list, "Отметить все");
             StartTests.WaitFor(() => view.Rows.Cast<DataGridViewRow>().Where(r => r.Tag is UltraGridRow).All(r => true.Equals(r.Cells["checked"].Value)));
             // Отметить между отмеченными takes the mark just clicked, the only one: every later row is marked
@@ -381,9 +387,7 @@ namespace SmartBudget.Tests
             int width = list.Grid.DisplayLayout.Bands[0].Columns["summa"].Width == 333 ? 277 : 333;
             list.Grid.DisplayLayout.Bands[0].Columns["summa"].Width = width;
             // Обновить reads the list again, and the widened column stays wide
-            object shown = list.Grid.DataSource;
-            ClickTool(list, "Обновить");
-            StartTests.WaitFor(() => list.Grid.DataSource != shown);
+            Reload(list);
             Assert.Equal(width, list.Grid.DisplayLayout.Bands[0].Columns["summa"].Width);
             list.Close();
             FormDocumentList reopened = OpenList();
