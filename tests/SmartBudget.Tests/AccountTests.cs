@@ -74,6 +74,7 @@ namespace SmartBudget.Tests
                 string alias = doc.Schema.ResolveAlias("0");
                 StartTests.WaitFor(() => doc.GetRowCount(alias) > 0);
                 Apart(form, "ls_");
+                Assert.Equal("Вычислить", form.Controls.Find("ls_evaluate", true).Single().Text);
                 doc.SetValue(new DataCoordinates(alias, "CACCOUNT"), "03123000101");
                 doc.SetValue(new DataCoordinates(alias, "ACCOUNT"), 101);
                 doc.SetValue(new DataCoordinates(alias, "DATE"), new DateTime(2025, 1, 31));

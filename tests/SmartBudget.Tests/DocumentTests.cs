@@ -287,6 +287,15 @@ namespace SmartBudget.Tests
             typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tool.Owner, new object[] { new ToolStripItemClickedEventArgs(tool) });
         }
 
+        /// <summary>Text typed over the view's current cell: each key pressed in its editor, then the editor's text.</summary>
+        internal static void TypeInCell(DataGridView view, string text)
+        {
+            Assert.True(view.IsCurrentCellInEditMode || view.BeginEdit(true));
+            foreach (char key in text)
+                typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view.EditingControl, new object[] { new KeyPressEventArgs(key) });
+            view.EditingControl.Text = text;
+        }
+
         [Fact]
         public void NewOrdersFirstKbkRowIsAddedFromTheGridMenu()
         {
@@ -322,7 +331,19 @@ namespace SmartBudget.Tests
                                               new[] { "CACCOUNT", "40702810000000000001" }, new[] { "CBANK", "044525225" }, new[] { "BANK_NAME", "ПАО Сбербанк" },
                                               new[] { "PURPOSE", "Оплата по счету 2" }, new[] { "SUMMA", "100" } })
                     doc.SetValue(new DataCoordinates("PP", field[0]), field[1]);
+                // a КБК row's sum typed, and Сохранить pressed with the cell still in edit: a sum that is no number is refused
+                Control kbk = Find<Control>(form, "pp_grid");
+                ClickOnStrip(AddRowTool(kbk));
+                DataGridView view = StartTests.AllControls(kbk).OfType<DataGridView>().Single();
+                StartTests.WaitFor(() => view.Rows.Count == 1);
+                view.CurrentCell = view.Rows[0].Cells["SUMMA"];
+                TypeInCell(view, "abc");
                 string said = null;
+                AnswerMessage(DialogResult.OK, text => said = text);
+                save().PerformClick();
+                Assert.Contains("Не удалось изменить значение ячейки", said);
+                said = null;
+                TypeInCell(view, "100");
                 Timer box = AnswerMessage(DialogResult.OK, text => said = text);
                 save().PerformClick();
                 box.Stop();
@@ -335,6 +356,8 @@ namespace SmartBudget.Tests
                 lock (m_session.Server.Store.Lock)
                     stored = m_session.Server.Store.Docs(m_session.Server.Store.Object(CODE)).Tables["PP"].Select("LINK = " + link).Single();
                 Assert.Equal(new object[] { 101, 0 }, new[] { stored["ACCOUNT"], stored["STATE"] });
+                lock (m_session.Server.Store.Lock)
+                    Assert.Equal(100m, Convert.ToDecimal(m_session.Server.Store.Docs(m_session.Server.Store.Object(CODE)).Tables["PP_KBK"].Select("LINK_UP = " + link).Single()["SUMMA"]));
                 Assert.Equal("ID: " + link, StartTests.AllControls(form).OfType<UltraStatusBar>().Single().Panels["status"].Text);
                 // the link the save brought is no change of the user's: closing asks nothing
                 string asked = null;

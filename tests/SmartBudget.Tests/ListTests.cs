@@ -345,13 +345,11 @@ namespace SmartBudget.Tests
             Assert.Equal(new[] { "1", "2" }, StartTests.Column(grid, "NUMBER").OrderBy(n => n));
 
             // a note typed as the user types it: the click makes the cell current (the document is
-            // filled again for the row) and edits it
+            // filled again for the row), and Сохранить is pressed with the cell still in edit
             DataGridView view = grid.Controls.OfType<DataGridView>().Single();
             StartTests.WaitFor(() => view.Columns.Contains("NOTE1") && view.Rows.Count == 2);
             view.CurrentCell = view.Rows.Cast<DataGridViewRow>().Single(r => ((UltraGridRow)r.Tag).Cells["LINK"].Text == "1002").Cells["NOTE1"];
-            Assert.True(view.BeginEdit(true));
-            view.EditingControl.Text = "Проверено";
-            view.EndEdit();
+            DocumentTests.TypeInCell(view, "Проверено");
 
             // Сохранить: the server writes the note into the order and answers the protocol, shown modal
             string html = null;

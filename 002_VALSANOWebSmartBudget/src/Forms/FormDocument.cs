@@ -473,6 +473,7 @@ namespace VALSANO.Web.SmartBudget.Forms
 
         private void SaveInitial()
         {
+            m_doc.UpdateData();
             m_statusmanager.ShowProgress = true;
             m_statusmanager.StartProgress("Выполнение операции", true, false);
         	m_currentWorker = Utils.StartToWork(this.SaveExecutable_DoWork, this.SaveExecutable_Completed, null);

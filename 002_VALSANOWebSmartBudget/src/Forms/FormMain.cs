@@ -474,20 +474,13 @@ namespace VALSANO.Web.SmartBudget.Forms
         #region Закрытие
 
         /// <summary>
-        /// Сначала закрываются дочерние окна (они спрашивают о сохранении); отказ одного из них
-        /// отменяет выход.
+        /// Дочерние окна получают FormClosing (MdiFormClosing) раньше главного и спрашивают о
+        /// сохранении; отказ одного из них приходит сюда как e.Cancel и отменяет выход.
         /// </summary>
         private void FormMain_FormClosing(object sender, FormClosingEventArgs e)
         {
-            foreach (Form child in MdiChildren)
-            {
-                child.Close();
-                if (!child.IsDisposed)
-                {
-                    e.Cancel = true;
-                    return;
-                }
-            }
+            if (e.Cancel)
+                return;
             SaveBounds();
             SmartClientSettings.Save(true);
         }

@@ -995,12 +995,14 @@ namespace Infragistics.Win.UltraWinGrid
             if (editingControl != null)
             {
                 editingControl.TextChanged -= EditingControl_TextChanged;
+                editingControl.KeyPress -= EditingControl_KeyPress;
                 ComboBox old = editingControl as ComboBox;
                 if (old != null)
                     old.SelectionChangeCommitted -= EditingControl_ListSelect;
             }
             editingControl = e.Control;
             editingControl.TextChanged += EditingControl_TextChanged;
+            editingControl.KeyPress += EditingControl_KeyPress;
             ComboBox combo = editingControl as ComboBox;
             if (combo != null)
                 combo.SelectionChangeCommitted += EditingControl_ListSelect;
@@ -1009,6 +1011,12 @@ namespace Infragistics.Win.UltraWinGrid
                 if (view.IsCurrentCellInEditMode && AfterEnterEditMode != null)
                     AfterEnterEditMode(this, EventArgs.Empty);
             });
+        }
+
+        /// <summary>A key typed in a cell's editor is the grid's KeyPress, as for keys typed in the grid.</summary>
+        private void EditingControl_KeyPress(object sender, KeyPressEventArgs e)
+        {
+            OnKeyPress(e);
         }
 
         private void EditingControl_TextChanged(object sender, EventArgs e)
