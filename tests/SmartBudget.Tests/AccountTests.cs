@@ -153,7 +153,7 @@ namespace SmartBudget.Tests
             Raise(picker, "OnMouseUp", at);
         }
 
-        private static void Raise(Control control, string method, EventArgs e)
+        internal static void Raise(Control control, string method, EventArgs e)
         {
             typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
         }

@@ -292,7 +292,7 @@ namespace SmartBudget.Tests
         {
             Assert.True(view.IsCurrentCellInEditMode || view.BeginEdit(true));
             foreach (char key in text)
-                typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view.EditingControl, new object[] { new KeyPressEventArgs(key) });
+                AccountTests.Raise(view.EditingControl, "OnKeyPress", new KeyPressEventArgs(key));
             view.EditingControl.Text = text;
         }
 
@@ -352,12 +352,15 @@ namespace SmartBudget.Tests
                 Assert.Empty(m_errors);
                 Assert.False(link.StartsWith("-"));
                 // stored under the user's default personal account, in the initial state
-                DataRow stored;
+                DataRow stored, kbkRow;
                 lock (m_session.Server.Store.Lock)
-                    stored = m_session.Server.Store.Docs(m_session.Server.Store.Object(CODE)).Tables["PP"].Select("LINK = " + link).Single();
+                {
+                    DataSet docs = m_session.Server.Store.Docs(m_session.Server.Store.Object(CODE));
+                    stored = docs.Tables["PP"].Select("LINK = " + link).Single();
+                    kbkRow = docs.Tables["PP_KBK"].Select("LINK_UP = " + link).Single();
+                }
                 Assert.Equal(new object[] { 101, 0 }, new[] { stored["ACCOUNT"], stored["STATE"] });
-                lock (m_session.Server.Store.Lock)
-                    Assert.Equal(100m, Convert.ToDecimal(m_session.Server.Store.Docs(m_session.Server.Store.Object(CODE)).Tables["PP_KBK"].Select("LINK_UP = " + link).Single()["SUMMA"]));
+                Assert.Equal(100m, Convert.ToDecimal(kbkRow["SUMMA"]));
                 Assert.Equal("ID: " + link, StartTests.AllControls(form).OfType<UltraStatusBar>().Single().Panels["status"].Text);
                 // the link the save brought is no change of the user's: closing asks nothing
                 string asked = null;
