@@ -151,6 +151,14 @@ namespace SmartBudget.Tests
                          .SelectMany(s => s.Items.Cast<ToolStripItem>()).Select(i => i.Text).ToArray();
         }
 
+        /// <summary>The MDI child activated as a click on it activates it under Mono, then the program idle.</summary>
+        private void ActivateByClick(Form child)
+        {
+            MdiClient client = m_main.Controls.OfType<MdiClient>().Single();
+            typeof(MdiClient).GetMethod("ActivateChild", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(client, new object[] { child });
+            typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethod("RaiseIdle", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { EventArgs.Empty });
+        }
+
         private static string Mark(FormDocumentList list, string link)
         {
             return list.Grid.Rows.Cast<UltraGridRow>().Single(r => r.Cells["LINK"].Text == link).Cells["checked"].Text;
@@ -280,6 +288,11 @@ namespace SmartBudget.Tests
                 Document copy;
                 FormDocument form = OpenedDocument(d => d.IsNewDocument && d.GetText(new DataCoordinates("PP", "CORR_NAME")) == "ГБУ \"Городская больница №1\"", out copy);
                 StartTests.WaitFor(() => MainTools().Contains("Сохранить"));
+                // a click on the list makes it active with no MdiChildActivate: the main toolbar holds its tools, then the order's again
+                ActivateByClick(list);
+                Assert.True(MainTools().Contains("Создать") && !MainTools().Contains("Сохранить"));
+                ActivateByClick(form);
+                Assert.Contains("Сохранить", MainTools());
                 // the copy's number is cleared for a new one
                 Assert.Equal("", copy.GetText(new DataCoordinates("PP", "NUMBER")));
                 copy.SetValue(new DataCoordinates("PP", "NUMBER"), "5");

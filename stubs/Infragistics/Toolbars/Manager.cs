@@ -246,6 +246,7 @@ namespace Infragistics.Win.UltraWinToolbars
         private readonly HashSet<Keys> menuShortcuts = new HashSet<Keys>();
         private ContainerControl dockWithin;
         private UltraToolbarsManager mergedChild;
+        private bool idleHooked;
         private bool initializing, built;
 
         public UltraToolbarsManager()
@@ -297,6 +298,8 @@ namespace Infragistics.Win.UltraWinToolbars
                     old.MdiChildActivate -= FormMdiChildActivate;
                     old.FormClosed -= FormClosed;
                     old.KeyDown -= FormKeyDown;
+                    Application.Idle -= Idle;
+                    idleHooked = false;
                 }
                 dockWithin = value;
                 Form f = value as Form;
@@ -541,10 +544,23 @@ namespace Infragistics.Win.UltraWinToolbars
         private void FormMdiChildActivate(object sender, EventArgs e)
         {
             Form f = (Form)sender;
+            if (!idleHooked)
+            {
+                // Mono raises MdiChildActivate only when a child is shown or Activate() is called,
+                // not when it is activated by a click, from the window list or by maximizing it.
+                idleHooked = true;
+                Application.Idle += Idle;
+            }
             UltraToolbarsManager child = null;
             if (f.ActiveMdiChild != null && !f.ActiveMdiChild.IsDisposed) byForm.TryGetValue(f.ActiveMdiChild, out child);
             if (child != null && !child.MdiMergeable) child = null;
             SetMergedChild(child);
+        }
+
+        private void Idle(object sender, EventArgs e)
+        {
+            Form f = dockWithin as Form;
+            if (f != null && !f.IsDisposed) FormMdiChildActivate(f, e);
         }
 
         private void SetMergedChild(UltraToolbarsManager child)
