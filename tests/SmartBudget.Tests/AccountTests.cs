@@ -75,6 +75,11 @@ namespace SmartBudget.Tests
                 StartTests.WaitFor(() => doc.GetRowCount(alias) > 0);
                 Apart(form, "ls_");
                 Assert.Equal("Вычислить", form.Controls.Find("ls_evaluate", true).Single().Text);
+                // a save with no account is refused, the field named
+                StartTests.WaitFor(() => StartTests.AllControls(main).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Any(i => i.Text == "Сохранить"));
+                Assert.False(form.ExecuteSave());
+                Assert.Contains("Не заполнены следующие обязательные реквизиты:\r\n1. Лицевой счет", Assert.Single(m_boxes.Asked));
+                m_boxes.Asked.Clear();
                 doc.SetValue(new DataCoordinates(alias, "CACCOUNT"), "03123000101");
                 doc.SetValue(new DataCoordinates(alias, "ACCOUNT"), 101);
                 doc.SetValue(new DataCoordinates(alias, "DATE"), new DateTime(2025, 1, 31));

@@ -265,6 +265,23 @@ namespace SmartBudget.Tests
                 grid.ActiveCell = grid.Rows[1].Cells["SUMMA"];
                 typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new KeyPressEventArgs('\r') });
                 Assert.Equal(3, grid.Rows.Count);
+                // a sum typed in it and Добавить строку pressed with the cell still in edit: the sum is kept, the new row shown
+                Control kbk = Find<Control>(form, "pp_grid");
+                DataGridView view = StartTests.AllControls(kbk).OfType<DataGridView>().Single();
+                StartTests.WaitFor(() => view.Rows.Count == 3);
+                view.CurrentCell = view.Rows[2].Cells["SUMMA"];
+                TypeInCell(view, "700");
+                ClickOnStrip(AddRowTool(kbk));
+                StartTests.WaitFor(() => view.Rows.Count == 4, 5);
+                Assert.Equal(15700m, Convert.ToDecimal(doc.GetValue(new DataCoordinates("PP", "SUMMA"))));
+                // Delete on a selected row removes nothing: the document's rows are removed through the document
+                string asked = null;
+                Timer box = AnswerMessage(DialogResult.Yes, text => asked = text);
+                view.Rows[3].Selected = true;
+                AccountTests.Raise(view, "OnKeyDown", new KeyEventArgs(Keys.Delete));
+                box.Stop();
+                Assert.True(asked == null, asked);
+                Assert.Equal(4, grid.Rows.Count);
             }
             finally
             {
@@ -408,6 +425,7 @@ namespace SmartBudget.Tests
                     {
                         Find<UltraTextEditor>(add, "ute_corr_name").Text = "ИП Петров";
                         Find<UltraTextEditor>(add, "ute_ccorr").Text = "500100732259";
+                        Find<UltraTextEditor>(add, "ute_ks").Text = "30101810400000000225";
                         Find<UltraButton>(add, "ubOK").PerformClick();
                     });
                     Tool(window, "Добавить").PerformClick();
@@ -423,7 +441,8 @@ namespace SmartBudget.Tests
 
                 DocDictionary again = Accounts();
                 Assert.Contains(again.CurrentView.Cast<System.Data.DataRowView>(),
-                                r => r["CCORR"].ToString() == "500100732259" && r[DocDictionary.LOCAL_COLUMN].ToString() == "1");
+                                r => r["CCORR"].ToString() == "500100732259" && r[DocDictionary.LOCAL_COLUMN].ToString() == "1"
+                                     && r["VALSANO"].ToString() == "30101810400000000225");
                 Assert.Equal(4, again.Count);
 
                 // the tinted local record is picked by a double click on it

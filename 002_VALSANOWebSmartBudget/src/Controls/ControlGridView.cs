@@ -60,6 +60,8 @@ namespace VALSANO.Web.SmartBudget.Controls
             m_panel = new Panel();
             m_grid = new UltraGrid();
             m_grid.Dock = DockStyle.Fill;
+            // Строки документа удаляются только через документ (DocBase.DeleteRow)
+            m_grid.DisplayLayout.Override.AllowDelete = Infragistics.Win.DefaultableBoolean.False;
             m_toolStrip = new ToolStrip();
             m_toolStrip.Dock = DockStyle.Top;
             m_toolStrip.GripStyle = ToolStripGripStyle.Hidden;
@@ -109,6 +111,7 @@ namespace VALSANO.Web.SmartBudget.Controls
         {
             DataTable table = GetTable();
             if (table == null) return false;
+            m_grid.PerformAction(UltraGridAction.ExitEditMode);
             table.Rows.Add(table.NewRow());
             table.AcceptChanges();
             if (m_grid.Rows.Count > 0)
