@@ -76,7 +76,7 @@ namespace SmartBudget.Tests
                 Apart(form, "ls_");
                 Assert.Equal("Вычислить", form.Controls.Find("ls_evaluate", true).Single().Text);
                 // a save with no account is refused, the field named
-                StartTests.WaitFor(() => StartTests.AllControls(main).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Any(i => i.Text == "Сохранить"));
+                StartTests.WaitFor(() => ListTests.MainTools(main).Contains("Сохранить"));
                 Assert.False(form.ExecuteSave());
                 Assert.Contains("Не заполнены следующие обязательные реквизиты:\r\n1. Лицевой счет", Assert.Single(m_boxes.Asked));
                 m_boxes.Asked.Clear();

@@ -263,7 +263,7 @@ namespace SmartBudget.Tests
                 Assert.Equal(new[] { "90507020000000000244", "90507090000000000244" }, StartTests.Column(grid, "KBK"));
                 // Enter in the last cell of the last row adds a row
                 grid.ActiveCell = grid.Rows[1].Cells["SUMMA"];
-                typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new KeyPressEventArgs('\r') });
+                AccountTests.Raise(grid, "OnKeyPress", new KeyPressEventArgs('\r'));
                 Assert.Equal(3, grid.Rows.Count);
                 // a sum typed in it and Добавить строку pressed with the cell still in edit: the sum is kept, the new row shown
                 Control kbk = Find<Control>(form, "pp_grid");

@@ -145,9 +145,9 @@ namespace SmartBudget.Tests
         }
 
         /// <summary>The captions of the tools the main window's toolbar shows (a merged MDI child's among them).</summary>
-        private string[] MainTools()
+        internal static string[] MainTools(Form main)
         {
-            return m_main.Controls.OfType<Infragistics.Win.UltraWinToolbars.UltraToolbarsDockArea>().SelectMany(a => a.Controls.OfType<ToolStrip>())
+            return main.Controls.OfType<Infragistics.Win.UltraWinToolbars.UltraToolbarsDockArea>().SelectMany(a => a.Controls.OfType<ToolStrip>())
                          .SelectMany(s => s.Items.Cast<ToolStripItem>()).Select(i => i.Text).ToArray();
         }
 
@@ -287,12 +287,12 @@ namespace SmartBudget.Tests
                 ClickTool(list, "Копировать");
                 Document copy;
                 FormDocument form = OpenedDocument(d => d.IsNewDocument && d.GetText(new DataCoordinates("PP", "CORR_NAME")) == "ГБУ \"Городская больница №1\"", out copy);
-                StartTests.WaitFor(() => MainTools().Contains("Сохранить"));
+                StartTests.WaitFor(() => MainTools(m_main).Contains("Сохранить"));
                 // a click on the list makes it active with no MdiChildActivate: the main toolbar holds its tools, then the order's again
                 ActivateByClick(list);
-                Assert.True(MainTools().Contains("Создать") && !MainTools().Contains("Сохранить"));
+                Assert.True(MainTools(m_main).Contains("Создать") && !MainTools(m_main).Contains("Сохранить"));
                 ActivateByClick(form);
-                Assert.Contains("Сохранить", MainTools());
+                Assert.Contains("Сохранить", MainTools(m_main));
                 // the copy's number is cleared for a new one
                 Assert.Equal("", copy.GetText(new DataCoordinates("PP", "NUMBER")));
                 copy.SetValue(new DataCoordinates("PP", "NUMBER"), "5");
@@ -312,7 +312,7 @@ namespace SmartBudget.Tests
                 // the closed window (its question on closing answered No) gives the main window's toolbar back to the list
                 m_boxes.Answer = DialogResult.No;
                 form.Close();
-                StartTests.WaitFor(() => MainTools().Contains("Создать") && !MainTools().Contains("Сохранить"));
+                StartTests.WaitFor(() => MainTools(m_main).Contains("Создать") && !MainTools(m_main).Contains("Сохранить"));
                 Assert.True(list.DeleteDocuments(new[] { link }));
             }
             finally
@@ -515,8 +515,7 @@ namespace SmartBudget.Tests
         {
             WithBudgetClassification(edit =>
             {
-                typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance)
-                               .Invoke(edit, new object[] { new KeyPressEventArgs((char)4) });
+                AccountTests.Raise(edit, "OnKeyPress", new KeyPressEventArgs((char)4));
                 FormDebug debug = Application.OpenForms.OfType<FormDebug>().Single();
                 try
                 {
