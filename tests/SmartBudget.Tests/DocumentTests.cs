@@ -448,9 +448,23 @@ namespace SmartBudget.Tests
                 // the tinted local record is picked by a double click on it
                 WhenOpen<FormDictionaryContent>(window =>
                 {
-                    DataGridView view = Find<UltraGrid>(window, "ultraGrid").Controls.OfType<DataGridView>().Single();
+                    UltraGrid grid = Find<UltraGrid>(window, "ultraGrid");
+                    DataGridView view = grid.Controls.OfType<DataGridView>().Single();
                     StartTests.WaitFor(() => view.Rows.Cast<DataGridViewRow>().Any(x => x.Cells.Cast<DataGridViewCell>().Any(c => "500100732259".Equals(c.Value))));
                     DataGridViewCell cell = view.Rows.Cast<DataGridViewRow>().SelectMany(x => x.Cells.Cast<DataGridViewCell>()).First(c => "500100732259".Equals(c.Value));
+                    // with a server record active, a press on the local record's row selector makes it the record Редактировать opens
+                    grid.ActiveRow = grid.Rows.First(r => r.Cells["CCORR"].Text != "500100732259");
+                    Rectangle header = view.GetRowDisplayRectangle(cell.RowIndex, false);
+                    typeof(DataGridView).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                                        .Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, 1, view.RowHeadersWidth / 2, header.Y + header.Height / 2, 0) });
+                    string edited = null;
+                    WhenOpen<FormAddCorrespondent>(edit =>
+                    {
+                        edited = Find<UltraTextEditor>(edit, "ute_corr_name").Text;
+                        edit.Close();
+                    });
+                    Tool(window, "Редактировать").PerformClick();
+                    Assert.Equal("ИП Петров", edited);
                     Rectangle at = view.GetCellDisplayRectangle(cell.ColumnIndex, cell.RowIndex, false);
                     // the view finds the double-clicked cell where the pointer is
                     Cursor.Position = view.PointToScreen(new Point(at.X + at.Width / 2, at.Y + at.Height / 2));

@@ -1211,6 +1211,20 @@ namespace Infragistics.Win.UltraWinGrid
                 Pressed = true;
                 try { base.OnMouseDown(e); }
                 finally { Pressed = false; }
+                // a press on a row's selector makes that row the active row, not only a selected one
+                HitTestInfo hit = HitTest(e.X, e.Y);
+                if (e.Button == MouseButtons.Left && hit.Type == DataGridViewHitTestType.RowHeader && hit.RowIndex >= 0
+                    && (CurrentCell == null || CurrentCell.RowIndex != hit.RowIndex))
+                {
+                    DataGridViewCell first = Rows[hit.RowIndex].Cells.Cast<DataGridViewCell>().FirstOrDefault(c => c.Visible);
+                    if (first == null)
+                        return;
+                    // the rows the press selected (with Ctrl, the earlier ones too) stay selected
+                    DataGridViewRow[] selected = SelectedRows.Cast<DataGridViewRow>().ToArray();
+                    CurrentCell = first;
+                    foreach (DataGridViewRow row in selected)
+                        row.Selected = true;
+                }
             }
 
             protected override bool ProcessDialogKey(Keys keyData)
