@@ -1193,7 +1193,7 @@ namespace Infragistics.Win.UltraWinGrid
 
         #endregion
 
-        /// <summary>The DataGridView inside; Enter goes to the grid's KeyPress handlers instead of moving down, and a mouse press is marked.</summary>
+        /// <summary>The DataGridView inside; Enter goes to the grid's KeyPress handlers instead of moving down, a mouse press is marked, and a row selector's press activates its row.</summary>
         private class GridView : DataGridView
         {
             private readonly UltraGridBase owner;
