@@ -455,8 +455,7 @@ namespace SmartBudget.Tests
                     // with a server record active, a press on the local record's row selector makes it the record Редактировать opens
                     grid.ActiveRow = grid.Rows.First(r => r.Cells["CCORR"].Text != "500100732259");
                     Rectangle header = view.GetRowDisplayRectangle(cell.RowIndex, false);
-                    typeof(DataGridView).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
-                                        .Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, 1, view.RowHeadersWidth / 2, header.Y + header.Height / 2, 0) });
+                    AccountTests.Raise(view, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, view.RowHeadersWidth / 2, header.Y + header.Height / 2, 0));
                     string edited = null;
                     WhenOpen<FormAddCorrespondent>(edit =>
                     {
