@@ -226,6 +226,11 @@ namespace SmartBudget.Tests
             Assert.Equal(row.Cells["LINK"].Text, GridUtilities.GetSelectedLinks(list.DocumentList, list.Grid));
             click();
             Assert.Equal("", GridUtilities.GetSelectedLinks(list.DocumentList, list.Grid));
+            // Снять все отметки right after a click clears that mark too, also once its cell is left
+            click();
+            ClickTool(list, "Снять все отметки");
+            view.CurrentCell = view.Rows.Cast<DataGridViewRow>().First(r => r.Tag is UltraGridRow && r.Tag != row).Cells["checked"];
+            Assert.Equal("", GridUtilities.GetSelectedLinks(list.DocumentList, list.Grid));
 
             // Обновить after a click binds the new rows, and Отметить все shows on all of them at once
             click();

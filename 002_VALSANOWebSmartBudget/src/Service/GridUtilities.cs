@@ -50,6 +50,9 @@ namespace VALSANO.Web.SmartBudget.Service
 
             UltraGridColumn columnCheck = grid.DisplayLayout.Bands[0].Columns[CHECKED_FIELD];
 
+            // A pending cell edit is committed first, so the mark just clicked is set as well
+            // instead of being written back when its cell is left.
+            grid.UpdateData();
             foreach (UltraGridRow row in grid.Rows.GetRowEnumerator(GridRowType.DataRow, null, null))
             {
                 row.Cells[columnCheck].Value = state;
