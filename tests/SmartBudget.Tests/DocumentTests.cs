@@ -473,8 +473,7 @@ namespace SmartBudget.Tests
                         Assert.False(view.IsCurrentCellInEditMode);
                         var e = new MouseEventArgs(MouseButtons.Left, clicks, at.X + at.Width / 2, at.Y + at.Height / 2, 0);
                         foreach (string name in clicks == 1 ? new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" } : new[] { "OnMouseDown", "OnMouseDoubleClick", "OnDoubleClick", "OnMouseUp" })
-                            typeof(DataGridView).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { name == "OnDoubleClick" ? typeof(EventArgs) : typeof(MouseEventArgs) }, null)
-                                                .Invoke(view, new object[] { e });
+                            AccountTests.Raise(view, name, e);
                     }
                     if (window.DialogResult != DialogResult.OK)
                         window.Close();

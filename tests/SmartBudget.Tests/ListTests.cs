@@ -220,7 +220,7 @@ namespace SmartBudget.Tests
                 Rectangle cell = view.GetCellDisplayRectangle(view.Columns["checked"].Index, r, false);
                 var e = new MouseEventArgs(MouseButtons.Left, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0);
                 foreach (string name in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
-                    typeof(DataGridView).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { e });
+                    AccountTests.Raise(view, name, e);
             };
             click();
             Assert.Equal(row.Cells["LINK"].Text, GridUtilities.GetSelectedLinks(list.DocumentList, list.Grid));
