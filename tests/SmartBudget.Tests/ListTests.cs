@@ -237,6 +237,11 @@ namespace SmartBudget.Tests
             Reload(list);
             ClickTool(list, "Отметить все");
             StartTests.WaitFor(() => view.Rows.Cast<DataGridViewRow>().Where(r => r.Tag is UltraGridRow).All(r => true.Equals(r.Cells["checked"].Value)));
+            // Отметить от начала до текущей right after unticking the active row's mark sets it again, also once its cell is left
+            click();
+            ClickTool(list, "Отметить от начала до текущей");
+            view.CurrentCell = view.Rows.Cast<DataGridViewRow>().First(r => r.Tag is UltraGridRow && r.Tag != row).Cells["checked"];
+            Assert.Equal("True", row.Cells["checked"].Text);
             // Отметить между отмеченными takes the mark just clicked, the only one: every later row is marked
             ClickTool(list, "Снять все отметки");
             click();

@@ -1167,6 +1167,9 @@ namespace VALSANO.Web.SmartBudget.Classes
                 return;
             }
 
+            // A pending cell edit is committed first, so the mark just clicked is set as well
+            // instead of being written back when its cell is left.
+            m_grid.UpdateData();
             UltraGridColumn column = m_grid.DisplayLayout.Bands[0].Columns[CHECKED_COLUMN];
             bool inRange = toStart;
             foreach (UltraGridRow row in m_grid.Rows.GetRowEnumerator(GridRowType.DataRow, null, null))
