@@ -222,6 +222,8 @@ namespace SmartBudget.Tests
                 foreach (string name in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
                     AccountTests.Raise(view, name, e);
             };
+            // the clicked cell left for another row's mark
+            Action leave = () => view.CurrentCell = view.Rows.Cast<DataGridViewRow>().First(r => r.Tag is UltraGridRow && r.Tag != row).Cells["checked"];
             click();
             Assert.Equal(row.Cells["LINK"].Text, GridUtilities.GetSelectedLinks(list.DocumentList, list.Grid));
             click();
@@ -229,7 +231,7 @@ namespace SmartBudget.Tests
             // Снять все отметки right after a click clears that mark too, also once its cell is left
             click();
             ClickTool(list, "Снять все отметки");
-            view.CurrentCell = view.Rows.Cast<DataGridViewRow>().First(r => r.Tag is UltraGridRow && r.Tag != row).Cells["checked"];
+            leave();
             Assert.Equal("", GridUtilities.GetSelectedLinks(list.DocumentList, list.Grid));
 
             // Обновить after a click binds the new rows, and Отметить все shows on all of them at once
@@ -240,7 +242,7 @@ namespace SmartBudget.Tests
             // Отметить от начала до текущей right after unticking the active row's mark sets it again, also once its cell is left
             click();
             ClickTool(list, "Отметить от начала до текущей");
-            view.CurrentCell = view.Rows.Cast<DataGridViewRow>().First(r => r.Tag is UltraGridRow && r.Tag != row).Cells["checked"];
+            leave();
             Assert.Equal("True", row.Cells["checked"].Text);
             // Отметить между отмеченными takes the mark just clicked, the only one: every later row is marked
             ClickTool(list, "Снять все отметки");
