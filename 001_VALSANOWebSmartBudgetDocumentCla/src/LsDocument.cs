@@ -366,7 +366,7 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
             foreach (IControl control in controls)
             {
                 ControlGridColumn gridCol = control as ControlGridColumn;
-                if (control == null)
+                if (gridCol == null)
                 {
                     continue;
                 }
@@ -437,7 +437,7 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
             foreach (IControl control in controls)
             {
                 ControlGridColumn col = control as ControlGridColumn;
-                if (control == null ||
+                if (col == null ||
                     ultraGrid.DisplayLayout.Bands[0].Columns.IndexOf(col.Definition.FieldData) < 0)
                 {
                     continue;
