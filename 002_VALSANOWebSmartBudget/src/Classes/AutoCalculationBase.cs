@@ -77,10 +77,12 @@ namespace VALSANO.Web.SmartBudget.Classes
                 // A term in single quotes is a literal: it is added to the formula but not to
                 // m_cachedExpressions, which is what makes IsConstant true for it.
                 if(param.Trim().StartsWith("'") && param.Trim().EndsWith("'"))
-                    m_formula.Add(param.Trim('\''));
+                    m_formula.Add(param.Trim().Trim('\''));
                 else
                 {
                     string key = param.Trim();
+                    if (Misc.IsStringEmpty(key))
+                        continue;
                     m_formula.Add(key);
                     // A term repeated in the string throws here, because Dictionary.Add rejects
                     // duplicate keys.

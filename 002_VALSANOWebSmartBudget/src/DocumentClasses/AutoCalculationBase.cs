@@ -171,6 +171,8 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
             String[] parts = operStringParser.Split(m_calculationString);
             foreach (string str in parts)
             {
+                if (Misc.IsStringEmpty(str.Trim()))
+                    continue;
                 m_formula.Add(ParseParameter(str));
             }
         }
