@@ -62,6 +62,7 @@ namespace VALSANO.Web.SmartBudget.Classes
                 {
                     if (index <= -1)
                         break;
+                    tValue = tValue.Substring(index + str.Length);
                 }
                 else
                 {
