@@ -286,10 +286,18 @@ namespace VALSANO.Web.SmartBudget.Classes
 			//чистим таблицу, если больше нет записей
 			if (m_filteredBidnableView.Count == 0)
 			{
-				// This loop relies on each DeleteRow call removing one row, otherwise it never
-				// ends.
-				while (m_document.GetRowCount(budgetCoord.Alias) > 0)
+				// Only rows linked to this parent row are deleted. The index is not advanced after a
+				// delete, because the next row moves into its place.
+				int i0 = 0;
+				budgetCoord.Field = m_relation.ChildField;
+				while (i0 < m_document.GetRowCount(budgetCoord.Alias))
 				{
+					budgetCoord.RowNum = i0;
+					if (!m_parentFieldValue.Equals(m_document.GetText(budgetCoord)))
+					{
+						i0++;
+						continue;
+					}
 					budget.DeleteRow(budgetCoord);
 				}
 			}
