@@ -52,7 +52,7 @@ namespace VALSANO.Web.SmartBudget.Classes
         /// </summary>
         private void InitModel()
         {
-            DataTable dt = new DataTable();
+            DataTable dt = new DataTable(TABLE_NAME);
             List<ColumnDescription> cd = new List<ColumnDescription>();
             List<ColumnDescription[]> cdByTabs = new List<ColumnDescription[]>();
             for (int i = 0; i < m_fields.Tables.Count; i++)
