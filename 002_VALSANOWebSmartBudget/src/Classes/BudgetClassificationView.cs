@@ -68,8 +68,7 @@ namespace VALSANO.Web.SmartBudget.Classes
 
             ColumnDescription[][] columnsByTabs = m_schema.GetColumnsByTabsList();
             // A column is looked up by FieldData first and by FieldKey second. When neither exists
-            // the method returns, so later columns of the tab stay hidden and the auto-fit below
-            // is skipped.
+            // that column is skipped and the rest of the tab is still set up.
             foreach (ColumnDescription description in columnsByTabs[tabNumber])
             {
                 UltraGridColumn ultraGridColumn;
@@ -82,7 +81,7 @@ namespace VALSANO.Web.SmartBudget.Classes
                     ultraGridColumn = m_grid.DisplayLayout.Bands[0].Columns[description.FieldKey];
                 }
                 else
-                    return;
+                    continue;
 
                 ultraGridColumn.Hidden = false;
                 ultraGridColumn.Header.Caption = description.Title;
@@ -155,6 +154,16 @@ namespace VALSANO.Web.SmartBudget.Classes
                 return m_budgetDocument.GetRowIndex((DataRowView)row.ListObject);
             }
             return row.Index;
+        }
+
+        private UltraGridRow FindGridRow(int rowIndex)
+        {
+            foreach (UltraGridRow row in m_grid.Rows)
+            {
+                if (GetRowIndex(row) == rowIndex)
+                    return row;
+            }
+            return null;
         }
 
         private void grid_DoubleClickCell(object sender, DoubleClickCellEventArgs e)
@@ -299,7 +308,13 @@ namespace VALSANO.Web.SmartBudget.Classes
                     value = DBNull.Value;
                 }
 
-                m_grid.Rows[rowNum].Cells[coord.Field].Value = value;
+                UltraGridRow gridRow = FindGridRow(rowNum);
+                if (gridRow == null)
+                {
+                    return true;
+                }
+
+                gridRow.Cells[coord.Field].Value = value;
             }
             catch (Exception e)
             {
