@@ -327,8 +327,8 @@ namespace VALSANO.Web.SmartBudget.Classes
                         (g.ThisControl.Top + g.ThisControl.Height >= HResizeGrid.ThisControl.Top)))
                     {
                         g.ThisControl.Anchor = g.ThisControl.Left < HResizeGrid.ThisControl.Left
-                            ? AnchorStyles.Right
-                            : AnchorStyles.Left;
+                            ? AnchorStyles.Left
+                            : AnchorStyles.Right;
                     }
                     else
                     {
@@ -367,8 +367,8 @@ namespace VALSANO.Web.SmartBudget.Classes
                         ((g.ThisControl.Left <= HResizeGrid.ThisControl.Left) &&
                         (g.ThisControl.Left + g.ThisControl.Width >= HResizeGrid.ThisControl.Left)))
                         g.ThisControl.Anchor |= g.ThisControl.Top < HResizeGrid.ThisControl.Top
-                            ? AnchorStyles.Bottom
-                            : AnchorStyles.Top;
+                            ? AnchorStyles.Top
+                            : AnchorStyles.Bottom;
                     else
                         g.ThisControl.Anchor |= AnchorStyles.Top;
                 }
