@@ -635,12 +635,13 @@ namespace VALSANO.Web.SmartBudget.Classes
 
         private void ApplyCachedValue()
         {
-            // A null cached value removes the placeholder row but leaves the reference set, so a
+            // A null cached value removes the placeholder row and clears the reference, so a
             // later assignment adds a new row.
             if (CachedValue == null)
             {
                 if (m_cachedValueRow != null)
                     m_cachedValueRow.Delete();
+                m_cachedValueRow = null;
                 return;
             }
 
@@ -856,9 +857,8 @@ namespace VALSANO.Web.SmartBudget.Classes
                     string newCondition = string.Format("{0} {1} {2}",
                                                         leftPartCondition, sign,
                                                         rightPartCondition);
-                    // StringDictionary.Add throws when a field appears twice. The exception is not
-                    // caught here, so it escapes the filter.
-                    m_cachedTemplate.Add(leftPartCondition, rightPartCondition);
+                    // When a field appears twice, the later value replaces the earlier one.
+                    m_cachedTemplate[leftPartCondition] = rightPartCondition;
                     DictionaryAddParameters = DictionaryAddParameters.Replace(condition.Trim(),
                                                                               newCondition);
                 }
@@ -872,7 +872,7 @@ namespace VALSANO.Web.SmartBudget.Classes
                         string[] newConditionData = GetFilterStringByControlValue(
                             leftPartCondition, sign,
                             rightPartCondition);
-                        m_cachedTemplate.Add(leftPartCondition, newConditionData[1]);
+                        m_cachedTemplate[leftPartCondition] = newConditionData[1];
                         DictionaryAddParameters = DictionaryAddParameters.Replace(condition.Trim(),
                                                                                   newConditionData[0]
                                                                                       ?? "0=0");
@@ -888,7 +888,7 @@ namespace VALSANO.Web.SmartBudget.Classes
                                 leftPartCondition,
                                 sign,
                                 rightPartFilteringData[1]);
-                            m_cachedTemplate.Add(leftPartCondition, newConditionData[1]);
+                            m_cachedTemplate[leftPartCondition] = newConditionData[1];
                             DictionaryAddParameters =
                                 DictionaryAddParameters.Replace(condition.Trim(),
                                                                 newConditionData[0]
@@ -1037,9 +1037,9 @@ namespace VALSANO.Web.SmartBudget.Classes
                 string pattern = "";
                 foreach (string op in m_filterOperators)
                 {
-                    // Builds "(\s+AND\s+|(\s+OR\s+" and then trims the trailing '|'. The capture
+                    // Builds "(\s+AND\s+)|(\s+OR\s+)" after trimming the trailing '|'. The capture
                     // groups make Regex.Split return the operators mixed in with the conditions.
-                    pattern += string.Format(@"(\s+{0}\s+|", op);
+                    pattern += string.Format(@"(\s+{0}\s+)|", op);
                 }
                 pattern = pattern.Trim('|');
                 Regex regexPattern = new Regex(pattern, RegexOptions.IgnoreCase);
@@ -1063,9 +1063,9 @@ namespace VALSANO.Web.SmartBudget.Classes
             string totalFilter = "";
             foreach (string condition in conditions)
             {
-                // The split keeps the spaces around each operator, so this ordinal lookup matches
-                // only when the tokens equal "AND" or "OR" exactly.
-                if (Array.BinarySearch(m_filterOperators, condition) >= 0)
+                // The split keeps the spaces around each operator, so tokens are trimmed and
+                // upper-cased before this ordinal lookup.
+                if (Array.BinarySearch(m_filterOperators, condition.Trim().ToUpperInvariant()) >= 0)
                 {
                     if (!filter.IsStringEmpty())
                     {
@@ -1073,7 +1073,7 @@ namespace VALSANO.Web.SmartBudget.Classes
                             totalFilter += string.Format(" {0} ", operation);
                         totalFilter += filter;
                     }
-                    operation = condition;
+                    operation = condition.Trim().ToUpperInvariant();
                     continue;
                 }
                 string[] parts = condition.Split(new[] { '=' });
@@ -1135,8 +1135,14 @@ namespace VALSANO.Web.SmartBudget.Classes
                     filter = string.Format("{0} = {1}", leftPart,
                                            ctrlTemplate.Text);
             }
-            // A condition is added only when the next operator is reached, so the result holds
-            // only the conditions that are followed by an operator.
+            // A condition is added when the next operator is reached, and the last condition is
+            // added here after the loop.
+            if (!filter.IsStringEmpty())
+            {
+                if (!totalFilter.IsStringEmpty() && !operation.IsStringEmpty())
+                    totalFilter += string.Format(" {0} ", operation);
+                totalFilter += filter;
+            }
             return totalFilter;
         }
         #endregion
@@ -1149,8 +1155,8 @@ namespace VALSANO.Web.SmartBudget.Classes
         {
             ClientLogger.Debug(string.Format("Формируем строку фильтрации справочника [{0}]", m_controlText));
             string tempText;
-            // Without a control, text set through UpdateControlText is used. Even then, the column
-            // lookup below needs a control.
+            // Without a control, text set through UpdateControlText is used, and the column
+            // lookup below falls back to the schema's OpenCode column.
             if (m_control == null)
                 tempText = m_controlText;
             else
@@ -1160,8 +1166,8 @@ namespace VALSANO.Web.SmartBudget.Classes
             if (m_filtered && !tempText.IsStringEmpty())
             {
                 string columnName = "";
-                string[] columns = m_control.DictionaryFieldsList.Split(',');
-                string[] refs = m_control.DictionaryColumnList.Split(',');
+                string[] columns = m_control == null ? new string[0] : m_control.DictionaryFieldsList.Split(',');
+                string[] refs = m_control == null ? new string[0] : m_control.DictionaryColumnList.Split(',');
                 // Finds the list column that fills this control by using the position of the
                 // control's code in DictionaryColumnList. If the code is not there, the schema's
                 // OpenCode column is used.
