@@ -733,11 +733,13 @@ namespace VALSANO.Web.SmartBudget.Classes
                             }
                             FileInfo fileInfo = new FileInfo(currFilename);
 
-                            // The stream is never closed here, and a single Read call may return
-                            // fewer bytes than the file length.
-                            FileStream stream = new FileStream(fileInfo.FullName, FileMode.Open, FileAccess.Read, FileShare.Read);
-                            byte[] fileBytes = new byte[stream.Length];
-                            stream.Read(fileBytes, 0, fileBytes.Length);
+                            // A single Read call may return fewer bytes than the file length.
+                            byte[] fileBytes;
+                            using (FileStream stream = new FileStream(fileInfo.FullName, FileMode.Open, FileAccess.Read, FileShare.Read))
+                            {
+                                fileBytes = new byte[stream.Length];
+                                stream.Read(fileBytes, 0, fileBytes.Length);
+                            }
 
                             // The upload uses twice the normal service timeout because the whole
                             // file goes in one call.
