@@ -298,9 +298,10 @@ namespace VALSANO.Web.SmartBudget.Classes
             ultraGrid.UpdateData();
             foreach (UltraGridRow row in ultraGrid.Rows.GetRowEnumerator(GridRowType.DataRow, null, null))
             {
-                // The cast expects the mark cell to hold an int. 0 becomes marked; any other value
-                // becomes unmarked.
-                if ((int)row.Cells[colChecked].Value == 0)
+                // The mark cell may hold an int, a bool or nothing. 0, false or empty becomes marked;
+                // any other value becomes unmarked.
+                string mark = Convert.ToString(row.Cells[colChecked].Value);
+                if (mark == "" || mark == "0" || mark == "False")
                 {
                     row.Cells[colChecked].Value = true;
                 }
