@@ -253,11 +253,11 @@ namespace VALSANO.Web.SmartBudget.Classes
             if (dataRow != null)
             {
                 // Strips the "Level" prefix (5 characters) and adds one. Example: "Level2" gives
-                // "Level3", the name of the relation to its children. GetChildRows throws if the
-                // row is on the deepest level, where no such relation exists.
+                // "Level3", the name of the relation to its children. On the deepest level, where
+                // no such relation exists, the row has no children.
                 String childrenName = String.Format("Level{0}",
                     Convert.ToInt32(dataRow.Table.TableName.Substring(5, dataRow.Table.TableName.Length - 5)) + 1); // формат table level{0}
-                DataRow[] rows = dataRow.GetChildRows(childrenName);
+                DataRow[] rows = dataSet.Relations.Contains(childrenName) ? dataRow.GetChildRows(childrenName) : new DataRow[0];
                 if (rows.Length > 0)
                 {
                     MessageBox.Show(String.Format("Нельзя удалить запись {0}\r\n Есть подчиненные записи", link), "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error);
