@@ -349,12 +349,17 @@ internal class MacroProcessor
                      {
                      case "getdict":
                          {
-                         // The flag is reset only on normal return. If GetDict throws, Handled
-                         // stays true and the function is silently skipped on every later call.
+                         // The flag is reset in finally, so an exception from GetDict does not
+                         // leave the function skipped on later calls.
                          macro.Handled = true;
-                         bool result = GetDict(control, macro.Arguments, value);
-                         macro.Handled = false;
-                         return result;
+                         try
+                             {
+                             return GetDict(control, macro.Arguments, value);
+                             }
+                         finally
+                             {
+                             macro.Handled = false;
+                             }
                          }
                      case "valid":
                          {
@@ -363,8 +368,15 @@ internal class MacroProcessor
                          m_prepareDictionary = true;
 
                          macro.Handled = true;
-                         bool result = Valid(control, macro.Arguments);
-                         macro.Handled = false;
+                         bool result;
+                         try
+                             {
+                             result = Valid(control, macro.Arguments);
+                             }
+                         finally
+                             {
+                             macro.Handled = false;
+                             }
 
                          m_prepareDictionary = false;
                          return result;
