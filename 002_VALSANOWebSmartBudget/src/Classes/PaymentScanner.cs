@@ -152,7 +152,7 @@ namespace VALSANO.Web.SmartBudget.Classes
 					HardwareBeep(3);
 				}
 			
-				m_delegatesInitialized = true;
+				m_delegatesInitialized = errCode == 0;
 				return errCode; 
 			}
 			return 0;
@@ -213,15 +213,17 @@ namespace VALSANO.Web.SmartBudget.Classes
 			StringBuilder sb = new StringBuilder(bufferSize);
 			int div;
 			// The library returns 9 when the buffer is too small; the loop repeats until it gets a
-			// different code. The size passed on each retry is the length reported back through
-			// realCount.
+			// different code. The size passed on each retry is twice the length reported back
+			// through realCount.
 			do
 			{
 				div = GetVersion(bufferSize, sb, ref bufferSize);
-				// After the first call, sb.Length is still 0, so doubling it leaves the buffer
-				// unchanged.
+				// The buffer is reallocated with the new size before the next call.
 				if (div == 9)
-					sb.Length *= 2;
+				{
+					bufferSize *= 2;
+					sb = new StringBuilder(bufferSize);
+				}
 			} while (div == 9);
 			if (div == 0)
 				version = sb.ToString(0, bufferSize);
