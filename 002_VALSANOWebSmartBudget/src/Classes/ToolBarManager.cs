@@ -374,6 +374,7 @@ namespace VALSANO.Web.SmartBudget.Classes
                     if ((props.VisibleMask & VISIBLE_BIT) == 0)
                     {
                         ToolEnumerator subEnumerator = ptb.Tools.GetEnumerator();
+                        bool hasAvailable = false;
                         try
                         {
                             while (subEnumerator.MoveNext())
@@ -384,7 +385,7 @@ namespace VALSANO.Web.SmartBudget.Classes
                                 // tools.
                                 if (stb.VisibleResolved && stb.EnabledResolved)
                                 {
-                                    stb.Tag = new ToolProps(props.ToolCode, props.Plugin, props.AccessMask, props.VisibleMask);
+                                    hasAvailable = true;
                                     break;
                                 }
                             }                            
@@ -395,6 +396,8 @@ namespace VALSANO.Web.SmartBudget.Classes
                             if (subDisposable != null)
                                 subDisposable.Dispose();
                         }
+                        if (!hasAvailable)
+                            tb.SharedProps.Visible = false;
                     }
                 }
             }
