@@ -173,9 +173,10 @@ namespace VALSANO.Web.SmartBudget.Classes
             // Для активации связок в конструкторе
             int valueNum; 
 
-            // A numeric value that fits the item range is also taken as an index, so "2" selects
-            // the third item even when another item's stored value is "2".
-            if (!Misc.IsStringEmpty(value) &&
+            // A numeric value that matches no stored value but fits the item range is taken as
+            // an index, so "2" selects the third item only when no item stores "2".
+            if (m_thisCombo.SelectedItem == null &&
+                !Misc.IsStringEmpty(value) &&
                 Int32.TryParse(value.ToString(), out valueNum) &&
                 valueNum >= 0 &&
                 valueNum < m_thisCombo.Items.Count)
