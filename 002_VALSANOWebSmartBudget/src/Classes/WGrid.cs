@@ -76,9 +76,8 @@ namespace VALSANO.Web.SmartBudget.Classes
             {
                 UltraGridOverride over = m_grid.DisplayLayout.Override;
                 over.AllowDelete = value ? DefaultableBoolean.False : DefaultableBoolean.Default;
-                // A read-only grid still gets AllowAddNew set to Yes, so rows can be added even
-                // though cells can't be edited.
-                over.AllowAddNew = value ? AllowAddNew.Yes : AllowAddNew.Default;
+                // A read-only grid gets AllowAddNew set to No, so rows can't be added either.
+                over.AllowAddNew = value ? AllowAddNew.No : AllowAddNew.Default;
                 over.AllowUpdate = value ? DefaultableBoolean.False : DefaultableBoolean.Default;
             }
         }
@@ -533,7 +532,7 @@ namespace VALSANO.Web.SmartBudget.Classes
                 m_grid.DisplayLayout.AutoFitStyle = AutoFitStyle.None;
               
             // Add Raw behaviour
-			m_grid.DisplayLayout.Override.AllowAddNew = AllowAddNew.Yes;
+			m_grid.DisplayLayout.Override.AllowAddNew = ReadOnly ? AllowAddNew.No : AllowAddNew.Yes;
 		}
         
         // установка справочных значений
@@ -926,7 +925,7 @@ namespace VALSANO.Web.SmartBudget.Classes
             if (nextColumn == null)
             {
                 UltraGridRow nextRow = activeCell.Row.GetSibling(SiblingRow.Next);
-                if (nextRow == null) //пробуем добавить новую строку
+                if (nextRow == null && !ReadOnly) //пробуем добавить новую строку
                 {
                     // On the last row and column, Enter adds a new row and then goes to its first
                     // visible column.
@@ -934,10 +933,9 @@ namespace VALSANO.Web.SmartBudget.Classes
                     nextRow = activeCell.Row.GetSibling(SiblingRow.Next);
                 }
                 nextColumn = activeCell.Column.GetRelatedVisibleColumn(VisibleRelation.First);
-                if (nextColumn == null)
+                if (nextColumn == null || nextRow == null)
                     return;
-                // nextRow can still be null here when AddRow failed, and indexing its cells would
-                // then throw.
+                // nextRow can still be null when AddRow failed, so that case returns above.
                 newActiveCell = nextRow.Cells[nextColumn];
             }
             else
