@@ -165,9 +165,10 @@ namespace VALSANO.Web.SmartBudget.Classes
                 m_dependentDictionary = true;
                 code = code.Replace("{", String.Empty);
                 code = code.Replace("}", String.Empty);
+                if (calledRow == null) return null;
                 if (calledRow.Band.Columns.Exists(code))
                 {
-                    if (calledRow.Cells[code].Value.ToString() == String.Empty)
+                    if (Convert.ToString(calledRow.Cells[code].Value) == String.Empty)
                     {
                         ClientLogger.Warn(String.Format("Зависимый справочник {0} контрола {1} ссылается на пустое поле", code, ObjCode));
                         return null;
