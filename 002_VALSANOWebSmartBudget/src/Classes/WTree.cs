@@ -317,9 +317,15 @@ namespace VALSANO.Web.SmartBudget.Classes
         private void Tree_DragOver(object sender, DragEventArgs e)
         {
             Point point = m_tree.PointToClient(new Point(e.X, e.Y));
-            // This assumes every drag carries an object[] with the hash at index 1. Any other drag
-            // data, such as files from the shell, makes this line throw.
-            int hashCode = (int) ((object[]) e.Data.GetData(typeof (object[])))[1];
+            // This expects every drag to carry an object[] with the hash at index 1. Any other drag
+            // data, such as files from the shell, is refused.
+            object[] dragData = e.Data.GetData(typeof (object[])) as object[];
+            if ((dragData == null) || (dragData.Length < 2) || !(dragData[1] is int))
+            {
+                e.Effect = DragDropEffects.None;
+                return;
+            }
+            int hashCode = (int) dragData[1];
 
             // запретим перетаскивание узлов между разными деревьями
             if (hashCode != sender.GetHashCode())
