@@ -246,12 +246,14 @@ namespace VALSANO.Web.SmartBudget.Classes
                 if (key.EndsWith("_h"))
                 {
                     ControlTemplate ct = DocumentControls[key.Substring(0, key.Length - 2)];
-                    ct.Value = null;
+                    if (ct != null)
+                        ct.Value = null;
                 }
                 else
                 {
                     ControlTemplate ct = DocumentControls[key];
-                    ct.Text = string.Empty;
+                    if (ct != null)
+                        ct.Text = string.Empty;
                 }
             }
         }
