@@ -84,7 +84,7 @@ namespace VALSANO.Web.SmartBudget.Controls
         {
             if (m_gridColumn != null)
             {
-                m_gridColumn.CellClickAction = m_model.Editable != EditableModes.ENABLED ? CellClickAction.RowSelect : CellClickAction.Edit;
+                m_gridColumn.CellClickAction = m_model.Editable != EditableModes.ENABLED && m_model.ColumnType != GridColumnType.Combo ? CellClickAction.RowSelect : CellClickAction.Edit;
             }
             
             return true;
@@ -380,9 +380,15 @@ namespace VALSANO.Web.SmartBudget.Controls
                         // The flag keeps grid_AfterCellUpdate from re-entering for cells this loop
                         // writes itself.
                         m_isChanging = true;
-                        e.Cell.Row.Cells[colname].Value = value;
-                        OnChanged(new MultiRowCoord("", colname, e.Cell.Row.ListIndex), value);
-                        m_isChanging = false;
+                        try
+                        {
+                            e.Cell.Row.Cells[colname].Value = value;
+                            OnChanged(new MultiRowCoord("", colname, e.Cell.Row.ListIndex), value);
+                        }
+                        finally
+                        {
+                            m_isChanging = false;
+                        }
                     }
                 }
             }
@@ -413,8 +419,14 @@ namespace VALSANO.Web.SmartBudget.Controls
                 }
 
                 m_isChanging = true;
-                OnChanged(new MultiRowCoord("", "", row.ListIndex), GetText(row));
-                m_isChanging = false;
+                try
+                {
+                    OnChanged(new MultiRowCoord("", "", row.ListIndex), GetText(row));
+                }
+                finally
+                {
+                    m_isChanging = false;
+                }
             }
             catch (Exception ex)
             {

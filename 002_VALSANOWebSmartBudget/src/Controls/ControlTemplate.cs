@@ -729,11 +729,18 @@ namespace VALSANO.Web.SmartBudget.Controls
             if (!SetText(coord, Misc.IsStringEmpty(value) ? "" : value.ToString()))
             {
                 // This early return leaves m_changing true, so afterwards OnChanged returns true
-                // without calling the handlers; an exception from Changed does the same.
+                // without calling the handlers.
                 return false;
             }
-            bool b = Changed(coord, value);
-            m_changing = false;
+            bool b;
+            try
+            {
+                b = Changed(coord, value);
+            }
+            finally
+            {
+                m_changing = false;
+            }
             return b;
         }
 

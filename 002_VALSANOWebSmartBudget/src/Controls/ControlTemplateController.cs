@@ -39,12 +39,17 @@ namespace VALSANO.Web.SmartBudget.Controls
 
         protected virtual bool view_OnChanged(IDataCoordinates coord, object value)
         {
-            // The flag is reset only when OnChanged returns normally; an exception would leave
-            // echoes suppressed.
+            // The flag is reset even when OnChanged throws, so echoes are suppressed only during
+            // the call.
             m_changing = true;
-            bool result = m_model.OnChanged(coord, value);
-            m_changing = false;
-            return result;
+            try
+            {
+                return m_model.OnChanged(coord, value);
+            }
+            finally
+            {
+                m_changing = false;
+            }
         }
 
         protected virtual bool model_OnChanged(IDataCoordinates coord, object value)
