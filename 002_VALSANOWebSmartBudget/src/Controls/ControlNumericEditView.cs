@@ -66,8 +66,8 @@ namespace VALSANO.Web.SmartBudget.Controls
         public ControlNumericEditView(ControlNumericEdit model)
         {
             // Raw mask mode keeps literal and prompt characters out of Text, so GetText gets
-            // mostly digits.
-            var editor = new UltraNumericEditor {MaskDisplayMode = MaskMode.Raw, NumericType = NumericType.Double};
+            // mostly digits. Nullable lets an empty value show as a blank field, not as 0.
+            var editor = new UltraNumericEditor {MaskDisplayMode = MaskMode.Raw, NumericType = NumericType.Double, Nullable = true};
             m_editor = editor;
             m_editor.TextChanged += editor_OnTextChanged;
             m_model = model;
@@ -265,11 +265,14 @@ namespace VALSANO.Web.SmartBudget.Controls
             {
                 return false;
             }
-            // An empty value leaves the editor's current value in place, but the value still
-            // counts as confirmed.
+            // An empty value clears the editor. Either way the value counts as confirmed.
             if (!Misc.IsStringEmpty(value))
             {
                 m_editor.Value = value;
+            }
+            else
+            {
+                m_editor.Value = null;
             }
             m_needValidation = false;
             return true;
