@@ -193,7 +193,7 @@ namespace VALSANO.Web.SmartBudget.Controls
         public bool Update()
         {
             if (!m_needValidation) return true;
-            if (OnChanged(m_rowCoord, m_editor.Text)) { m_needValidation = false; return true; }
+            if (OnValidate(m_rowCoord, m_editor.Text) && OnChanged(m_rowCoord, m_editor.Text)) { m_needValidation = false; return true; }
             return false;
         }
 
@@ -268,6 +268,7 @@ namespace VALSANO.Web.SmartBudget.Controls
             // more than once.
             m_editor.KeyPress -= WWebTextBox_KeyPress;
             m_editor.KeyPress += WWebTextBox_KeyPress;
+            SetHandlers(false);
             SetHandlers(true);
         }
 
