@@ -1182,9 +1182,9 @@ namespace VALSANO.Web.SmartBudget.Classes
                 if (columnName.IsStringEmpty())
                     columnName = Schema.OpenCode;
 
-                // Single quotes are doubled for the RowFilter literal. The characters '%', '*' and
-                // '[' are passed through unchanged.
-                filter = string.Format("[{0}] like '%{1}%'", columnName, tempText.Replace("'", "''"));
+                // Single quotes are doubled and '*', '%', '[' and ']' are bracketed for the RowFilter
+                // literal.
+                filter = string.Format("[{0}] like '%{1}%'", columnName, Regex.Replace(tempText, @"[\[\]*%]", "[$0]").Replace("'", "''"));
             }
 
             return filter;

@@ -523,7 +523,7 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
             if (BindableView.Count == 0)
             {
                 ClientLogger.Debug(string.Format("Не возможно получить значения из справочника {0} т.к. он не содержит записей.", CallParams.DictionaryCode));
-                if (!LocalDictionarySupported || LocalDictView.Count == 0)
+                if (!LocalDictionarySupported || LocalDictView == null || LocalDictView.Count == 0)
                     return false;
                 ClientLogger.Debug("Пытаемся выполнить валидацию по локальному справочнику");
                 source = LocalDictView;
@@ -692,6 +692,17 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
                 {
                     if (row[LOCAL_COLUMN] != null && "1".Equals(row[LOCAL_COLUMN].ToString(), StringComparison.InvariantCultureIgnoreCase))
                         dict.Records.AddRow(row);
+                }
+                // Local records hidden by the current filter are not in the view copy, so they are
+                // taken from the local table.
+                if (m_localDict != null)
+                {
+                    var visible = new HashSet<DataRow>();
+                    foreach (DataRowView view in m_localDict.DefaultView)
+                        visible.Add(view.Row);
+                    foreach (DataRow row in m_localDict.Rows)
+                        if (!visible.Contains(row))
+                            dict.Records.AddRow(row);
                 }
                 dict.Save();
             }
@@ -937,11 +948,26 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
                 filterField = Schema.OpenCode;
             }
 
-            // The typed value goes into the LIKE pattern as it is, and the match is a substring
-            // match anywhere in the field.
-            result = String.Format("[{0}] like '%{1}%'", filterField, m_callParams.Value);
+            // The typed value goes into the LIKE pattern with quotes and wildcards escaped, and the
+            // match is a substring match anywhere in the field.
+            result = String.Format("[{0}] like '%{1}%'", filterField, EscapeLikeValue(Convert.ToString(m_callParams.Value)));
 
             return result;
+        }
+
+        private static string EscapeLikeValue(string value)
+        {
+            var sb = new StringBuilder(value.Length);
+            foreach (char c in value)
+            {
+                if (c == '*' || c == '%' || c == '[' || c == ']')
+                    sb.Append('[').Append(c).Append(']');
+                else if (c == '\'')
+                    sb.Append("''");
+                else
+                    sb.Append(c);
+            }
+            return sb.ToString();
         }
 
         /// <summary>
@@ -988,10 +1014,10 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
                 if (Array.BinarySearch(m_filterOperators, filter.ToLower()) >= 0)
                 {
                     // The previous condition is written out only when an operator follows it. An
-                    // empty condition, one whose linked value was empty, drops the operator too,
-                    // so no dangling AND or OR is left.
+                    // empty condition, one whose linked value was empty, is skipped with the
+                    // operator after it, so no dangling AND or OR is left.
                     if (Misc.IsStringEmpty(next))
-                        prOp = "";
+                        prOp = Misc.IsStringEmpty(result) ? "" : prOp;
                     else
                     {
                         {
