@@ -554,6 +554,12 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
                                 string.Format(
                                     "Не найдена колонка {0} в алиасе {1} при сохранении документа {2}",
                                     col, dataTable.TableName, Schema.ObjectCode));
+                            if (!isDefaultTable && cols.Count < dbCols.Length)
+                            {
+                                var keptDbCols = new List<string>(dbCols);
+                                keptDbCols.RemoveAt(cols.Count);
+                                dbCols = keptDbCols.ToArray();
+                            }
                             continue;
                         }
                         cols.Add(dataTable.Columns[col]);
@@ -581,8 +587,10 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
                                               : FormatKeyLiteral(link);
                         string rid = Guid.NewGuid().ToString();
                         string guid = Guid.NewGuid().ToString();
-                        foreach (DataColumn col in cols)
+                        foreach (object colItem in cols)
                         {
+                            var col = colItem as DataColumn;
+                            if (col == null) continue;
                             var sb = new System.Text.StringBuilder(string.Format(
                                 "INSERT INTO {0} ([rid],[link],[orders],[group],[code],[varchar],[int],[numeric],[datetime],[{1}]) VALUES",
                                 tsqlScriptTableName, ROW_ID));
@@ -686,8 +694,9 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
                             if (Schema != null && value.ToLower() != "null" && dataColumn != null)
                             {
                                 int fieldMaxLength = Schema.GetFieldMaxLength(dataTable.TableName, dataColumn.ColumnName);
-                                if (fieldMaxLength > 0 && value.Length > fieldMaxLength)
-                                    value = value.Substring(0, fieldMaxLength);
+                                string rawValue = value.Replace("''", "'");
+                                if (fieldMaxLength > 0 && rawValue.Length > fieldMaxLength)
+                                    value = rawValue.Substring(0, fieldMaxLength).Replace("'", "''");
                             }
                             value = string.Format("'{0}'", value);
                         }
