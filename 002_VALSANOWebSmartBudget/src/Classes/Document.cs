@@ -1156,6 +1156,7 @@ namespace VALSANO.Web.SmartBudget.Classes
         }
         private void CopyToDraftDocumentLoaded(object sender, OperationResult result)
         {
+            Loaded -= CopyToDraftDocumentLoaded;
             if (result != OperationResult.Success)
             {
                 OnCopied(result);

@@ -112,11 +112,12 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
         /// <returns></returns>
         private static string GetPseudoLink(bool longLink)
         {
-            var now = DateTime.Now;
+            DateTime now;
             string pseudoLink;
 
             do
             {
+                now = DateTime.Now;
                 if(longLink)
                     pseudoLink = string.Format("-{0}", now.Ticks % 1000000000);
                 else
@@ -465,6 +466,7 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
 
         private void CopyToDraftDocumentLoaded(object sender, OperationResult result)
         {
+            Loaded -= CopyToDraftDocumentLoaded;
             if (result != OperationResult.Ok)
             {
                 OnCopied(this, result);
@@ -1224,7 +1226,7 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
                 if (condition.IsStringEmpty())
                 {
                     SmartReplace(tableAlias, src);
-                    return true;
+                    continue;
                 }
 
                 var conds = condition.Split(new[]{','});
@@ -1248,11 +1250,11 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
                             var indx = dest.Rows.IndexOf(estRow);
                             var coord = new MultiRowCoord(tableAlias, "", indx);
 
-                            foreach (var cond in conds)
+                            foreach (DataColumn column in src.Columns)
                             {
-                                coord.Field = cond;
-                                if (!IsRelationColumn(coord))
-                                    SetValue(coord, row[cond]);
+                                coord.Field = column.ColumnName;
+                                if (dest.Columns.Contains(column.ColumnName) && !IsRelationColumn(coord))
+                                    SetValue(coord, row[column]);
                             }
                         }
                     }
@@ -1261,11 +1263,11 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
                         var coord = new MultiRowCoord(tableAlias, "", dest.Rows.Count);
                         AddRow(coord);
 
-                        foreach (var cond in conds)
+                        foreach (DataColumn column in src.Columns)
                         {
-                            coord.Field = cond;
-                            if (!IsRelationColumn(coord))
-                                SetValue(coord, row[cond]);
+                            coord.Field = column.ColumnName;
+                            if (dest.Columns.Contains(column.ColumnName) && !IsRelationColumn(coord))
+                                SetValue(coord, row[column]);
                         }
                     }
                 }
@@ -1722,7 +1724,6 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
 
             var result = SaveToServer();
 
-            OnAfterSave();
             return result;
         }
 
@@ -1774,7 +1775,7 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
                 lArgs.RemoveAt(0);
                 return AddDocSave(lArgs.ToArray());
             }
-            AddRow(aCoordinate);
+            AddRow(gCoordinate);
             return null;
         }
 
@@ -1876,6 +1877,9 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
             if (editingDoc == null)
                 return null;
 
+            m_activeCoord = GetActiveCoord();
+            m_args = args;
+
             editingDoc.AfterFillDocument += doc_OnAfterFillDocument;
             editingDoc.AfterSave += accountDoc_OnAfterSave;
             new FormDocument(editingDoc, true).ShowDialog();
@@ -1904,9 +1908,9 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
                 m_activeCoord = new MultiRowCoord(accCoordinate.Alias, accCoordinate.Field, GetRowCount(accCoordinate.Alias) - 1);
             }
 
-            // добавили счет в новую строку
+            // записываем счет в активную или новую строку
 
-            var account = new MultiRowCoord(m_activeCoord.Alias, m_activeCoord.Field, GetRowCount(m_activeCoord.Alias) - 1);
+            var account = m_activeCoord.SmartCopy(m_activeCoord.Alias, m_activeCoord.Field);
             var fields = savedDoc.GetCallAliases(@"1.link, 1.account, 1.type_sn, 1.bank_n");
             var colMap = new[] { "account", "caccount", "type_sn", "bank_sn" };
             for (var i = 0; i < fields.Length; i++)
