@@ -1005,7 +1005,8 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
                         
                         FormMessage form = new FormMessage("Подготовка данных", "Инициализация запроса");
                         
-                        var ir1 = del.BeginInvoke(accRec, d =>
+                        IAsyncResult ir1 = null;
+                        form.Shown += (s, e) => ir1 = del.BeginInvoke(accRec, d =>
                         {
                             if (form.IsDisposed)
                                 return;
@@ -1418,6 +1419,11 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
             {
                 m_function.Arguments["cDictFields"] = new ParamRecord("string", dffv);
                 m_function.Arguments["cColFields"] = new ParamRecord("string", sffv);
+            }
+            else
+            {
+                m_function.Arguments.Remove("cDictFields");
+                m_function.Arguments.Remove("cColFields");
             }
             return result1;
 
@@ -2111,7 +2117,7 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
 
                 for (int j = 0; j < cColFields.Length; j++)
                 {
-                    CurrentRowCoord coord = new CurrentRowCoord(m_document, cColFields[j][0], cColFields[j][1]);
+                    MultiRowCoord coord = new MultiRowCoord(cColFields[j][0], cColFields[j][1], i);
                     if(noData || rows.Length == 0)
                         m_document.SetValue(coord, null);
                     else
@@ -3463,7 +3469,7 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
             object value = m_document.GetValue(coordinates);
             DateTime date;
             if (value is DateTime) date = (DateTime)value;
-            else if (!CommonUtils.TryParseDate(value.ToString(), out date))
+            else if (value == null || !CommonUtils.TryParseDate(value.ToString(), out date))
             {
                 ClientLogger.Error("Не удалось преобразовать дату для BR_ChangeTitle");
                 return false;
