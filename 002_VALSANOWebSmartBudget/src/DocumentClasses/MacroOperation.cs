@@ -254,8 +254,8 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
         public IDictionary GetDictionary(IDataCoordinates coord)
         {
             // Only the first command can supply a dictionary. A failed parse leaves m_commands
-            // null, and Length then throws here.
-            if (m_commands.Length > 0 && m_commands[0] is IDictionaryContainer)
+            // null, and then no dictionary is returned.
+            if (m_commands != null && m_commands.Length > 0 && m_commands[0] is IDictionaryContainer)
             {
                 return ((IDictionaryContainer)m_commands[0]).GetDictionary(coord);
             }
