@@ -140,7 +140,7 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
             continue;
           }
           // запоминаем линк счета
-          links.Add(acc, new object[] { acc, startCoord });
+          links[acc] = new object[] { acc, startCoord };
         }
         // если все счета пустые, выходим
         if (links.Count == 0)
@@ -176,9 +176,7 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
           InitDocData(savedDoc, doc);
           // сохраняем документ
           global::PelneNo.Services.SaveDocumentResult subSdr = doc.SaveToServer();
-          // The local copy is taken out of the cache whatever the save result, even when the save
-          // failed.
-          ObjectManager.DeleteFromCache(doc);
+          // The local copy is taken out of the cache only after the save succeeded.
           if (Misc.IsStringEmpty(subSdr.LN))
           {
             ClientLogger.Error(string.Format(
@@ -186,6 +184,7 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
               doc.Link, subSdr.ER));
             continue;
           }
+          ObjectManager.DeleteFromCache(doc);
           // The document keeps its new server link while docs stays keyed by the old local link,
           // which the rows still hold.
           doc.Link = subSdr.LN;
