@@ -552,6 +552,10 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
             // first and then to the same row number among the search table rows for the same
             // indicator.
             var founded = GetFilteredSelects(true);
+            if(founded == null)
+            {
+                return base.SetTableValue(coord, value);
+            }
 
             // если для записи (измеения, колонки) во вспомогательной таблице нет названия колонки
             if(m_documentValues.Tables[1].Columns.IndexOf(coord.Field) < 0)
@@ -678,7 +682,7 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
             {
                 // Values is set only when the user confirms a choice; on error or cancel it keeps
                 // its previous value.
-                string cond = ((ServerQueryResult) e.Result).D as string;
+                string cond = ((ServerQueryResult) e.Result).D as string ?? "";
 
                 string query = PrepareSearchQuery(cond);
                 var dcp = PrepareCallParams(query);
@@ -834,11 +838,10 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
                 }
             }
 
-            // The condition is unescaped once and then escaped again, so quotes already doubled by
-            // the server are not doubled twice; e.g. a = ''x'' becomes a = 'x' and then is written
-            // back as a = ''x''.
+            // The condition is written as a string literal with its single quotes doubled, e.g.
+            // a = 'x' is written as a = ''x''.
             prepareQuery.AppendFormat("insert dbo.SYS_VALUES ([RID],[CODE],[VARCHAR]) values('{0}','WHERE','{1}')\r\n",
-                                      code, condition.Replace("''", "'").Replace("'", "''"));
+                                      code, EscapeSql(condition));
             // The list is built from the values stored under this run's identifier, and those
             // values are deleted afterwards in the same batch.
             prepareQuery.AppendFormat("exec dbo.LIST @RID='{0}', @cObjCode='{1}'\r\n exec dbo.SYS_VALUES_DELETE @RID='{0}'",
