@@ -519,7 +519,7 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
                         }
                         else
                         {
-                            string cType = finded[0][TYPE_FIELD].ToString();
+                            string cType = finded[0][TYPE_FIELD].ToString().Trim();
                             var strArr = value as string[];
 
                             // если в значении массив и это дата

@@ -411,7 +411,7 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
                 alias = GetOperKey(alias);
 
             object val;
-            string type = e.Cell.Row.Cells[TYPE_KEY].Text;
+            string type = e.Cell.Row.Cells[TYPE_KEY].Text.Trim();
             // For date rows both the text and the char value are sent together as a two-element
             // array.
             if ("D".Equals(type, StringComparison.InvariantCultureIgnoreCase) &&
