@@ -316,7 +316,7 @@ namespace VALSANO.Web.SmartBudget.Forms
 
         private void ToolbarState_Completed(object sender, RunWorkerCompletedEventArgs e)
         {
-            var errMsg = e.Result as string;
+            var errMsg = e.Error != null ? e.Error.Message : e.Result as string;
             // DoWork stores an empty string when the server allows changes, so empty means unlock.
             // Otherwise save stays disabled and the form stays blocked.
             if (Misc.IsStringEmpty(errMsg))
