@@ -202,14 +202,14 @@ namespace VALSANO.Web.SmartBudget.KSPrimary
 
             string tsource = source;
             // The search ignores case, but the text outside each match keeps its case. The loop
-            // restarts from the beginning after every replacement.
+            // resumes the search after each inserted value.
             int ind = tsource.ToUpper().IndexOf(oldVal.ToUpper());
-            // If newVal contains oldVal, this loop never ends. An empty oldVal matches at 0 every
-            // time, which also never ends.
+            // Text inside an inserted newVal is not searched again. An empty oldVal matches at every
+            // position, so the loop never ends.
             while (ind > -1)
             {
                 tsource = tsource.Substring(0, ind) + newVal + tsource.Substring(ind + oldVal.Length);
-                ind = tsource.ToUpper().IndexOf(oldVal.ToUpper());
+                ind = tsource.ToUpper().IndexOf(oldVal.ToUpper(), ind + newVal.Length);
             }
             return tsource.ToString();
         }
@@ -858,6 +858,10 @@ namespace VALSANO.Web.SmartBudget.KSPrimary
                 catch (Exception ex)
                 {
                     ClientLogger.Error(ex);
+                    FileInfo df = new FileInfo(ExportDBF.pathDbf + tablename + ".dbf");
+                    if (df.Exists)
+                        df.Delete();
+                    SaveDS1(ds, t, crCom.Replace(" Y null", " Currency null"));
                 }
 
 
