@@ -171,6 +171,8 @@ namespace VALSANO.Web.SmartBudget.PelneNo
 
                 if (loadDefault)
                 {
+                    if (boundsConfigSection.DefaultBounds.IsEmpty)
+                        return false;
                     form.Bounds = boundsConfigSection.DefaultBounds;
                     // Window state is applied only to a form with no MDI parent, or to the sole
                     // MDI child, so that opening one more child does not maximize or minimize the
@@ -281,6 +283,8 @@ namespace VALSANO.Web.SmartBudget.PelneNo
                 }
                 if (loadDefault)
                 {
+                    if (boundsConfigSection.DefaultBounds.IsEmpty)
+                        return false;
                     form.Bounds = new Rectangle(boundsConfigSection.DefaultBounds.X, boundsConfigSection.DefaultBounds.Y, form.Bounds.Width, form.Bounds.Height);
                     if (form.MdiParent == null || (form.MdiParent.MdiChildren.Length == 1 && form.MdiParent.MdiChildren[0] == form))
                     {
