@@ -159,7 +159,7 @@ namespace VALSANO.Web.SmartBudget.PelneNo
         /// <summary>
         /// Frame 0 is this method and frame 1 the public logging method, so frame 2 is the caller.
         /// Frame 3 is tried when frame 2 has no source file name. If neither has one, the tag
-        /// carries an empty file name and frame 3's method.
+        /// carries an empty file name and the method of the last frame that exists.
         /// </summary>
         private static string ExtractInfo(string message)
         {
@@ -167,6 +167,8 @@ namespace VALSANO.Web.SmartBudget.PelneNo
             for (int i = 2; i < 4; i++)
             {
                 StackFrame stackFrame = new StackFrame(i, true);
+                if (stackFrame.GetMethod() == null)
+                    break;
 
                 methodName = stackFrame.GetMethod().ToString();
                 fileName = Path.GetFileName(stackFrame.GetFileName());
