@@ -412,7 +412,10 @@ namespace VALSANO.Web.SmartBudget.PelneNo
             // Each call adds another CloseProgress handler; they are never removed, so repeated
             // calls on one manager close the dialog more than once.
             ObjectRecieved += CloseProgress;
-            GetManagedAsync();
+            bool showProg = m_showProgress;
+            m_showProgress = false;
+            try { GetManagedAsync(); }
+            finally { m_showProgress = showProg; }
             // The form is assigned before GetManagedAsync, so LoadingCompleted or ServiceRecieved
             // may close it before this ShowDialog call.
             m_formMessage.ShowDialog();
