@@ -213,8 +213,8 @@ namespace VALSANO.Web.SmartBudget.PelneNo
         /// <summary>
         /// Adds a numbered entry only when no "default" entry already matches the current profile;
         /// for example, with three entries the new one is named "connString3". The "default" entry
-        /// is then overwritten with the current connection string. If no entry is named "default",
-        /// the indexer gives null, and the resulting exception is only logged.
+        /// is then overwritten with the current connection string, or created when no entry is
+        /// named "default".
         /// </summary>
         private static void FillConnectionSect(ConnectionStringsSection connSection)
         {
@@ -226,7 +226,11 @@ namespace VALSANO.Web.SmartBudget.PelneNo
                         string.Format("connString{0}", connSection.ConnectionStrings.Count), ConnectionString);
                     connSection.ConnectionStrings.Add(conn);
                 }
-                connSection.ConnectionStrings["default"].ConnectionString = ConnectionString;
+                var defaultConn = connSection.ConnectionStrings["default"];
+                if (defaultConn == null)
+                    connSection.ConnectionStrings.Add(new ConnectionStringSettings("default", ConnectionString));
+                else
+                    defaultConn.ConnectionString = ConnectionString;
             }
             catch (Exception ex)
             {
