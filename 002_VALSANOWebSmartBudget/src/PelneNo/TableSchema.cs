@@ -58,7 +58,11 @@ namespace VALSANO.Web.SmartBudget.PelneNo
                 int size = (int)row["ColumnSize"];
 
                 if ( type == System.Data.SqlDbType.VarChar
-                    || type == System.Data.SqlDbType.Char)
+                    || type == System.Data.SqlDbType.Char
+                    || type == System.Data.SqlDbType.NVarChar
+                    || type == System.Data.SqlDbType.NChar
+                    || type == System.Data.SqlDbType.VarBinary
+                    || type == System.Data.SqlDbType.Binary)
                 {
                     // For example a VarChar column of size 50 becomes "VarChar(50)".
                     m_columnTypes.Add(column, new TypeContainer(type, size));

@@ -29,7 +29,8 @@ namespace VALSANO.Web.SmartBudget.Controls.Grid
 
         public override string ToString()
         {
-            if (m_type == SqlDbType.VarChar || m_type == SqlDbType.Char)
+            if (m_type == SqlDbType.VarChar || m_type == SqlDbType.Char || m_type == SqlDbType.NVarChar
+                || m_type == SqlDbType.NChar || m_type == SqlDbType.VarBinary || m_type == SqlDbType.Binary)
                 return string.Format("{0}({1})", m_type, m_columnSize);
             // Scale is always fixed at 2, whatever the real scale.
             if (m_type == SqlDbType.Decimal)
