@@ -675,9 +675,10 @@ namespace VALSANO.Web.SmartBudget.PelneNo
 				{
 					// A skipped control's children are skipped too, so anything inside a hidden or
 					// zero-size container gets no tab index.
-					if (childControl.CanSelect && childControl.Visible && childControl.Width != 0 && childControl.Height != 0)
+					if (childControl.Visible && childControl.Width != 0 && childControl.Height != 0)
 					{
-						allControls.Add(childControl);
+						if (childControl.CanSelect)
+							allControls.Add(childControl);
 						GetAllTabControls(childControl, allControls);
 					}
 				}
