@@ -79,8 +79,8 @@ namespace VALSANO.Web.SmartBudget.Classes
             {
                 grid.DisplayLayout.LoadFromXml(fileLoad);
             }
-            // Only the first band is checked, yet every band's "checked" column is set up next, so
-            // each band must have one once the first band does.
+            // Only the first band is checked here; bands without a "checked" column are skipped
+            // below.
             if (grid.DisplayLayout.Bands[0].Columns.IndexOf("checked") < 0)
             {
                 ClientLogger.Debug("Колонка checked отсутствует в гриде");
@@ -88,6 +88,8 @@ namespace VALSANO.Web.SmartBudget.Classes
             }
             for (int i = 0; i < grid.DisplayLayout.Bands.Count; i++)
             {
+                if (grid.DisplayLayout.Bands[i].Columns.IndexOf("checked") < 0)
+                    continue;
                 UltraGridColumn column = grid.DisplayLayout.Bands[i].Columns["checked"];
                 column.Style = ColumnStyle.CheckBox;
                 column.Width = 20;

@@ -137,10 +137,11 @@ namespace VALSANO.Web.SmartBudget.Service
                 return;
             }
 
-            // The column is looked up by key in every band, while only band 0 was checked for it
-            // above.
+            // The column is looked up by key in every band; bands without it are skipped.
             for (int i = 0; i < grid.DisplayLayout.Bands.Count; i++)
             {
+                if (grid.DisplayLayout.Bands[i].Columns.IndexOf(CHECKED_FIELD) < 0)
+                    continue;
                 UltraGridColumn ugColumn = grid.DisplayLayout.Bands[i].Columns[CHECKED_FIELD];
                 ugColumn.Style = ColumnStyle.CheckBox;
                 ugColumn.Width = 20;
