@@ -48,6 +48,12 @@ namespace SmartBudget.Tests
                 Assert.DoesNotContain("petrova", text);
 
                 Assert.Equal("4321 petrova True True", RunProbe("load"));
+
+                // a user config with no connection named default gets one on the next full save
+                m_session.WriteUserConfig();
+                File.WriteAllText(m_session.UserConfig, File.ReadAllText(m_session.UserConfig).Replace("name=\"default\"", "name=\"old\""));
+                RunProbe("save 4321 petrova");
+                Assert.Equal("4321 petrova True False", RunProbe("load"));
             }
             finally
             {
