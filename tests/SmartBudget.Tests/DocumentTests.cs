@@ -194,6 +194,11 @@ namespace SmartBudget.Tests
                 Assert.False(doc.SaveToLocal());
                 Assert.Contains("Не заполнены следующие обязательные реквизиты:\r\n1. Получатель", said);
 
+                // typed into the field and saved at once: the save runs the check too, which fills the linked fields
+                Find<UltraTextEditor>(form, "pp_corr").Text = "Ромашка";
+                Assert.True(doc.SaveToLocal());
+                Assert.Equal("7701234567", Text(doc, "CCORR"));
+
                 // valid: typed text that names one correspondent fills its fields without a window; then it saves
                 Assert.True(doc.OnValidate(new DataCoordinates("PP", "CORR_NAME"), "Ромашка"));
                 Assert.Equal("7701234567", Text(doc, "CCORR"));
@@ -401,13 +406,14 @@ namespace SmartBudget.Tests
             }
         }
 
-        private static DocDictionary Accounts()
+        private static DocDictionary Accounts(string typed = null)
         {
-            DocDictionary dict = DocDictionary.PrepareDictionary(DataCoordinates.Empty, new DictionaryCallParametres
+            DocDictionary dict = DocDictionary.PrepareDictionary(typed == null ? DataCoordinates.Empty : new DataCoordinates("PP", "CORR_NAME"), new DictionaryCallParametres
             {
                 DictionaryCode = "DICTIONARY_ACCOUNT", ReferenceDocCode = CODE,
-                DictionaryFields = "CORR_NAME,CCORR,LINK", ColumnsFields = "CORR_NAME,CCORR,ACCOUNT"
+                DictionaryFields = "CORR_NAME,CCORR,LINK", ColumnsFields = "CORR_NAME,CCORR,ACCOUNT", Value = typed
             });
+            dict.Filtered = typed != null;
             Assert.True(dict.GetDictionaryWithProgress());
             return dict;
         }
@@ -438,6 +444,16 @@ namespace SmartBudget.Tests
                 Assert.True(shown);
                 Assert.Equal(new[] { "ИП Петров", "500100732259" }, dict.Values.Take(2));
                 Assert.True(File.Exists(file));
+
+                // a record picked while typed text hides the local one keeps the local one in the file
+                DocDictionary typed = Accounts("Ромашка");
+                WhenOpen<FormDictionaryContent>(window =>
+                {
+                    UltraGrid grid = Find<UltraGrid>(window, "ultraGrid");
+                    grid.ActiveRow = grid.Rows.Single();
+                    Find<UltraButton>(window, "ubOK").PerformClick();
+                });
+                Assert.True(typed.Show());
 
                 DocDictionary again = Accounts();
                 Assert.Contains(again.CurrentView.Cast<System.Data.DataRowView>(),
