@@ -12,5 +12,5 @@ mono stubs/SyroNixServer/bin/Release/SyroNixServer.exe 1714 "$APPDATA/server" < 
 SERVER=$!
 trap 'kill $SERVER' EXIT
 sleep 1
-cd 002_VALSANOWebSmartBudget/bin/Release
+cd VALSANO.Web.SmartBudget/bin/Release
 if [ -n "${DISPLAY:-}" ]; then mono SmartBudget.exe; else xvfb-run -a mono SmartBudget.exe; fi
