@@ -1184,7 +1184,7 @@ namespace VALSANO.Web.SmartBudget.Classes
 
                 // Single quotes are doubled and '*', '%', '[' and ']' are bracketed for the RowFilter
                 // literal.
-                filter = string.Format("[{0}] like '%{1}%'", columnName, Regex.Replace(tempText, @"[\[\]*%]", "[$0]").Replace("'", "''"));
+                filter = string.Format("[{0}] like '%{1}%'", columnName, DocumentClasses.Dictionary.EscapeLikeValue(tempText));
             }
 
             return filter;

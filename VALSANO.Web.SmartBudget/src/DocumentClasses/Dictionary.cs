@@ -955,7 +955,7 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
             return result;
         }
 
-        private static string EscapeLikeValue(string value)
+        internal static string EscapeLikeValue(string value)
         {
             var sb = new StringBuilder(value.Length);
             foreach (char c in value)
