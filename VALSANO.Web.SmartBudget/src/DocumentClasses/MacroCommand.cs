@@ -2786,7 +2786,7 @@ namespace VALSANO.Web.SmartBudget.DocumentClasses
             if (IsPP())
             {
                 //Значение корриспондентского счет 
-                string corr = dict.Values[dict.Values.Length - 1];
+                string corr = dict.Values[2];
 
                 corr = Misc.IsStringEmpty(corr) ? "" : corr;
 
