@@ -33,10 +33,11 @@ namespace VALSANO.Web.SmartBudget.Classes
             Collection<DataRow> collectionRow = new Collection<DataRow>();
 
             // Roots are rows with a null LINK_SELF. Rows whose parent is missing never reach any
-            // level, and a cycle with no root is dropped entirely.
+            // level, and a cycle with no root is dropped entirely. Level0 is made even when there
+            // is no root, so the first record of an empty dictionary has a table to go to.
             currentRows = lineTable.Select("LINK_SELF IS NULL");
             int tableNumber = 0;
-            while (currentRows.Length > 0)
+            while (currentRows.Length > 0 || tableNumber == 0)
             {
 
                 DataTable rowTable = lineTable.Clone();
