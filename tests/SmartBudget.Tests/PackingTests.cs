@@ -62,6 +62,10 @@ namespace SmartBudget.Tests
             values.SetValue("PP", "SUMMA", 1);
             values.SetValue("pp", "summa", 2);
             Assert.Equal(2, values.GetValue("PP", "SUMMA"));
+
+            // a date text whose parts make no day is refused, not thrown
+            DateTime date;
+            Assert.False(CommonUtils.TryParseDate("31.02.2025", out date));
         }
 
         [Fact]

@@ -591,7 +591,8 @@ namespace VALSANO.Web.SmartBudget.PelneNo
             if (str.Length < 10)
                 ClientLogger.Error(string.Format("Неверный формат строки даты = {0}", str));
             else
-                if (int.TryParse(str.Substring(0, 2), out day) && int.TryParse(str.Substring(3, 2), out month) && int.TryParse(str.Substring(6, 4), out year))
+                if (int.TryParse(str.Substring(0, 2), out day) && int.TryParse(str.Substring(3, 2), out month) && int.TryParse(str.Substring(6, 4), out year)
+                    && year >= 1 && month >= 1 && month <= 12 && day >= 1 && day <= DateTime.DaysInMonth(year, month))
                 {
                     result = new DateTime(year, month, day);
                     return true;
