@@ -20,16 +20,17 @@ namespace VALSANO.Web.SmartBudget.Classes
             if (m_operation == "*") intTmp = 1;
 
             // формула из одних констант, операции с которыми не производим
-            if (m_cachedControls.Count == 0) return;
+            if (m_cachedExpressions.Count == 0) return;
 
 			foreach (string c in m_formula)
 			{
 				string TmpVal = EvaluateParameter(c);
                 double dclTmp;
 
-                // Constants and values that do not parse are skipped. For example fields "2", "x",
-                // "3" with "*" give 6.
-                if (m_cachedControls.ContainsKey(c) && double.TryParse(TmpVal, out dclTmp))
+                // Constants and values that do not parse are skipped; a term bound to no control
+                // counts with its value from the grid. For example fields "2", "x", "3" with "*"
+                // give 6.
+                if (!IsConstant(c) && double.TryParse(TmpVal, out dclTmp))
                 {
                     if (m_operation == "+") intTmp += dclTmp;
                     else if (m_operation == "*") intTmp *= dclTmp;
