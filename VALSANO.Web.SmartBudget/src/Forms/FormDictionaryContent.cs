@@ -177,13 +177,14 @@ namespace VALSANO.Web.SmartBudget.Forms
         /// </summary>
         private void FormDictionaryContent_Load(object sender, EventArgs e)
         {
-            // With no dictionary or a failed cache, the form opens with no data and no status
-            // manager.
+            //нам НЕ надо скрывать выпадающие окна в ОТДЕЛЬНОМ ПОТОКЕ, потому члена статусбар объекта SB инициализируем в null
+            m_statusmanager = new StatusBarManager(statusBar, null);
+
+            // With no dictionary or a failed cache, the form opens with no data; the status
+            // manager is already made, so the refresh tool can still load the data.
             if (m_dictionary == null || m_dictionary.Status == DictionaryCacheState.Error)
                 return;
 
-            //нам НЕ надо скрывать выпадающие окна в ОТДЕЛЬНОМ ПОТОКЕ, потому члена статусбар объекта SB инициализируем в null
-            m_statusmanager = new StatusBarManager(statusBar, null);
             StatusBarManager.SetStatusBarInfo(statusBar, true, false);
 
             //нам нужно перевести грид на русский
