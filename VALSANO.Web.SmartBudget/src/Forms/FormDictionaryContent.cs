@@ -537,9 +537,9 @@ namespace VALSANO.Web.SmartBudget.Forms
                 String dfCap = GetColumnCaption(col.Key);
                 col.CellClickAction = CellClickAction.RowSelect;
 
-                // The match is made on the trimmed upper-case key, and m_checkedKey then takes the
+                // The match is made on the trimmed upper-case keys, and m_checkedKey then takes the
                 // column's own casing so later cell lookups use it.
-                if (col.Key.Trim().ToUpper() == m_checkedKey)
+                if (col.Key.Trim().ToUpper() == m_checkedKey.ToUpper())
                 {
                     m_checkedKey = col.Key.Trim();
 
