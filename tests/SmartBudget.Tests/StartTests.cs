@@ -82,6 +82,8 @@ namespace SmartBudget.Tests
                 WaitFor(() => AllNodes(navigator.Nodes).Any(n => n.Nodes.Count == 0 && n.Tag is TreeLeaf));
                 // the payment orders leaf of the server's navigator carries its object code
                 Assert.Contains(AllNodes(navigator.Nodes), n => n.Tag != null && n.Tag.ToString() == "DOCUMENTS_T0401002");
+                // a folder is marked as a node, a leaf is not
+                Assert.All(AllNodes(navigator.Nodes), n => Assert.Equal(n.Nodes.Count > 0, ((TreeLeaf)n.Tag).IsParent));
                 Assert.True(SmartClientSettings.Authorized);
             }
             finally

@@ -91,7 +91,8 @@ namespace VALSANO.Web.SmartBudget.Classes
             {
                 string key = parentRow["LINK"].ToString();
                 UltraTreeNode t = new UltraTreeNode(key, parentRow["NAME"].ToString())
-                    {Tag = new TreeLeaf(parentRow["OBJ_CODE"].ToString(), parentKey, key)};
+                    {Tag = new TreeLeaf(parentRow["OBJ_CODE"].ToString(),
+                        m_navigatorNodes.Select(string.Format("LINK_SELF = '{0}'", key.Replace("'", "''"))).Length > 0 ? "1" : "0", key)};
 
                 UltraTreeNode n = t;
                 SetNodeImage(n, parentRow);

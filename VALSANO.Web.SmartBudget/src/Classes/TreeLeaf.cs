@@ -35,9 +35,9 @@ namespace VALSANO.Web.SmartBudget.Classes
         /// Конструктор элемента навигатора
         /// </summary>
         /// <param name="objectCode">Код объекта</param>
-        /// <param name="parentKey">Ключ (LINK) родительского узла</param>
+        /// <param name="parent">"1" для узла, у которого есть дочерние элементы</param>
         /// <param name="key">Ключ (LINK) узла</param>
-        public TreeLeaf(String objectCode, String parentKey, String key) : this(objectCode, parentKey)
+        public TreeLeaf(String objectCode, String parent, String key) : this(objectCode, parent)
         {
             m_key = key;
         }

@@ -82,8 +82,9 @@ namespace VALSANO.Web.SmartBudget.Classes
             foreach (DataRow row in childRows)
             {
                 newNode = new UltraTreeNode(row["LINK"].ToString(), row["NAME"].ToString());
-                //tag
-                newNode.Tag = new TreeLeaf(row["OBJ_CODE"].ToString(), parentKey);
+                //tag: "1" for a node that has child rows
+                newNode.Tag = new TreeLeaf(row["OBJ_CODE"].ToString(),
+                    m_navigatorNodes.Select(string.Format("LINK_SELF = '{0}'", row["LINK"].ToString().Replace("'", "''"))).Length > 0 ? "1" : "0");
                 //картинка
                 SetNodeImage(newNode, row);
 
