@@ -90,15 +90,15 @@ namespace VALSANO.Web.SmartBudget.Classes
             foreach (DataRow parentRow in selectedRows)
             {
                 string key = parentRow["LINK"].ToString();
-                UltraTreeNode t = new UltraTreeNode(key, parentRow["NAME"].ToString())
-                    {Tag = new TreeLeaf(parentRow["OBJ_CODE"].ToString(),
-                        m_navigatorNodes.Select(string.Format("LINK_SELF = '{0}'", key.Replace("'", "''"))).Length > 0 ? "1" : "0", key)};
+                UltraTreeNode t = new UltraTreeNode(key, parentRow["NAME"].ToString());
 
                 UltraTreeNode n = t;
                 SetNodeImage(n, parentRow);
                 // Children are attached before the node is added to its parent, so each subtree is
                 // complete before it appears in the tree.
                 BuildTree(n, parentRow["LINK"].ToString(), utNavigator);
+                // With the children attached, "1" marks a node that has any.
+                n.Tag = new TreeLeaf(parentRow["OBJ_CODE"].ToString(), n.Nodes.Count > 0 ? "1" : "0", key);
                 if (currentNode == null)
                     utNavigator.Nodes.Add(n);
                 else

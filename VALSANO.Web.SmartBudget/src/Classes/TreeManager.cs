@@ -82,14 +82,13 @@ namespace VALSANO.Web.SmartBudget.Classes
             foreach (DataRow row in childRows)
             {
                 newNode = new UltraTreeNode(row["LINK"].ToString(), row["NAME"].ToString());
-                //tag: "1" for a node that has child rows
-                newNode.Tag = new TreeLeaf(row["OBJ_CODE"].ToString(),
-                    m_navigatorNodes.Select(string.Format("LINK_SELF = '{0}'", row["LINK"].ToString().Replace("'", "''"))).Length > 0 ? "1" : "0");
                 //картинка
                 SetNodeImage(newNode, row);
 
                 //добавляем дочерние ветви
                 BuildTree(newNode, row["LINK"].ToString(), utNavigator);
+                //tag: "1" for a node that has child rows, known once they are added
+                newNode.Tag = new TreeLeaf(row["OBJ_CODE"].ToString(), newNode.Nodes.Count > 0 ? "1" : "0");
 
                 //добавляем сам узел
                 if (currentNode == null)
